@@ -104,7 +104,7 @@ namespace Talvovik.EntitySystem
                 T result = default(T);
                 if (typeof(T).IsArray && val.GetType().IsArray)
                 {
-                    if (val.GetType().GetElementType().IsAssignableFrom(typeof(Double)) && typeof(T).GetElementType().IsAssignableFrom(typeof(Single)))
+                    if (val.GetType().GetElementType() == typeof(Double) && typeof(T).GetElementType().IsAssignableFrom(typeof(Single)))
                     {
                         // For example, a stored double[] {1.5, 2.0} read as float[] becomes {1.5f,
                         // 2.0f}.

@@ -1,0 +1,10 @@
+namespace Talvovik.Leaderboard
+{
+	/// <summary>
+	/// Receives a score for a leaderboard.
+	/// </summary>
+	public interface ILeaderBoardPublisher
+	{
+		void ReportScore(string board, long score);
+	}
+}

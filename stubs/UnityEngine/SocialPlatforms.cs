@@ -1,0 +1,44 @@
+// Stand-in for Unity's Social API (Game Center): authentication answers false.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface IAchievement
+	{
+		string id { get; set; }
+		double percentCompleted { get; set; }
+	}
+
+	public interface ILocalUser
+	{
+		void Authenticate(Action<bool> callback);
+		bool authenticated { get; }
+	}
+}
+
+namespace UnityEngine
+{
+	using UnityEngine.SocialPlatforms;
+
+	public static class Social
+	{
+		private class LocalUser : ILocalUser
+		{
+			public void Authenticate(Action<bool> callback)
+			{
+				callback(false);
+			}
+
+			public bool authenticated { get { return false; } }
+		}
+
+		private static readonly ILocalUser user = new LocalUser();
+
+		public static ILocalUser localUser { get { return user; } }
+
+		public static void LoadAchievements(Action<IAchievement[]> callback)
+		{
+			callback(new IAchievement[0]);
+		}
+	}
+}

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using Talvovik.EntitySystem;
+using Talvovik.Mechanics;
+using Talvovik.Achievement.Publishers;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Petogotchi.Tests
+{
+	public class FrameworkTests
+	{
+		public FrameworkTests()
+		{
+			EntitySystem.Clear();
+		}
+
+		static IEntity Child(IEntity parent, string name)
+		{
+			IEntity e = EntitySystem.CreateEntity(name);
+			e.Parent = parent;
+			return e;
+		}
+
+		static IEntity Stat(IEntity parent, string name, int value)
+		{
+			IEntity e = Child(parent, name);
+			e.Add<IStat>(new BaseStat(value));
+			return e;
+		}
+
+		[Fact]
+		public void EntitiesAreFoundByNamePathAndComponent()
+		{
+			IEntity stats = EntitySystem.CreateEntity("Stats");
+			IEntity attributes = Child(stats, "Attributes");
+			IEntity coins = Stat(attributes, "Coins", 5);
+
+			Assert.Same(stats, EntitySystem.FindEntity("Stats"));
+			Assert.Same(coins, EntitySystem.FindEntity("Stats/Attributes/Coins"));
+			Assert.Same(coins, EntitySystem.FindEntity("/Stats/Attributes/Coins"));
+			Assert.Same(coins, stats.FindChild("Attributes/Coins"));
+			Assert.Contains(coins, attributes.FindChild<IStat>());
+
+			IEntity other = EntitySystem.CreateEntity("Other");
+			coins.Parent = other;
+			Assert.Null(attributes.FindChild("Coins"));
+			Assert.Empty(attributes.FindChild<IStat>());
+			Assert.Same(coins, other.FindChild("Coins"));
+			Assert.Contains(coins, other.FindChild<IStat>());
+		}
+
+		[Fact]
+		public void ComponentPropertiesConvertAndRaiseChanges()
+		{
+			BaseRequirement req = new BaseRequirement();
+			req["Rule"] = "ATLEAST";
+			Assert.Equal(RuleType.ATLEAST, req.Rule);
+
+			BaseStat stat = new BaseStat(1);
+			stat.Set("Colors", new int[] { 1, 255 });
+			stat.Set("Mixed", new object[] { 1, 2.5 });
+			Assert.Equal(new byte[] { 1, 255 }, stat.Get<byte[]>("Colors"));
+			Assert.Equal(new float[] { 1f, 2.5f }, stat.Get<float[]>("Mixed"));
+
+			int changes = 0;
+			stat.PropertyChanged["Value"].OnChange += (s, e) => changes++;
+			stat.Value = 3;
+			Assert.Equal(1, changes);
+			Assert.Throws<MissingFieldException>(() => stat.Get<int>("Missing"));
+		}
+
+		[Fact]
+		public void RequirementsRewardsConsumablesAndUnlock()
+		{
+			IEntity stats = EntitySystem.CreateEntity("Stats");
+			IEntity level = Stat(stats, "Level", 3);
+			IStat levelStat = level.Get<IStat>();
+			float progress;
+			Assert.True(RequirementSystem.check(new BaseRequirement("Level", RuleType.PRESENT, 0, 0), levelStat));
+			Assert.True(RequirementSystem.check(new BaseRequirement("Level", RuleType.RANGE, 1, 5), levelStat));
+			Assert.False(RequirementSystem.check(new BaseRequirement("Level", RuleType.ATLEAST, 6, 0), levelStat, out progress));
+			Assert.Equal(0.5f, progress);
+
+			IEntity reward = EntitySystem.CreateEntity("Reward");
+			BaseReward add = new BaseReward("Level") { RewardType = RewardType.buff, Value = 2 };
+			RewardSystem.applyReward(add, stats);
+			Assert.Equal(5, levelStat.Value);
+			RewardSystem.applyReward(new BaseReward("Level") { RewardType = RewardType.FIXED, Value = 1 }, stats);
+			Assert.Equal(1, levelStat.Value);
+			RewardSystem.applyReward(new BaseReward("Bag/Apples") { RewardType = RewardType.buff, Value = 2 }, stats);
+			Assert.Equal(2, stats.FindChild("Bag/Apples").Get<IStat>().Value);
+
+			IEntity coins = Stat(stats, "Coins", 10);
+			IEntity item = EntitySystem.CreateEntity("Item");
+			Child(item, "Price").Add<IConsumable>(new BaseConsumable("Coins", RuleType.ATLEAST, 4, 0));
+			Child(item, "Gift").Add<IReward>(new BaseReward("Hats") { RewardType = RewardType.buff, Value = 1 });
+			ICollection<IConsumable> unpaid;
+			Assert.True(UnlockSystem.unlock(item, stats, out unpaid));
+			Assert.Equal(6, coins.Get<IStat>().Value);
+			Assert.Equal(1, stats.FindChild("Hats").Get<IStat>().Value);
+			Assert.True(UnlockSystem.purchase(item, stats, out unpaid));
+			Assert.False(UnlockSystem.purchase(item, stats, out unpaid));
+			Assert.Equal(2, coins.Get<IStat>().Value);
+			Assert.Single(unpaid);
+			Assert.Equal(2, stats.FindChild("Hats").Get<IStat>().Value);
+		}
+
+		[Fact]
+		public void AchievementCompletesWhenItsStatIsMet()
+		{
+			IEntity stats = EntitySystem.CreateEntity("Stats");
+			IEntity level = Stat(stats, "Level", 1);
+			Stat(stats, "Coins", 0);
+			IEntity root = EntitySystem.CreateEntity("Achievements");
+			IEntity achievement = Child(root, "Grow-1");
+			achievement.Add<AchievementData>(new AchievementData());
+			IRequirement req;
+			RequirementSystem.Add(achievement, out req, "Level", RuleType.ATLEAST, 3, 0);
+			Child(achievement, "Coins").Add<IReward>(new BaseReward("Coins") { RewardType = RewardType.buff, Value = 50 });
+			AchievementSystem.LoadAchievements(root, stats, true, true);
+
+			level.Get<IStat>().Value = 3;
+			Assert.Equal(50, stats.FindChild("Coins").Get<IStat>().Value);
+			Assert.Equal(1, stats.FindChild("Badges/Grow-1").Get<IStat>().Value);
+			Assert.Contains(BatchedAchievementPublisher.Instance.Achievements, b => b.Badge == achievement && b.Progress >= 1);
+		}
+
+		[Fact]
+		public void TextManagerTranslatesAndFallsBack()
+		{
+			IEntity texts = EntitySystem.CreateEntity("Texts");
+			Child(Child(texts, "Hello"), "EN").Add<IDescription>(new Description("Hello!"));
+			Assert.Equal("Hello!", TextManager.GetTranslatedText("Hello"));
+			Assert.Equal("Hello!", TextManager.GetTranslatedText("Hello-3"));
+			Assert.Equal("", TextManager.GetTranslatedText("Unknown"));
+		}
+	}
+}
