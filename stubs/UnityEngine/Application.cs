@@ -12,7 +12,7 @@ namespace UnityEngine
 		Unknown
 	}
 
-	public static class Application
+	public static partial class Application
 	{
 		private static string dataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-data");
 

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public static class PlayerPrefs
+	public static partial class PlayerPrefs
 	{
 		private static Dictionary<string, string> values;
 		private static string loadedFrom;
