@@ -6,34 +6,66 @@ namespace UnityEngine
 {
 	public partial class Object
 	{
-		public string name { get; set; }
+		private string objectName;
+		internal bool destroyed;
 
-		public static void Destroy(Object obj)
+		/// <summary>A component's name is its GameObject's name, as in Unity.</summary>
+		public string name
 		{
-			GameObject go = obj as GameObject;
-			if (go != null)
-				go.destroyed = true;
+			get { Component c = this as Component; return c != null && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : objectName; }
+			set { Component c = this as Component; if (c != null && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else objectName = value; }
 		}
 
+		/// <summary>Destroys the object at the end of the frame.</summary>
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+		/// <summary>Destroys the object at the end of the first frame at least t seconds of game time later.</summary>
+		public static void Destroy(Object obj, float t)
+		{
+			if (!ReferenceEquals(obj, null))
+				Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+		}
+
+		/// <summary>Keeps the object's whole hierarchy when another scene is loaded.</summary>
 		public static void DontDestroyOnLoad(Object obj)
 		{
+			Component c = obj as Component;
+			GameObject go = c != null ? c.gameObject : obj as GameObject;
+			if (go != null)
+				go.transform.root.gameObject.keep = true;
 		}
 
 		public static Object Instantiate(Object original)
 		{
-			return original;
+			return Engine.Clone((GameObject)original, null, Quaternion.identity);
 		}
 
-		public static implicit operator bool(Object o)
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return !ReferenceEquals(o, null);
+			return Engine.Clone((GameObject)original, position, rotation);
 		}
+
+		/// <summary>As in Unity, a destroyed object equals null.</summary>
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = ReferenceEquals(a, null) || a.destroyed, bNull = ReferenceEquals(b, null) || b.destroyed;
+			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public static implicit operator bool(Object o) { return o != null; }
+
+		public override bool Equals(object other) { return ReferenceEquals(this, other); }
+
+		public override int GetHashCode() { return base.GetHashCode(); }
 	}
 
 	public partial class GameObject : Object
 	{
-		internal bool destroyed;
 		internal bool activeSelf = true;
+		internal bool prefab;
+		internal bool keep;
 		internal readonly List<Component> components = new List<Component>();
 		private readonly Transform transformComponent;
 
@@ -41,12 +73,27 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") {}
 
-		public GameObject(string name)
+		/// <summary>A new object at the root of the loaded scene.</summary>
+		public GameObject(string name) : this(name, false) {}
+
+		private GameObject(string name, bool prefab)
 		{
 			this.name = name;
+			this.prefab = prefab;
 			transformComponent = new Transform();
 			transformComponent.gameObject = this;
 			components.Add(transformComponent);
+			if (!prefab)
+				Engine.roots.Add(this);
+		}
+
+		/// <summary>
+		/// A prefab: an object outside the scene (not found, not updated, no messages) until it is
+		/// instantiated. Objects parented under it are part of it.
+		/// </summary>
+		public static GameObject CreatePrefab(string name)
+		{
+			return new GameObject(name, true);
 		}
 
 		public GameObject gameObject { get { return this; } }
@@ -62,14 +109,54 @@ namespace UnityEngine
 		public bool active
 		{
 			get { return activeSelf; }
-			set { activeSelf = value; }
+			set { activeSelf = value; Engine.Refresh(this); }
 		}
 
 		public void SetActiveRecursively(bool state)
 		{
+			SetActiveFlags(state);
+			Engine.Refresh(this);
+		}
+
+		private void SetActiveFlags(bool state)
+		{
 			activeSelf = state;
 			foreach (Transform child in transform.children)
-				child.gameObject.SetActiveRecursively(state);
+				child.gameObject.SetActiveFlags(state);
+		}
+
+		/// <summary>An active scene object by name; "A/B" walks children, a leading "/" starts at a root.</summary>
+		public static GameObject Find(string name)
+		{
+			bool rooted = name.StartsWith("/");
+			string[] path = name.TrimStart('/').Split(new char[] { '/' }, 2);
+			foreach (GameObject root in Engine.roots)
+			{
+				GameObject found = Find(root.transform, path, rooted);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		private static GameObject Find(Transform t, string[] path, bool rootOnly)
+		{
+			if (!t.gameObject.activeSelf)
+				return null;
+			if (t.gameObject.name == path[0])
+			{
+				Transform found = path.Length == 1 ? t : t.Find(path[1]);
+				if (found != null && found.gameObject.activeInHierarchy)
+					return found.gameObject;
+			}
+			if (!rootOnly)
+				foreach (Transform child in t.children)
+				{
+					GameObject found = Find(child, path, false);
+					if (found != null)
+						return found;
+				}
+			return null;
 		}
 
 		public T AddComponent<T>() where T : Component, new()
@@ -77,11 +164,14 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		/// <summary>Adds a component; in an active scene object its Awake and OnEnable run at once.</summary>
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
+			if (c is MonoBehaviour)
+				Engine.Refresh((MonoBehaviour)c);
 			return c;
 		}
 
@@ -106,6 +196,19 @@ namespace UnityEngine
 					result.Add(c);
 			return result.ToArray();
 		}
+
+		/// <summary>Calls the method of that name on every MonoBehaviour of an active object.</summary>
+		public void SendMessage(string methodName, object value = null)
+		{
+			if (!activeInHierarchy)
+				return;
+			bool received = false;
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour && Engine.Send((MonoBehaviour)c, methodName, value))
+					received = true;
+			if (!received)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
 	}
 
 	public partial class Component : Object
@@ -125,15 +228,29 @@ namespace UnityEngine
 		{
 			return gameObject.GetComponent(type);
 		}
+
+		public void SendMessage(string methodName, object value = null)
+		{
+			gameObject.SendMessage(methodName, value);
+		}
 	}
 
 	public partial class Behaviour : Component
 	{
-		public bool enabled = true;
+		internal bool enabledFlag = true;
+
+		/// <summary>Turning a MonoBehaviour off or on sends OnDisable or OnEnable, as in Unity.</summary>
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set { enabledFlag = value; if (this is MonoBehaviour) Engine.Refresh((MonoBehaviour)this); }
+		}
 	}
 
+	/// <summary>A script: the engine sends it its messages by reflection (see Engine).</summary>
 	public partial class MonoBehaviour : Behaviour
 	{
+		internal bool awoken, started, on;
 	}
 
 	/// <summary>Position, rotation and scale relative to the parent; the world values follow from the hierarchy.</summary>
@@ -154,14 +271,25 @@ namespace UnityEngine
 				// As Unity, the world position is kept when the parent changes.
 				Vector3 world = position;
 				Quaternion worldRotation = rotation;
-				if (parentTransform != null)
-					parentTransform.children.Remove(this);
-				parentTransform = value;
-				if (value != null)
-					value.children.Add(this);
+				SetParent(value);
 				position = world;
 				rotation = worldRotation;
+				Engine.Refresh(gameObject);
 			}
+		}
+
+		/// <summary>Moves this transform under another (null: to the scene's roots), keeping its local values.</summary>
+		internal void SetParent(Transform value)
+		{
+			if (!ReferenceEquals(parentTransform, null))
+				parentTransform.children.Remove(this);
+			else
+				Engine.roots.Remove(gameObject);
+			parentTransform = value;
+			if (!ReferenceEquals(value, null))
+				value.children.Add(this);
+			else if (!gameObject.prefab)
+				Engine.roots.Add(gameObject);
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
