@@ -1,0 +1,177 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Talvovik.EntitySystem;
+using Talvovik.Mechanics;
+using UnityEngine;
+using Xunit;
+
+namespace Petogotchi.Tests
+{
+	public class MechanicsTests
+	{
+		static readonly Dictionary<string, Type[]> Components = new Dictionary<string, Type[]> {
+			{ "IStat", new[] { typeof(IStat), typeof(BaseStat) } },
+			{ "IRequirement", new[] { typeof(IRequirement), typeof(BaseRequirement) } },
+			{ "IReward", new[] { typeof(IReward), typeof(BaseReward) } },
+			{ "IConsumable", new[] { typeof(IConsumable), typeof(BaseConsumable) } },
+			{ "IDescription", new[] { typeof(IDescription), typeof(Description) } },
+			{ "IPattern", new[] { typeof(IPattern), typeof(Pattern) } },
+			{ "IColoredPattern", new[] { typeof(IColoredPattern), typeof(ColoredPattern) } },
+			{ "IPurchaseable", new[] { typeof(IPurchaseable), typeof(Purchaseable) } },
+		};
+
+		readonly GameMechanics gm;
+		readonly IStat coins;
+
+		public MechanicsTests()
+		{
+			EntitySystem.Clear();
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "001_part")))
+				dir = Path.GetDirectoryName(dir);
+			foreach (string file in new[] { "Items", "Store", "PurchaseableItems" })
+				foreach (IDictionary<string, object> root in (IEnumerable)JsonFx.Json.JsonReader.Deserialize(File.ReadAllText(Path.Combine(dir, "001_part/Resources/Data", file + ".json"))))
+					Load(root, null);
+			IEntity attributes = EntitySystem.CreateEntity("Attributes");
+			attributes.Parent = EntitySystem.FindEntity("Stats");
+			coins = Stat(attributes, "Coins", 1000);
+			Stat(attributes, "Level", 1);
+			gm = new GameObject("GameMechanics").AddComponent<GameMechanics>();
+		}
+
+		static void Load(IDictionary<string, object> data, IEntity parent)
+		{
+			IEntity e = EntitySystem.CreateEntity((string)data["name"]);
+			e.Parent = parent;
+			if (data.ContainsKey("components"))
+				foreach (KeyValuePair<string, object> c in (IDictionary<string, object>)data["components"])
+				{
+					EntityComponent component = (EntityComponent)Activator.CreateInstance(Components[c.Key][1]);
+					foreach (KeyValuePair<string, object> p in (IDictionary<string, object>)c.Value)
+						component[p.Key] = p.Value;
+					e.Add(Components[c.Key][0], component);
+				}
+			if (data.ContainsKey("children"))
+				foreach (IDictionary<string, object> child in (IEnumerable)data["children"])
+					Load(child, e);
+		}
+
+		static IStat Stat(IEntity parent, string name, int value)
+		{
+			IEntity e = EntitySystem.CreateEntity(name);
+			e.Parent = parent;
+			return e.Add<IStat>(new BaseStat(value));
+		}
+
+		static IEntity Find(string path)
+		{
+			return EntitySystem.FindEntity(path);
+		}
+
+		[Fact]
+		public void BuyingPaysAndCountsTheItemOnlyWithEnoughCoins()
+		{
+			IEntity store = Find("Store/Kitchen/Food/Apple");
+			IEntity item = Find("Items/Kitchen/Food/Apple");
+			Assert.True(gm.doBuy(store, item));
+			Assert.True(gm.doBuy(store, item));
+			Assert.Equal(980, coins.Value);
+			Assert.Equal(2, Find("Stats/Inventory/Kitchen/Food/Apple").Get<IStat>().Value);
+
+			coins.Value = 5;
+			Assert.False(gm.doBuy(store, item));
+			Assert.Equal(5, coins.Value);
+			Assert.Equal(2, Find("Stats/Inventory/Kitchen/Food/Apple").Get<IStat>().Value);
+		}
+
+		[Fact]
+		public void ColouredCopyIsBoughtAndEquippedWithItsSpritesAndColours()
+		{
+			byte[] red = { 255, 0, 0 }, green = { 0, 255, 0 }, blue = { 0, 0, 255 };
+			IEntity clone = gm.createColoredPattern(Find("Items/Closet/Hats/Cap1"), red, green, blue);
+			Assert.StartsWith("Cap1-", clone.Name);
+			Assert.Same(clone, Find(gm.getEntityPath(clone)));
+			Assert.True(gm.doBuy(Find("Store/Closet/Hats/Cap1"), clone));
+			Assert.Equal(1, Find(gm.clonePathTo(clone, "Stats/Inventory")).Get<IStat>().Value);
+
+			IEntity slot = Find("Stats/Equipment/Closet/Hats");
+			gm.CopyColoredPattern(clone, slot);
+			IColoredPattern worn = slot.Get<IColoredPattern>();
+			Assert.Equal("Cap1", worn.BasePartSprite);
+			Assert.Equal("HatSprite", worn.BasePartObject);
+			Assert.Equal(new[] { red, green, blue }, new[] { worn.BaseColor, worn.SecondaryColor, worn.TertiaryColor });
+
+			IEntity glasses = gm.createColoredPattern(Find("Items/Closet/CentralAccessories/Glasses1"), red, green, blue);
+			Assert.Equal("Glasses1", glasses.Name);
+			Assert.Equal(new byte[] { 220, 40, 40 }, glasses.Get<IColoredPattern>().BaseColor);
+		}
+
+		[Fact]
+		public void UnlockPaysTheMultipliedPriceAndLiftsTheLevelRequirement()
+		{
+			IEntity wig = Find("Store/Closet/Wigs/Wig1");
+			Assert.Single(gm.getRequirements(wig));
+			coins.Value = 250 * gm.unlockLevelCostMultiplier - 1;
+			Assert.False(gm.doUnlock(wig));
+			Assert.Single(gm.getRequirements(wig));
+
+			coins.Value = 250 * gm.unlockLevelCostMultiplier;
+			Assert.True(gm.doUnlock(wig));
+			Assert.Equal(0, coins.Value);
+			Assert.Empty(gm.getRequirements(wig));
+		}
+
+		[Fact]
+		public void ConsumingLowersTheCountAndRemovesTheLastOne()
+		{
+			IEntity store = Find("Store/Kitchen/Food/Apple");
+			IEntity apple = Find("Items/Kitchen/Food/Apple");
+			gm.doBuy(store, apple);
+			gm.doBuy(store, apple);
+			IEntity slot = Find("Stats/Equipment/Kitchen/Food");
+			gm.CopyColoredPattern(apple, slot);
+			slot.Add<IDescription>(new Description("Apple"));
+
+			Assert.Same(apple, gm.ConsumeObject(slot));
+			Assert.Equal(1, Find("Stats/Inventory/Kitchen/Food/Apple").Get<IStat>().Value);
+			Assert.Equal("Food", gm.ConsumeObject(slot).Parent.Name);
+			Assert.Null(Find("Stats/Inventory/Kitchen/Food/Apple"));
+			Assert.Equal("", slot.Get<IDescription>().Text);
+			Assert.False(slot.Contains<IColoredPattern>());
+			Assert.Null(gm.ConsumeObject(slot));
+		}
+
+		[Fact]
+		public void EntityPathsRoundTrip()
+		{
+			IEntity cap = Find("Items/Closet/Hats/Cap1");
+			Assert.Equal("Items/Closet/Hats/Cap1", gm.getEntityPath(cap));
+			IList<string> path = gm.getEntityPathInList(cap);
+			Assert.Equal(new[] { "Closet", "Hats", "Cap1" }, path);
+			path.Remove("Items");
+			Assert.Same(cap, Find(gm.clonePathTo(Find("Store/Closet/Hats/Cap1"), "Items")));
+			Assert.Same(Find(gm.inventoryEntity), Find("Stats/Inventory"));
+
+			string suffix = Find("PurchaseableItems/goldenapple").Get<IDescription>().Text;
+			Assert.NotNull(Find("Store" + suffix).Get<IReward>());
+			Assert.NotNull(Find("Items" + suffix).Get<IColoredPattern>());
+		}
+
+		[Fact]
+		public void FindRewardValueByStatFindsTheCoinsReward()
+		{
+			IEntity action = EntitySystem.CreateEntity("ActionLike");
+			foreach (BaseReward reward in new[] { new BaseReward("CurrentExp") { Value = 3 }, new BaseReward("Coins") { Value = 10 } })
+			{
+				IEntity child = EntitySystem.CreateEntity(reward.Stat);
+				child.Parent = action;
+				child.Add<IReward>(reward);
+			}
+			Assert.Equal(10, GameMechanics.FindRewardValueByStat(action, "Coins"));
+			Assert.Equal(0, GameMechanics.FindRewardValueByStat(action, "Level"));
+			Assert.Equal(0, GameMechanics.FindRewardValueByStat(null, "Coins"));
+		}
+	}
+}
