@@ -22,7 +22,8 @@ namespace Petogotchi.Example
 			Engine.frameStep = frameStep;
 			Application.persistentDataPath = dataFolder;
 			Resources.folder = FindResources();
-			SetScreenSize(screenWidth, screenHeight);
+			Screen.width = screenWidth;
+			Screen.height = screenHeight;
 			Engine.RegisterScene("Loader", Scenes.Loader);
 			Engine.RegisterScene("MainScene", Scenes.MainScene);
 			Engine.RegisterScene("PetoJump", Scenes.PetoJump);
@@ -35,9 +36,6 @@ namespace Petogotchi.Example
 				{ "quit", a => Quit() }
 			};
 		}
-
-		/// <summary>Set by the Screen stand-in's side, where Screen's size lives.</summary>
-		static partial void SetScreenSize(int width, int height);
 
 		/// <summary>The game's Resources folder, found above the program's folder.</summary>
 		private static string FindResources()
