@@ -1,0 +1,23 @@
+// The scene "Match-3": the board of gem cells and the end-of-game pop-up.
+using UnityEngine;
+using static Petogotchi.Example.SceneParts;
+
+namespace Petogotchi.Example
+{
+	internal static class Match3Objects
+	{
+		/// <summary>An 8x8 board of cells, row by row from the top, centred on the camera.</summary>
+		public static void Build()
+		{
+			GameObject cam = Add(null, "Main Camera", 0, 0, -10, typeof(Camera), typeof(AudioSource));
+			cam.tag = "MainCamera";
+			cam.GetComponent<Camera>().orthographicSize = 6;
+			GameObject board = Add(null, "BoardManager", 0, 0, 0, typeof(Board), typeof(EndGamePopUpManager));
+			Board b = board.GetComponent<Board>();
+			b.gems = new[] { "GemRed", "GemGreen", "GemBlue", "GemYellow", "GemPurple" };
+			for (int i = 0; i < 64; i++)
+				Add(board, "Cell" + i, (i % b.columns - 3.5f) * 0.9f, (3.5f - i / b.columns) * 0.9f, 0, typeof(tk2dSprite));
+			PetoJumpObjects.EndGame(board.GetComponent<EndGamePopUpManager>());
+		}
+	}
+}
