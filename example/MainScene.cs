@@ -76,11 +76,12 @@ namespace Petogotchi.Example
 				Parts(r, "WallSprite", "GroundSprite", "DecorationSprite");
 			}
 			RoomObjectsManager rom = scenario.GetComponent<RoomObjectsManager>();
-			rom.instantiableObject = Prefab("InteractuableObject", new[] { typeof(UIButton) },
+			rom.instantiableObject = Prefab("InteractuableObject", new[] { typeof(UIButton), typeof(TremblingDisplay) },
 				"SelectableObjectBaseSprite", "SelectableObjectContentSprite", "SelectableObjectDecorationSprite");
 			rom.instantiableObject.transform.localPosition = new Vector3(0.5f, -0.9f, -2);
 			rom.instantiableObject.transform.localScale = Vector3.one * 0.3f;
 			rom.instantiableObject.GetComponent<UIButton>().isDraggable = true;
+			rom.instantiableObject.GetComponent<TremblingDisplay>().enabled = false;
 			Box(rom.instantiableObject, 1f, 1f);
 			rom.bubbles = Prefab("Bubble", new[] { typeof(tk2dSprite), typeof(SpriteFadeOut) });
 			rom.quantityText = Text(scenario, "QuantityText", 0.5f, -1.1f, "");
