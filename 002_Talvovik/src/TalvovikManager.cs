@@ -29,8 +29,10 @@ public class TalvovikManager : MonoBehaviour
 
 	void Awake()
 	{
-		// A reloaded loader scene brings a new manager, which replaces the kept one and loads again.
+		// A reloaded loader scene brings a new manager, which replaces the kept one and loads again;
+		// the old one is deactivated at once so that GameObject.Find("Talvovik") finds the new one.
 		if (Instance != null && Instance != this) {
+			Instance.gameObject.active = false;
 			Destroy(Instance.gameObject);
 		}
 		Instance = this;
