@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Talvovik.EntitySystem;
 using Talvovik.Mechanics;
+using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
@@ -10,54 +10,62 @@ namespace Petogotchi.Tests
 {
 	public class StartTests
 	{
+		static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-start-tests");
+
 		public StartTests()
 		{
 			EntitySystem.Clear();
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "petogotchi-start-tests");
+			Application.persistentDataPath = DataFolder;
 			PlayerPrefs.DeleteAll();
 		}
 
-		static TextAsset Data(string name)
-		{
-			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "001_part")))
-				dir = Path.GetDirectoryName(dir);
-			return new TextAsset(name, File.ReadAllText(Path.Combine(dir, "001_part/Resources/Data", name + ".json")));
-		}
-
-		static void Send(MonoBehaviour behaviour, string message)
-		{
-			behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(behaviour, null);
-		}
-
-		/// <summary>A TalvovikManager on "Talvovik" as the loader scene has it, started and run for frames.</summary>
+		/// <summary>"Talvovik" as the loader scene makes it, alone in a scene, run for frames (the first runs Start).</summary>
 		static TalvovikManager StartManager(int frames)
 		{
-			TalvovikManager t = new GameObject("Talvovik").AddComponent<TalvovikManager>();
-			t.configFiles = Array.ConvertAll(new[] { "Stats", "Actions", "Rewards", "Texts" }, n => new TalvovikAsset { configFile = Data(n) });
-			t.componentDescriptors = new[] {
-				new ComponentDescriptor { interfaceName = "IStat", implementationName = "BaseStat" },
-				new ComponentDescriptor { interfaceName = "IRequirement", implementationName = "BaseRequirement" },
-				new ComponentDescriptor { interfaceName = "IReward", implementationName = "BaseReward" },
-				new ComponentDescriptor { interfaceName = "IConsumable", implementationName = "BaseConsumable" },
-				new ComponentDescriptor { interfaceName = "IDescription", implementationName = "Description" },
-				new ComponentDescriptor { interfaceName = "AchievementData", implementationName = "AchievementData" },
-			};
-			t.achievementAsset = new AchievementAsset { configFile = Data("Achievements"), rootEntity = "Achievements", baseStatEntity = "Stats/Attributes" };
-			Send(t, "Awake");
-			Send(t, "Start");
+			new Player(DataFolder);
+			Engine.RegisterScene("Talvovik", () => Scenes.Talvovik());
+			Engine.LoadScene(4);
 			for (int i = 0; i < frames; i++)
-				Send(t, "Update");
-			return t;
+				Engine.Frame();
+			return TalvovikManager.Instance;
+		}
+
+		[Fact]
+		public void TheStartLoadsTheDataThenMainScene()
+		{
+			new Player(DataFolder).Start();
+			Assert.Equal("MainScene", Application.loadedLevelName);
+			Assert.Same(TalvovikManager.Instance, GameObject.Find("Talvovik").GetComponent<TalvovikManager>());
+			Assert.Equal(500, TalvovikManager.Instance.attributes["Coins"].Value);
+			Assert.NotNull(EntitySystem.FindEntity("Store"));
+			Assert.NotNull(EntitySystem.FindEntity("Items/Body"));
+			Assert.Equal("Kitchen", TextManager.GetTranslatedText("Kitchen"));
+		}
+
+		[Fact]
+		public void ANewVersionRunsTheFixesBeforeMainScene()
+		{
+			string save = "[{\"name\": \"Stats\", \"children\": [{\"name\": \"Attributes\", \"children\": [" +
+				"{\"name\": \"Level\", \"components\": {\"IStat\": {\"Value\": 3}}}, {\"name\": \"Size\", \"components\": {\"IStat\": {\"Value\": 50}}}]}]}]";
+			PlayerPrefs.SetString("Version", "1.0");
+			PlayerPrefs.SetString(TalvovikManager.SAVE_KEY, save);
+			new Player(DataFolder).Start();
+			Assert.Equal(50, TalvovikManager.Instance.attributes["Size"].Value);
+
+			PlayerPrefs.SetString("Version", "0.9");
+			PlayerPrefs.SetString(TalvovikManager.SAVE_KEY, save);
+			new Player(DataFolder).Start();
+			Assert.Equal("MainScene", Application.loadedLevelName);
+			Assert.Equal(67, TalvovikManager.Instance.attributes["Size"].Value);
 		}
 
 		[Fact]
 		public void AChangedStatSavedIsBackAfterAFreshLoad()
 		{
-			TalvovikManager t = StartManager(0);
+			TalvovikManager t = StartManager(1);
 			t.attributes["Coins"].Value = 1234;
 			t.Save();
-			t = StartManager(0);
+			t = StartManager(1);
 			Assert.Equal(1234, t.attributes["Coins"].Value);
 			Assert.Equal(80, t.attributes["Food"].Value);
 			Assert.Equal(-20, EntitySystem.FindEntity("Stats/Attributes/Food/Recovery").Get<IStat>().Value);
@@ -70,11 +78,11 @@ namespace Petogotchi.Tests
 			int finished = 0;
 			TalvovikManager t = StartManager(0);
 			t.OnFinishLoading += () => finished++;
-			Send(t, "Update");
+			Engine.Frame();
 			Assert.Equal(1, finished);
 			Assert.Equal(1, t.timeAttributes.NewDayFlag.Value);
 			Assert.Equal(500, t.attributes["Coins"].Value);
-			Send(t, "Update");
+			Engine.Frame();
 			Assert.Equal(1, finished);
 			Assert.Equal(600, t.attributes["Coins"].Value);
 			Assert.Equal(0, t.timeAttributes.NewDayFlag.Value);
@@ -102,7 +110,7 @@ namespace Petogotchi.Tests
 		[Fact]
 		public void ActionsGrantRewardsAndExpRaisesLevel()
 		{
-			TalvovikManager t = StartManager(0);
+			TalvovikManager t = StartManager(1);
 			Assert.True(t.doAction("ActionFeedFood"));
 			Assert.Equal(new[] { 100, 505, 5 }, new[] { t.attributes["Food"].Value, t.attributes["Coins"].Value, t.attributes["CurrentExp"].Value });
 
