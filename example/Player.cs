@@ -9,7 +9,8 @@ namespace Petogotchi.Example
 {
 	/// <summary>
 	/// Starts the game as the built player would and runs it by commands, one a line:
-	/// "wait &lt;seconds&gt;" (runs frames), "pause", "resume", "quit". Add a command to Commands.
+	/// "wait &lt;seconds&gt;" (runs frames), "pause", "resume", "quit", and the input commands of PlayerInput.cs.
+	/// Add a command to Commands.
 	/// </summary>
 	public partial class Player
 	{
@@ -35,6 +36,7 @@ namespace Petogotchi.Example
 				{ "resume", a => Engine.Broadcast("OnApplicationPause", false) },
 				{ "quit", a => Quit() }
 			};
+			AddInputCommands();
 		}
 
 		/// <summary>The game's Resources folder, found above the program's folder.</summary>
