@@ -246,6 +246,10 @@ public class EquipmentManager : MonoBehaviour {
         }
     }
     
+    public void SaveEquipment(IEntity objectEntity) {
+        SaveEquipment(objectEntity, string.Empty);
+    }
+    
     public static string GetRelativePathFromEquipedObject(IEntity currentlyEquiped) {
         IEntity parentEnt = currentlyEquiped;
         string entityPath = currentlyEquiped.Name;

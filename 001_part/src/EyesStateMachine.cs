@@ -1,6 +1,4 @@
 using JsonFx.Json;
-using JsonFx.Serialization;
-using JsonFx.Serialization.Resolvers;
 using UnityEngine;
 
 public class EyesStateMachine : StateMachine<EyesStateMachine> {

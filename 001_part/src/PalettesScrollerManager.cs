@@ -14,7 +14,23 @@ public partial class PalettesScrollerManager : ScrollerManager {
 	private EquipmentManager equipmgr;
 	
 	protected override void Start() {
+		equipmgr = GameObject.Find("Pet").GetComponent<EquipmentManager>();
 		base.Start();
+	}
+	
+	/// <summary>
+	/// Lists the owned palettes; picking one colours the fitting room's slides in ColorAsign.
+	/// </summary>
+	public override void SetScrollerActive() {
+		list.gameObject.SetActiveRecursively(true);
+		list.ClearList(true);
+		
+		foreach(IEntity palette in EntitySystem.FindEntity("Stats/Inventory/Colors").Childs) {
+			newItem = (UIListItem)list.CreateItem(itemObj, string.Empty);
+			newItem.SetValueChangedDelegate(ColorAsign);
+			GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, EntitySystem.FindEntity("Items/Colors/" + palette.Name));
+			newItem.Data = palette.Name;
+		}
 	}
 	
 	public override void SetScrollerInactive() {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Talvovik.ComponentSystem.Model;
 using Talvovik;
 /**
  *This class inicializes all the varibles in the GUI of the pet

@@ -34,7 +34,7 @@ public class PetogotchiNotificationManager : MonoBehaviour {
             // The pet name is appended to the translated text, so the text key should end where
             // the name reads naturally.
             string petName = Talvovik.EntitySystem.EntitySystem.FindEntity("Stats/Attributes/Name")
-                .Get<Talvovik.Mechanics.IDescription>().Text;
+                .Get<IDescription>().Text;
 
             // An unnamed pet falls back to the translated game title, so the text never ends
             // without a name.

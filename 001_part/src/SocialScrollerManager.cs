@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Talvovik.GUIWidgets;
 using Talvovik.EntitySystem;
-using Talvovik.Patterns;
-using Talvovik.Estructure;
 
-using TutorialSystem;
 
 using Talvovik.Mechanics;
 

@@ -173,6 +173,50 @@ public class StoreScrollerManager : ScrollerManager
 		}
 	}
 	
+	/// <summary>
+	/// Lists the section entityTree names: sub-sections open further down, items locked by a
+	/// requirement open the unlock pop-up, the rest are bought or tried on in BtnClickDel.
+	/// </summary>
+	public void DisplaySection()
+	{
+		selectedEntity = string.Join("/", entityTree.ToArray());
+		selectedEntityItem = "Items" + selectedEntity.Substring("Store".Length);
+		list.ClearList(true);
+		
+		foreach(IEntity entity in EntitySystem.FindEntity(selectedEntity).Childs){
+			if(entity.childCount > 0){
+				newItem = (UIListItem)list.CreateItem(headerObj, string.Empty);
+				newItem.SetValueChangedDelegate(SetSelectedSection);
+			}
+			else{
+				IRequirement req = entity.Get<IRequirement>();
+				if(req != null && !RequirementSystem.check(req, EntitySystem.FindEntity(req.Stat).Get<IStat>())){
+					newItem = (UIListItem)list.CreateItem(levelObj, string.Empty);
+					newItem.SetValueChangedDelegate(BtnUnlock);
+				}
+				else{
+					newItem = (UIListItem)list.CreateItem(itemObj, string.Empty);
+					newItem.SetValueChangedDelegate(BtnClickDel);
+				}
+				GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, EntitySystem.FindEntity(selectedEntityItem).FindChild(entity.Name));
+				
+				// Store purchases show the platform price, coin purchases the coins they cost.
+				if(entity.Contains<IPurchaseable>()){
+					string productId = entity.Get<IPurchaseable>().ProductID;
+					newItem.transform.FindChild("PriceText").GetComponent<tk2dTextMesh>().text = PurchaseManager.Instance.GetProductPrice(productId) + PurchaseManager.Instance.GetCurrencySymbol(productId);
+				}
+				else if(entity.Contains<IConsumable>()){
+					newItem.transform.FindChild("PriceText").GetComponent<tk2dTextMesh>().text = entity.Get<IConsumable>().MinValue.ToString();
+				}
+				newItem.transform.FindChild("PriceText").GetComponent<tk2dTextMesh>().Commit();
+			}
+			newItem.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(entity.Name);
+			newItem.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
+			newItem.Data = entity.Name;
+		}
+		list.SetSelectedItem(0);
+	}
+	
 	public void SetPurchaseItem()
 	{
 	}
@@ -346,7 +390,7 @@ public class StoreScrollerManager : ScrollerManager
 	{
 		FittingRoomManager.ExitFittingRoom();
 		list.gameObject.SetActiveRecursively(true);
-		ScenarioManager.ChangeRoom(ScenarioManager.Rooms.Outside);
+		ScenarioManager.ChangeRoom(0);
 	}
 	
 	private void Update()

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Talvovik;
 using Talvovik.Mechanics;
-using Talvovik.Store;
 using Talvovik.Log;
 
 

@@ -1,0 +1,37 @@
+using System;
+
+/// <summary>
+/// In-app purchases through the platform's billing store; the store's answer comes later, through
+/// purchaseEventHandler.
+/// </summary>
+public class PurchaseManager {
+	
+	public enum PurchaseResult {
+		SUCCESSFUL,
+		CANCELLED
+	}
+	
+	public static readonly PurchaseManager Instance = new PurchaseManager();
+	
+	public event Action<string, PurchaseResult> purchaseEventHandler;
+	
+	/// <summary>
+	/// False when the store cannot start the purchase (an unknown product); then no answer comes.
+	/// </summary>
+	public bool Purchase(string productId) {
+		return BillingStore.Purchase(productId, delegate(string id, BillingStore.Result result) {
+			// Store product ids are lower case, as PurchasesHandler matches them ("coinsx2").
+			if (purchaseEventHandler != null) {
+				purchaseEventHandler(id.ToLower(), result == BillingStore.Result.SUCCESSFUL ? PurchaseResult.SUCCESSFUL : PurchaseResult.CANCELLED);
+			}
+		});
+	}
+	
+	public string GetProductPrice(string productId) {
+		return BillingStore.GetPrice(productId);
+	}
+	
+	public string GetCurrencySymbol(string productId) {
+		return BillingStore.GetCurrencySymbol(productId);
+	}
+}
