@@ -189,8 +189,12 @@ public class StoreScrollerManager : ScrollerManager
 				newItem.SetValueChangedDelegate(SetSelectedSection);
 			}
 			else{
-				IRequirement req = entity.Get<IRequirement>();
-				if(req != null && !RequirementSystem.check(req, EntitySystem.FindEntity(req.Stat).Get<IStat>())){
+				// getRequirements leaves out the requirements of unlocked entries.
+				bool locked = false;
+				foreach(IEntityComponent req in gameMechanics.getRequirements(entity)){
+					locked |= !RequirementSystem.check((IRequirement)req, EntitySystem.FindEntity(((IRequirement)req).Stat).Get<IStat>());
+				}
+				if(locked){
 					newItem = (UIListItem)list.CreateItem(levelObj, string.Empty);
 					newItem.SetValueChangedDelegate(BtnUnlock);
 				}
