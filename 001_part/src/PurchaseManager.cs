@@ -20,9 +20,8 @@ public class PurchaseManager {
 	/// </summary>
 	public bool Purchase(string productId) {
 		return BillingStore.Purchase(productId, delegate(string id, BillingStore.Result result) {
-			// Store product ids are lower case, as PurchasesHandler matches them ("coinsx2").
 			if (purchaseEventHandler != null) {
-				purchaseEventHandler(id.ToLower(), result == BillingStore.Result.SUCCESSFUL ? PurchaseResult.SUCCESSFUL : PurchaseResult.CANCELLED);
+				purchaseEventHandler(id, result == BillingStore.Result.SUCCESSFUL ? PurchaseResult.SUCCESSFUL : PurchaseResult.CANCELLED);
 			}
 		});
 	}

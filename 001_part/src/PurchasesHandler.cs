@@ -79,7 +79,7 @@ public class PurchasesHandler : MonoBehaviour
             AnalyticsManager.Instance.RegisterEvent("business.store.item.successful:productid=" + productId);
             TalvovikManager talvovikMgr = TalvovikManager.Instance;
 
-            if (productId == "coinsx2")
+            if (productId == "coinsX2")
             {
                 talvovikMgr.doAction("ActionMultiplyCoinsX2");
             }

@@ -37,7 +37,7 @@ namespace Petogotchi.Tests
 				BillingStore.PayNextPurchases(false);
 				PurchaseManager.Instance.purchaseEventHandler -= handler;
 			}
-			Assert.Equal(new[] { "tier01v1 CANCELLED", "coinsx2 SUCCESSFUL" }, answers);
+			Assert.Equal(new[] { "tier01v1 CANCELLED", "coinsX2 SUCCESSFUL" }, answers);
 		}
 
 		[Fact]
