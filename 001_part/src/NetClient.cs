@@ -581,7 +581,7 @@ public class NetClient : MonoBehaviour {
 		}
 		var data = JsonReader.Deserialize(www.text);
 		if(data.GetType().IsArray) {
-			var list = (IDictionary<String, Object>[]) data;
+			var list = (IDictionary<String, object>[]) data;
 			talvovik.loaderSystem.LoadMultipleEntity(list, root);
 			if(success != null) { success(); }
 			return;
