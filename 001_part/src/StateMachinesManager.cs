@@ -17,6 +17,11 @@ public class StateMachinesManager : MonoBehaviour {
 	private PetogotchiAttributesManager attMgr;
 
 	void Awake() {
+		// A loaded scene's pet starts at rest, whatever state the machines were left in.
+		mouthsm.Reset();
+		eyesm.Reset();
+		armsm.Reset();
+		petsm.Reset();
 		attMgr = GetComponent<PetogotchiAttributesManager>();
 		attMgr.onDirtyBodyChange += OnDirtyBodyChange;
 		attMgr.onSleepChange += delegate(bool sleeping) { CalculateCurrentState(); };
