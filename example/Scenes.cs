@@ -45,14 +45,17 @@ namespace Petogotchi.Example
 
 		public static void MainScene()
 		{
+			MainSceneObjects.Build();
 		}
 
 		public static void PetoJump()
 		{
+			PetoJumpObjects.Build();
 		}
 
 		public static void Match3()
 		{
+			Match3Objects.Build();
 		}
 	}
 }
