@@ -15,6 +15,9 @@ namespace Petogotchi.Example
 			AdvertisementManager ads = new GameObject("AdvertisementManager").AddComponent<AdvertisementManager>();
 			ads.chartBoostLocations = new List<string> { "SocialScroller", "LikersScroller", "ViewOtherPlayerPetogotchi", "MiniGamesScroller", "LoadingMiniGamesList" };
 			new GameObject("LoadNextLevel").AddComponent<LoadNextLevel>();
+			GameObject purchases = new GameObject("PurchaseManager");
+			purchases.AddComponent<PurchasesHandler>();
+			UnityEngine.Object.DontDestroyOnLoad(purchases);
 		}
 
 		/// <summary>
@@ -26,7 +29,7 @@ namespace Petogotchi.Example
 		{
 			GameObject talvovik = new GameObject("Talvovik");
 			TalvovikManager manager = talvovik.AddComponent<TalvovikManager>();
-			manager.configFiles = Array.ConvertAll(new string[] { "Stats", "Actions", "Rewards", "Texts", "Items", "Store", "PurchaseableItems" },
+			manager.configFiles = Array.ConvertAll(new string[] { "Stats", "Actions", "Rewards", "Texts", "Items", "Store", "PurchaseableItems", "Tutorial" },
 				name => new TalvovikAsset { configFile = (TextAsset)Resources.Load("Data/" + name) });
 			manager.componentDescriptors = new ComponentDescriptor[] {
 				Descriptor("IStat", "BaseStat"), Descriptor("IRequirement", "BaseRequirement"), Descriptor("IReward", "BaseReward"),

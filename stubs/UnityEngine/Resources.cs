@@ -40,7 +40,7 @@ namespace UnityEngine
 			else if (type == typeof(Object))
 				asset = Load(path, typeof(Object).Assembly.GetType("UnityEngine." + kind) ?? typeof(GameObject));
 			else if (type == typeof(GameObject))
-				asset = GameObject.CreatePrefab(name);
+				asset = GameObject.CreatePrefab(name).AddComponent<Renderer>().gameObject;
 			else if (typeof(Component).IsAssignableFrom(type))
 				asset = GameObject.CreatePrefab(name).AddComponent(type);
 			else

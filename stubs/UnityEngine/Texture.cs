@@ -47,6 +47,8 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
+		public Texture2D() : this(1, 1) {}
+
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) {}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
