@@ -15,9 +15,12 @@ namespace Petogotchi.Example
 			AdvertisementManager ads = new GameObject("AdvertisementManager").AddComponent<AdvertisementManager>();
 			ads.chartBoostLocations = new List<string> { "SocialScroller", "LikersScroller", "ViewOtherPlayerPetogotchi", "MiniGamesScroller", "LoadingMiniGamesList" };
 			new GameObject("LoadNextLevel").AddComponent<LoadNextLevel>();
-			GameObject purchases = new GameObject("PurchaseManager");
-			purchases.AddComponent<PurchasesHandler>();
-			UnityEngine.Object.DontDestroyOnLoad(purchases);
+			if (GameObject.Find("PurchaseManager") == null)
+			{
+				GameObject purchases = new GameObject("PurchaseManager");
+				purchases.AddComponent<PurchasesHandler>();
+				UnityEngine.Object.DontDestroyOnLoad(purchases);
+			}
 		}
 
 		/// <summary>

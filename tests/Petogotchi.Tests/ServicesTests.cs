@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,9 @@ namespace Petogotchi.Tests
 		[Fact]
 		public void PurchaseAnswersUnpaidUnlessTheStoreIsToldToPay()
 		{
+			Player player = new Player(Directory.CreateTempSubdirectory().FullName);
+			player.Start();
+			player.Wait(1);
 			List<string> answers = new List<string>();
 			Action<string, PurchaseManager.PurchaseResult> handler = (id, result) => answers.Add(id + " " + result);
 			PurchaseManager.Instance.purchaseEventHandler += handler;
