@@ -34,6 +34,7 @@ namespace Petogotchi.Example
 			GameObject tutorial = Add(null, "Tutorial", 0, 0, -6, typeof(TutorialBehaviour));
 			Parts(tutorial, "BackImage", "FrontImage", "Arrow");
 			tutorial.transform.FindChild("Arrow").gameObject.AddComponent<ArrowDisplacement>();
+			Button(tutorial, "ButtonQuitTutorial", 0.8f, 1.3f, GameObject.Find("GUI").GetComponent<QuitTutorialDialogManager>(), "LaunchQuitTutorialDialog");
 			Add(null, "FacebookButtonManager", 0, 0, 0, typeof(FacebookButtonManager)).GetComponent<FacebookButtonManager>().tryingToConnect =
 				Prefab("TryingToConnect", new Type[0], "DescriptionText");
 		}

@@ -24,6 +24,7 @@ public class TalvovikManager : MonoBehaviour
 	public IEntity entityAttributes;
 	public IEntity entityActions;
 	private bool finished;
+	private static AchievementNotifier achievementNotifier;
 
 	public static TalvovikManager Instance { get; private set; }
 
@@ -53,6 +54,11 @@ public class TalvovikManager : MonoBehaviour
 		attributes = new Attributes<IStat>(entityAttributes);
 		timeAttributes.Update();
 		AchievementSystem.LoadAchievements(EntitySystem.FindEntity(achievementAsset.rootEntity), EntitySystem.FindEntity(achievementAsset.baseStatEntity), achievementAsset.onlyOnce, achievementAsset.progressive);
+		// The pop-up publisher joins once, after the load, so that badges already earned open no pop-up.
+		if (achievementNotifier == null) {
+			achievementNotifier = new AchievementNotifier();
+			AchievementSystem.AddPublisher(achievementNotifier);
+		}
 		attributes["CurrentExp"].PropertyChanged["Value"].OnChange += OnExpChanged;
 		Save();
 	}

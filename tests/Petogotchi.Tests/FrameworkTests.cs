@@ -14,6 +14,7 @@ namespace Petogotchi.Tests
 		public FrameworkTests()
 		{
 			EntitySystem.Clear();
+			ProgressTests.RemoveAchievementNotifier();
 		}
 
 		static IEntity Child(IEntity parent, string name)

@@ -119,10 +119,9 @@ namespace Petogotchi.Tests
 			Assert.False(t.doAction("ActionPlay"));
 			Assert.Equal(new[] { 80, 505 }, new[] { t.attributes["Happiness"].Value, t.attributes["Coins"].Value });
 
-			// Exp for four levels: each pays 100 exp and gives 50 coins; level 5 completes an achievement.
-			t.attributes["CurrentExp"].Value = 430;
-			Assert.Equal(new[] { 5, 80, 505 + 4 * 50 + 200 }, new[] { t.attributes["Level"].Value, t.attributes["CurrentExp"].Value, t.attributes["Coins"].Value });
-			Assert.Equal(1, EntitySystem.FindEntity("Stats/Attributes/Badges/Grown-5").Get<IStat>().Value);
+			// Exp for three levels: each pays 100 exp and gives 50 coins (the level-5 achievement opens its pop-up in MainScene: ProgressTests).
+			t.attributes["CurrentExp"].Value = 330;
+			Assert.Equal(new[] { 4, 30, 505 + 3 * 50 }, new[] { t.attributes["Level"].Value, t.attributes["CurrentExp"].Value, t.attributes["Coins"].Value });
 		}
 	}
 }

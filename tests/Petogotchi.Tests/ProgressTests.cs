@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Petogotchi.Example;
+using Talvovik.EntitySystem;
+using Talvovik.Mechanics;
+using UnityEngine;
+using Xunit;
+
+namespace Petogotchi.Tests
+{
+	/// <summary>Level up, level stats, daily reward, achievements and the tutorial, in the player's scenes.</summary>
+	public class ProgressTests
+	{
+		public ProgressTests()
+		{
+			EntitySystem.Clear();
+		}
+
+		/// <summary>
+		/// Takes the game's pop-up publisher out of the achievement system (the next game start adds it again),
+		/// for tests that complete achievements with no scene.
+		/// </summary>
+		internal static void RemoveAchievementNotifier()
+		{
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+			((List<Talvovik.Achievement.IAchievementPublisher>)typeof(AchievementSystem).GetField("publishers", flags).GetValue(null)).RemoveAll(p => p is AchievementNotifier);
+			typeof(TalvovikManager).GetField("achievementNotifier", flags).SetValue(null, null);
+		}
+
+		/// <summary>Starts the game in the folder; on a first install the tutorial offer is closed unless kept.</summary>
+		static Player Start(string folder, bool keepOffer = false)
+		{
+			Player player = new Player(folder);
+			player.Start();
+			player.Wait(1);
+			if (!keepOffer && PopUp("TUTORIAL") != null)
+			{
+				player.Execute("press PopUpContainer(Clone)/ButtonClose");
+				player.Wait(0.1f);
+			}
+			return player;
+		}
+
+		/// <summary>The open pop-up with that (upper-cased) title, or null.</summary>
+		static Transform PopUp(string title)
+		{
+			foreach (PopUpContainer c in Object.FindObjectsOfType(typeof(PopUpContainer)))
+				if (c.title == title)
+					return c.transform;
+			return null;
+		}
+
+		static string Text(Transform root, string path)
+		{
+			return root.FindChild(path).GetComponent<tk2dTextMesh>().text;
+		}
+
+		static int Stat(string name)
+		{
+			return TalvovikManager.Instance.attributes[name].Value;
+		}
+
+		[Fact]
+		public void ExpFromAnActionRaisesTheLevelAndTheLevelPopUpsShowIt()
+		{
+			Player player = Start(Directory.CreateTempSubdirectory().FullName);
+			TalvovikManager.Instance.attributes["CurrentExp"].Value = 98;
+			int coins = Stat("Coins"), size = Stat("Size");
+			TalvovikManager.Instance.doAction("ActionFeedFood");
+			player.Wait(0.1f);
+			Assert.Equal(new[] { 2, 3, coins + 5 + 50 }, new[] { Stat("Level"), Stat("CurrentExp"), Stat("Coins") });
+			Assert.True(Stat("Size") > size);
+			Assert.Equal(Stat("Size") / 100f, GameObject.Find("Pet").transform.localScale.x, 3);
+			Transform levelUp = PopUp("LEVEL UP!");
+			Assert.Equal("2", Text(levelUp, "PopUp2ContentTypeB(Clone)/LevelText"));
+			Assert.Equal("+ 50", Text(levelUp, "PopUp2ContentTypeB(Clone)/SizeText"));
+			player.Execute("press PopUp2ContentTypeB(Clone)/ButtonOk");
+			player.Wait(0.1f);
+			Assert.Null(PopUp("LEVEL UP!"));
+
+			player.Execute("press LaunchLevelPopUp");
+			Transform stats = PopUp("PETO");
+			Assert.Equal("2", Text(stats, "PopUpContentTypeE(Clone)/LevelText"));
+			Assert.Equal("Experience: 3/100", Text(stats, "PopUpContentTypeE(Clone)/DescriptionText"));
+			Assert.Equal("Size: Baby", Text(stats, "PopUpContentTypeE(Clone)/SizeText"));
+			Assert.Equal("Connect with Facebook", Text(stats, "PopUpContentTypeE(Clone)/facebookText"));
+		}
+
+		[Fact]
+		public void TheFirstStartOfANewDayGivesTheDailyRewardOnce()
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Start(folder).Quit();
+			TimeAttributes time = TalvovikManager.Instance.timeAttributes;
+			time.LastSessionDate.Value--;
+			TalvovikManager.Instance.attributes["CoinsRewardMultiplier"].Value = 2;
+			TalvovikManager.Instance.Save();
+			int coins = Stat("Coins");
+
+			Player player = Start(folder);
+			Transform daily = PopUp("");
+			Assert.Equal("Visits in a row: 2", Text(daily, "PopUp2ContentTypeB(Clone)/DescriptionText"));
+			Assert.Equal("+ 100", Text(daily, "PopUp2ContentTypeB(Clone)/SizeText"));
+			Assert.Equal(coins + 100 + 100, Stat("Coins"));
+			player.Quit();
+
+			// A same-day restart: no reward, no pop-up.
+			Start(folder);
+			Assert.Null(PopUp(""));
+			Assert.Equal(coins + 200, Stat("Coins"));
+		}
+
+		[Fact]
+		public void AnAchievementIsGrantedOnceWithItsPopUpAndListedWithItsProgress()
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Player player = Start(folder);
+			int coins = Stat("Coins");
+			TalvovikManager.Instance.attributes["Level"].Value = 5;
+			player.Wait(0.1f);
+			Assert.Equal(new[] { coins + 200, 50, 1 }, new[] { Stat("Coins"), Stat("CurrentExp"), EntitySystem.FindEntity("Stats/Attributes/Badges/Grown-5").Get<IStat>().Value });
+			Transform popUp = PopUp("ACHIEVEMENT UNLOCKED!");
+			Assert.Equal("Reach level 5", Text(popUp, "PopUp2ContentTypeB(Clone)/NameText"));
+			Assert.Equal("+ 200", Text(popUp, "PopUp2ContentTypeB(Clone)/SizeText"));
+
+			// Earned already: not granted again, in this run or the next.
+			TalvovikManager.Instance.attributes["Level"].Value = 6;
+			Assert.Equal(coins + 200, Stat("Coins"));
+			player.Quit();
+			player = Start(folder);
+			TalvovikManager.Instance.attributes["Level"].Value = 7;
+			Assert.Equal(coins + 200, Stat("Coins"));
+
+			player.Execute("press LaunchAchievementScroller");
+			UIScrollList list = GameObject.Find("GUI/AchievementScroller").GetComponent<UIScrollList>();
+			Transform grown = list.GetItem(0).transform, popular = list.GetItem(1).transform;
+			Assert.Equal(new[] { "Reach level 5", "+ 200", "+ 50", "Get 10 likes" },
+				new[] { Text(grown, "TitleText"), Text(grown, "RewardText"), Text(grown, "ExperienceText"), Text(popular, "TitleText") });
+			tk2dSprite icon = grown.FindChild("SelectableObjectBaseSprite").GetComponent<tk2dSprite>();
+			Assert.Equal(icon.GetSpriteIdByName("AchievementIconBig"), icon.spriteId);
+			player.Execute("tap AchievementScroller 0");
+			Assert.Equal("Your pet reached level 5.", Text(list.GetItem(1).transform, "TitleText"));
+		}
+
+		[Fact]
+		public void TheTutorialOfferedOnAFirstInstallWalksItsStepsAndCanBeQuit()
+		{
+			using GameServerFixture server = new GameServerFixture();
+			Player player = Start(Directory.CreateTempSubdirectory().FullName, true);
+			NetClient.instance.serverURL = server.Url;
+			Assert.Equal("Do you want to see how to take care of your pet?", Text(PopUp("TUTORIAL"), "PopUpContentTypeC(Clone)/DescriptionText"));
+			string[] steps = { "press ButtonTry", "press Kitchen/ButtonShop", "tap StoreScroller 2", "tap StoreScroller 0", "tap StoreScroller 0",
+				"tap StoreScroller 0", "press FittingRoom/ButtonBuy", "press ButtonInventory", "tap InventoryScroller 0", "tap InventoryScroller 0",
+				"tap InventoryScroller 0", "tap InventoryScroller 1", "press ButtonSocial" };
+			string[] advice = { "Open the shop", "Open the shop", "Open the shop", "Open the shop", "Tap a T-shirt", "Buy it", "Open your inventory",
+				"Open your inventory", "Open your inventory", "Open your inventory", "Tap your T-shirt", "Open Social", "Open Social" };
+			for (int i = 0; i < steps.Length; i++)
+			{
+				player.Execute(steps[i]);
+				player.Wait(0.2f);
+				Assert.True(TutorialBehaviour.tutorialActive);
+				Assert.StartsWith(advice[i], Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
+			}
+			// The name is saved on the server stand-in: the last step.
+			player.Execute("type SelectableObjectBaseSprite Rexito");
+			for (int i = 0; i < 100 && TutorialBehaviour.tutorialActive; i++)
+			{
+				Thread.Sleep(20);
+				player.Wait(0.1f);
+			}
+			Assert.False(TutorialBehaviour.tutorialActive);
+			Assert.StartsWith("Well done!", Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
+
+			// Started again from the menu, then quit midway: the dialog asks first.
+			player.Execute("press LaunchTutorial");
+			Assert.True(TutorialBehaviour.tutorialActive);
+			player.Execute("press ButtonQuitTutorial");
+			Assert.Equal("Do you want to leave the tutorial?", Text(PopUp("QUIT TUTORIAL"), "DialogContentTypeA(Clone)/TitleText"));
+			player.Execute("press DialogContentTypeA(Clone)/ButtonYes");
+			player.Wait(0.1f);
+			Assert.False(TutorialBehaviour.tutorialActive);
+			Assert.Null(GameObject.Find("AdviceText(Clone)"));
+			Assert.Null(GameObject.Find("Tutorial/Arrow"));
+		}
+	}
+}
