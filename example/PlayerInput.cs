@@ -26,7 +26,7 @@ namespace Petogotchi.Example
 			Commands.Add("tilt", Tilt);
 		}
 
-		/// <summary>"press|tap &lt;method|name|path&gt;" fires a control; "tap &lt;list&gt; &lt;row&gt;" the item in that row of a UIScrollList.</summary>
+		/// <summary>"press|tap &lt;method|name|path&gt;" fires a control; "tap &lt;list&gt; &lt;row&gt; [child]" the item in that row of a UIScrollList (or its child control).</summary>
 		private void Press(string[] a)
 		{
 			AutoSpriteControlBase control = null;
@@ -36,6 +36,8 @@ namespace Petogotchi.Example
 				int row = int.Parse(a[2]);
 				if (list != null && row >= 0 && row < list.Count)
 					control = list.GetItem(row);
+				if (control != null && a.Length > 3)
+					control = control.transform.FindChild(a[3]) == null ? null : control.transform.FindChild(a[3]).GetComponent<AutoSpriteControlBase>();
 			}
 			else
 			{

@@ -8,7 +8,8 @@ public class PurchaseManager {
 	
 	public enum PurchaseResult {
 		SUCCESSFUL,
-		CANCELLED
+		CANCELLED,
+		FAILED
 	}
 	
 	public static readonly PurchaseManager Instance = new PurchaseManager();
@@ -21,7 +22,7 @@ public class PurchaseManager {
 	public bool Purchase(string productId) {
 		return BillingStore.Purchase(productId, delegate(string id, BillingStore.Result result) {
 			if (purchaseEventHandler != null) {
-				purchaseEventHandler(id, result == BillingStore.Result.SUCCESSFUL ? PurchaseResult.SUCCESSFUL : PurchaseResult.CANCELLED);
+				purchaseEventHandler(id, (PurchaseResult)result);
 			}
 		});
 	}

@@ -1,15 +1,17 @@
-// Stand-in for the platform billing store: products and prices from products.json; a purchase answers CANCELLED (unpaid) unless a test has told it to pay.
+// Stand-in for the platform billing store: products and prices from products.json; a purchase answers CANCELLED (unpaid) unless a test has told it to pay or to fail.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using UnityEngine;
 
 public static class BillingStore
 {
 	public enum Result
 	{
 		SUCCESSFUL,
-		CANCELLED
+		CANCELLED,
+		FAILED
 	}
 
 	private class Product
@@ -19,7 +21,7 @@ public static class BillingStore
 	}
 
 	private static Dictionary<string, Product> products;
-	private static bool pay;
+	private static Result answer = Result.CANCELLED;
 
 	private static Product Find(string productId)
 	{
@@ -48,7 +50,8 @@ public static class BillingStore
 	{
 		if (Find(productId) == null)
 			return false;
-		Result result = pay ? Result.SUCCESSFUL : Result.CANCELLED;
+		Result result = answer;
+		Debug.Log("[billing] purchase " + productId + " for " + GetPrice(productId) + GetCurrencySymbol(productId) + ": " + result);
 		PluginCallbacks.NextFrame(delegate { done(productId, result); });
 		return true;
 	}
@@ -56,6 +59,12 @@ public static class BillingStore
 	/// <summary>For tests only: whether the purchases from now on are paid.</summary>
 	public static void PayNextPurchases(bool paid)
 	{
-		pay = paid;
+		answer = paid ? Result.SUCCESSFUL : Result.CANCELLED;
+	}
+
+	/// <summary>For tests only: the answer to the purchases from now on.</summary>
+	public static void AnswerNextPurchases(Result result)
+	{
+		answer = result;
 	}
 }
