@@ -1,4 +1,6 @@
+using System.IO;
 using Talvovik.EntitySystem;
+using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
@@ -6,10 +8,14 @@ namespace Petogotchi.Tests
 {
 	public class StateMachineTests
 	{
+		static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-statemachine-tests");
+
 		public StateMachineTests()
 		{
 			EntitySystem.Clear();
 			Engine.Reset();
+			Application.persistentDataPath = DataFolder;
+			PlayerPrefs.DeleteAll();
 		}
 
 		/// <summary>The pet's mouth: its still sprite with MouthAnimationManager, and "MouthAnimatedSprite".</summary>
@@ -54,6 +60,39 @@ namespace Petogotchi.Tests
 
 			a.Reset();
 			Assert.Same(MouthStateMachine.IdleHappy, a.CurrentState);
+		}
+
+		[Fact]
+		public void ThePetsMoodsAndStatsDriveItsMachines()
+		{
+			Player player = new Player(DataFolder);
+			player.Start();
+			player.Wait(1);
+
+			// Full of energy, the pet refuses to sleep; it plays the refusal, then rests again.
+			player.Execute("press SetSleepOrWakeUp");
+			Assert.Equal(StateMachinesManager.Moods.EATREFUSE, StateMachinesManager.currentMood);
+			Assert.Same(MouthStateMachine.MouthAnimationRefusing, StateMachinesManager.mouthsm.CurrentState);
+			Assert.True(StateMachinesManager.IsAnyAnimationPlaying());
+			player.Wait(2);
+			Assert.False(StateMachinesManager.IsAnyAnimationPlaying());
+			Assert.Same(MouthStateMachine.IdleHappy, StateMachinesManager.mouthsm.CurrentState);
+
+			TalvovikManager.Instance.attributes["Energy"].Value = 50;
+			player.Execute("press SetSleepOrWakeUp");
+			Assert.Equal(StateMachinesManager.Moods.SLEEP, StateMachinesManager.currentMood);
+			Assert.Same(EyesStateMachine.EyesClosed, StateMachinesManager.eyesm.CurrentState);
+			Assert.Same(ArmsStateMachine.ArmsSleep, StateMachinesManager.armsm.CurrentState);
+			player.Execute("press SetSleepOrWakeUp");
+			Assert.Equal(StateMachinesManager.Moods.HAPPY, StateMachinesManager.currentMood);
+			Assert.Same(EyesStateMachine.Idle, StateMachinesManager.eyesm.CurrentState);
+			Assert.Same(ArmsStateMachine.Idle, StateMachinesManager.armsm.CurrentState);
+
+			TalvovikManager.Instance.attributes["Dirtiness"].Value = 1;
+			Assert.Same(BodyStateMachine.Dirty, StateMachinesManager.petsm.CurrentState);
+			TalvovikManager.Instance.attributes["Food"].Value = 5;
+			Assert.Equal(StateMachinesManager.Moods.HUNGRY, StateMachinesManager.currentMood);
+			Assert.Same(MouthStateMachine.MouthAnimationHungry, StateMachinesManager.mouthsm.CurrentState);
 		}
 	}
 }
