@@ -23,7 +23,7 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void TheTutorialPointsAtEachStepsButtonAndAFailedNamingEndsIt()
+		public void TheTutorialPointsAtEachStepsButtonAndTheNamingEndsIt()
 		{
 			Player player = new Player(DataFolder);
 			player.Start();
@@ -44,14 +44,31 @@ namespace Petogotchi.Tests
 			Vector3 list = GameObject.Find("GUI/StoreScroller").transform.position;
 			Assert.Equal(new Vector3(list.x, list.y + 0.3f, Arrow().z), Arrow());
 
+			player.Execute("tap GUI/StoreScroller 0");
+			Vector3 buy = GameObject.Find("FittingRoom/ButtonBuy").transform.position;
+			Assert.Equal(new Vector3(buy.x, buy.y + 0.25f, Arrow().z), Arrow());
+			player.Execute("press BuyFittedObject");
+			Vector3 social = GameObject.Find("PanelOptions/ButtonSocial").transform.position;
+			Assert.Equal(new Vector3(social.x - 0.25f, social.y, Arrow().z), Arrow());
+
+			// The name saved ends the tutorial, its closing advice left up.
 			SetNamePopUpManager naming = GameObject.Find("GUI").GetComponent<SetNamePopUpManager>();
+			player.Execute("press LaunchSocialScroller");
+			naming.AlreadySaved();
+			player.Wait(0.1f);
+			Assert.False(TutorialBehaviour.tutorialActive);
+			Assert.Null(GameObject.Find("Tutorial/Arrow"));
+			Assert.NotNull(GameObject.Find("AdviceText(Clone)"));
+
+			// A naming that fails ends it too, and closes the advice.
+			player.Execute("press LaunchTutorial");
+			Assert.True(TutorialBehaviour.tutorialActive);
 			naming.LaunchUnblockPopup();
 			naming.Error("ErrorNetwork");
 			player.Wait(0.1f);
 			Assert.False(TutorialBehaviour.tutorialActive);
 			Assert.Null(GameObject.Find("Tutorial/Arrow"));
 			Assert.Null(GameObject.Find("AdviceText(Clone)"));
-			Assert.NotNull(GameObject.Find("Tutorial"));
 		}
 	}
 }
