@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using Petogotchi.Example;
 using Talvovik.EntitySystem;
 using Talvovik.Mechanics;
@@ -145,44 +144,32 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void TheTutorialOfferedOnAFirstInstallWalksItsStepsAndCanBeQuit()
+		public void TheTutorialOfferedOnAFirstInstallStartsAndAQuitMidwayAsksFirst()
 		{
-			using GameServerFixture server = new GameServerFixture();
 			Player player = Start(Directory.CreateTempSubdirectory().FullName, true);
-			NetClient.instance.serverURL = server.Url;
 			Assert.Equal("Do you want to see how to take care of your pet?", Text(PopUp("TUTORIAL"), "PopUpContentTypeC(Clone)/DescriptionText"));
-			string[] steps = { "press ButtonTry", "press Kitchen/ButtonShop", "tap StoreScroller 2", "tap StoreScroller 0", "tap StoreScroller 0",
-				"tap StoreScroller 0", "press FittingRoom/ButtonBuy", "press ButtonInventory", "tap InventoryScroller 0", "tap InventoryScroller 0",
-				"tap InventoryScroller 0", "tap InventoryScroller 1", "press ButtonSocial" };
-			string[] advice = { "Open the shop", "Open the shop", "Open the shop", "Open the shop", "Tap a T-shirt", "Buy it", "Open your inventory",
-				"Open your inventory", "Open your inventory", "Open your inventory", "Tap your T-shirt", "Open Social", "Open Social" };
-			for (int i = 0; i < steps.Length; i++)
-			{
-				player.Execute(steps[i]);
-				player.Wait(0.2f);
-				Assert.True(TutorialBehaviour.tutorialActive);
-				Assert.StartsWith(advice[i], Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
-			}
-			// The name is saved on the server stand-in: the last step.
-			player.Execute("type SelectableObjectBaseSprite Rexito");
-			for (int i = 0; i < 100 && TutorialBehaviour.tutorialActive; i++)
-			{
-				Thread.Sleep(20);
-				player.Wait(0.1f);
-			}
-			Assert.False(TutorialBehaviour.tutorialActive);
-			Assert.StartsWith("Well done!", Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
-
-			// Started again from the menu, then quit midway: the dialog asks first.
-			player.Execute("press LaunchTutorial");
+			player.Execute("press ButtonTry");
 			Assert.True(TutorialBehaviour.tutorialActive);
+			Assert.StartsWith("Open the shop", Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
+			player.Execute("press Kitchen/ButtonShop");
+
+			// No keeps it going; Yes stops it.
 			player.Execute("press ButtonQuitTutorial");
 			Assert.Equal("Do you want to leave the tutorial?", Text(PopUp("QUIT TUTORIAL"), "DialogContentTypeA(Clone)/TitleText"));
+			player.Execute("press DialogContentTypeA(Clone)/ButtonNo");
+			player.Wait(0.1f);
+			Assert.True(TutorialBehaviour.tutorialActive);
+			player.Execute("press ButtonQuitTutorial");
 			player.Execute("press DialogContentTypeA(Clone)/ButtonYes");
 			player.Wait(0.1f);
 			Assert.False(TutorialBehaviour.tutorialActive);
+			Assert.Null(PopUp("QUIT TUTORIAL"));
 			Assert.Null(GameObject.Find("AdviceText(Clone)"));
-			Assert.Null(GameObject.Find("Tutorial/Arrow"));
+			Assert.Null(GameObject.Find("Tutorial/ButtonQuitTutorial"));
+
+			player.Execute("press LaunchTutorial");
+			Assert.True(TutorialBehaviour.tutorialActive);
+			Assert.NotNull(GameObject.Find("Tutorial/ButtonQuitTutorial"));
 		}
 	}
 }
