@@ -22,6 +22,18 @@ namespace Petogotchi.Tests
 			return GameObject.Find("Tutorial/Arrow").transform.position;
 		}
 
+		/// <summary>Taps the row of the list whose data is that (the inventory's rows follow what the pet owns).</summary>
+		static void TapRow(Player player, string list, string data)
+		{
+			UIScrollList l = GameObject.Find(list).GetComponent<UIScrollList>();
+			for (int i = 0; i < l.Count; i++)
+				if (l.GetItem(i).Data.ToString() == data)
+				{
+					player.Execute("tap " + list + " " + i);
+					return;
+				}
+		}
+
 		[Fact]
 		public void TheTutorialPointsAtEachStepsButtonAndTheNamingEndsIt()
 		{
@@ -51,9 +63,8 @@ namespace Petogotchi.Tests
 			Vector3 inventory = GameObject.Find("PanelOptions/ButtonInventory").transform.position;
 			Assert.Equal(new Vector3(inventory.x - 0.25f, inventory.y, Arrow().z), Arrow());
 			player.Execute("press LaunchInventoryScroller");
-			player.Execute("tap GUI/InventoryScroller 0");
-			player.Execute("tap GUI/InventoryScroller 0");
-			player.Execute("tap GUI/InventoryScroller 0");
+			foreach (string section in new[] { "Closet", "Clothes", "TShirts" })
+				TapRow(player, "GUI/InventoryScroller", section);
 			Vector3 items = GameObject.Find("GUI/InventoryScroller").transform.position;
 			Assert.Equal(new Vector3(items.x, items.y + 0.3f, Arrow().z), Arrow());
 			player.Execute("tap GUI/InventoryScroller 1");
