@@ -148,17 +148,18 @@ namespace Petogotchi.Example
 			field.Commit();
 		}
 
-		/// <summary>"slide &lt;slider&gt; &lt;value 0..1&gt;".</summary>
+		/// <summary>"slide &lt;slider&gt; &lt;value 0..1&gt;" (the slider's name may hold spaces).</summary>
 		private void Slide(string[] a)
 		{
-			UISlider slider = Find<UISlider>(a[1]);
+			string name = string.Join(" ", a, 1, a.Length - 2);
+			UISlider slider = Find<UISlider>(name);
 			if (slider == null)
 			{
-				NotFound(a[1]);
+				NotFound(name);
 				return;
 			}
-			Console.WriteLine("[player] slide " + PathOf(slider.transform) + " to " + a[2]);
-			slider.Value = Number(a[2]);
+			Console.WriteLine("[player] slide " + PathOf(slider.transform) + " to " + a[a.Length - 1]);
+			slider.Value = Number(a[a.Length - 1]);
 		}
 
 		/// <summary>"tilt &lt;x&gt; &lt;y&gt;": the device's acceleration.</summary>

@@ -46,24 +46,24 @@ public class FittingRoomManager : MonoBehaviour {
 		public static GameObject[] 				coloreableObjects = new GameObject[3];
 
 		/// <summary>
-		/// These initializers call GameObject.Find on first use of the class, so Scenario, Pet,
-		/// GameMechanics, ButtonScriptManager and GUI must already exist in the scene by then.
+		/// Each use calls GameObject.Find, so they follow a reloaded scene; Scenario, Pet,
+		/// GameMechanics, ButtonScriptManager and GUI must exist in the scene.
 		/// </summary>
-		private static GameObject 				scenarioObject = GameObject.Find("Scenario");
-		public static RoomObjectsManager		romgr = GameObject.Find("Scenario").GetComponent<RoomObjectsManager>();
+		private static GameObject 				scenarioObject => GameObject.Find("Scenario");
+		public static RoomObjectsManager		romgr => GameObject.Find("Scenario").GetComponent<RoomObjectsManager>();
 		public static PetogotchiAttributesManager	attrmgr 
-												= GameObject.Find("Pet").GetComponent<PetogotchiAttributesManager>();
+												=> GameObject.Find("Pet").GetComponent<PetogotchiAttributesManager>();
 		public static EquipmentManager 			equipmgr 
-												= GameObject.Find("Pet").GetComponent<EquipmentManager>();
+												=> GameObject.Find("Pet").GetComponent<EquipmentManager>();
 		
 		private static GameMechanics 			gameMechanics 
-												= GameObject.Find("GameMechanics").GetComponent<GameMechanics>();
+												=> GameObject.Find("GameMechanics").GetComponent<GameMechanics>();
 		
 		private static ButtonScriptManager 	bsm 
-												= GameObject.Find("ButtonScriptManager").GetComponent<ButtonScriptManager>();
+												=> GameObject.Find("ButtonScriptManager").GetComponent<ButtonScriptManager>();
 		
 		private static StoreScrollerManager 	ssm 
-												= GameObject.Find("GUI").GetComponent<StoreScrollerManager>();
+												=> GameObject.Find("GUI").GetComponent<StoreScrollerManager>();
 		
 	void Start () 
 	{

@@ -35,6 +35,24 @@ public class GameMechanics : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The coloured copies bought in the fitting room are kept in the save by their inventory entry,
+	/// which holds their pattern; they come back beside their item in Items.
+	/// </summary>
+	void Awake()
+	{
+		restoreColoredCopy(EntitySystem.FindEntity(inventoryEntity));
+	}
+
+	private void restoreColoredCopy(IEntity owned)
+	{
+		foreach(IEntity child in owned.Childs)
+			restoreColoredCopy(child);
+		string itemPath = "Items" + getEntityPath(owned).Substring(inventoryEntity.Length);
+		if(owned.Contains<IColoredPattern>() && EntitySystem.FindEntity(itemPath) == null)
+			CopyColoredPattern(owned, findOrCreate(itemPath));
+	}
+
+	/// <summary>
 	/// The full path of the entity, from its root: "Items/Closet/Hats".
 	/// </summary>
 	public string getEntityPath(IEntity entity)
@@ -109,6 +127,9 @@ public class GameMechanics : MonoBehaviour
 		IReward reward = storeEntity.Get<IReward>();
 		if(reward != null)
 			RewardSystem.applyReward(reward, findOrCreateStat(clonePathTo(itemEntity, inventoryEntity)));
+		// A coloured copy (named apart from its shop entry) keeps its pattern in the inventory.
+		if(itemEntity.Name != storeEntity.Name)
+			CopyColoredPattern(itemEntity, findOrCreate(clonePathTo(itemEntity, inventoryEntity)));
 		return true;
 	}
 

@@ -171,8 +171,8 @@ public partial class KitchenScrollerManager : ScrollerManager {
 		if(entityTree.Contains("Kitchen/Food")) {
 			robjm.SetFoodActive();
 		}
-		if(entityTree.Contains("Balls")) {
-			robjm.SetBallActive();
+		if(entityTree.Contains("Bathroom/Potions")) {
+			robjm.SetPotionActive();
 		}
 	}
 	

@@ -191,12 +191,16 @@ public class StoreScrollerManager : ScrollerManager
 			else{
 				// getRequirements leaves out the requirements of unlocked entries.
 				bool locked = false;
+				int level = 0;
 				foreach(IEntityComponent req in gameMechanics.getRequirements(entity)){
 					locked |= !RequirementSystem.check((IRequirement)req, EntitySystem.FindEntity(((IRequirement)req).Stat).Get<IStat>());
+					level = ((IRequirement)req).MinValue;
 				}
 				if(locked){
 					newItem = (UIListItem)list.CreateItem(levelObj, string.Empty);
 					newItem.SetValueChangedDelegate(BtnUnlock);
+					newItem.transform.FindChild("LevelText").GetComponent<tk2dTextMesh>().text = level.ToString();
+					newItem.transform.FindChild("LevelText").GetComponent<tk2dTextMesh>().Commit();
 				}
 				else{
 					newItem = (UIListItem)list.CreateItem(itemObj, string.Empty);
