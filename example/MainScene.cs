@@ -36,6 +36,7 @@ namespace Petogotchi.Example
 			tutorial.transform.FindChild("Arrow").gameObject.AddComponent<ArrowDisplacement>();
 			Add(null, "FacebookButtonManager", 0, 0, 0, typeof(FacebookButtonManager)).GetComponent<FacebookButtonManager>().tryingToConnect =
 				Prefab("TryingToConnect", new Type[0], "DescriptionText");
+			Add(null, "ScreenShotCamera", 0, 0, -10, typeof(Camera), typeof(ScreenshotManager)).GetComponent<Camera>().orthographicSize = 1.5f;
 		}
 
 		/// <summary>The pet: its managers, a box to stroke and drop things on, and every part its code and outfit data name.</summary>

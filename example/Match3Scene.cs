@@ -1,4 +1,4 @@
-// The scene "Match-3": the board of gem cells and the end-of-game pop-up.
+// The scene "Match-3": the board of gem cells, the end-of-game pop-up, a rocking and pulsing logo and a burst of sparkles.
 using UnityEngine;
 using static Petogotchi.Example.SceneParts;
 
@@ -18,6 +18,8 @@ namespace Petogotchi.Example
 			for (int i = 0; i < 64; i++)
 				Add(board, "Cell" + i, (i % b.columns - 3.5f) * 0.9f, (3.5f - i / b.columns) * 0.9f, 0, typeof(tk2dSprite));
 			PetoJumpObjects.EndGame(board.GetComponent<EndGamePopUpManager>());
+			Add(null, "Logo", 0, 4.8f, 0, typeof(tk2dSprite), typeof(ResizingDisplay), typeof(RockMovementDisplay)).GetComponent<RockMovementDisplay>().degree = 0.2f;
+			Add(null, "Sparkles", 0, 0, -1, typeof(ParticleSystem), typeof(AutoDestroyShuriken));
 		}
 	}
 }
