@@ -162,6 +162,20 @@ namespace Petogotchi.Tests
 			player.Wait(2);
 			Assert.Null(GameObject.Find("CoinsImproval(Clone)"));
 
+			player.Execute("press LaunchTutorial");
+			Transform arrow = GameObject.Find("Tutorial/Arrow").transform;
+			y = arrow.position.y;
+			player.Wait(0.2f);
+			Assert.NotEqual(y, arrow.position.y);
+
+			player = InGame(1);
+			player.Execute("touch 320 480");
+			player.Wait(3);
+			Transform coin = GameObject.Find("Coin(Clone)").transform;
+			Quaternion spin = coin.rotation;
+			player.Wait(0.2f);
+			Assert.NotEqual(spin, coin.rotation);
+
 			player = InGame(0);
 			Transform logo = GameObject.Find("Logo").transform;
 			Quaternion rotation = logo.rotation;
