@@ -94,6 +94,12 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 	void Start () {
 		SetSoundDisplay();
 		SetNotificationDisplay();
+		OnFoodChange(attMgr.food);
+		OnHappinessChange(attMgr.happiness);
+		OnHealthChange(attMgr.health);
+		OnEnergyChange(attMgr.energy);
+		OnLevelChange(attMgr.level);
+		OnCoinsChange(attMgr.coins);
 	}
 	
 	/// <summary>

@@ -29,9 +29,12 @@ public class StateMachinesManager : MonoBehaviour {
 		attMgr.onFoodChange += delegate(int food) { if (!IsAnyAnimationPlaying()) CalculateCurrentState(); };
 		attMgr.onEnergyChange += delegate(int energy) { if (!IsAnyAnimationPlaying()) CalculateCurrentState(); };
 		attMgr.onHappinessChange += delegate(int happiness) { if (!IsAnyAnimationPlaying()) CalculateCurrentState(); };
+		// The droppings on the floor follow the Poo stat (SetShits only adds, and dirties the body).
+		attMgr.onDirtinessChange += delegate(int poo) { GameObject.Find("Scenario").GetComponent<RoomObjectsManager>().SetShits(poo); };
 	}
 
 	void Start() {
+		GameObject.Find("Scenario").GetComponent<RoomObjectsManager>().SetShits(attMgr.dirtiness);
 		OnDirtyBodyChange(attMgr.dirty);
 		CalculateCurrentState();
 	}
