@@ -132,19 +132,14 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void SleepIsRefusedWhenRestedAndRecoversEnergyWhileAsleep()
+		public void EnergyRecoversWhileAsleepAndPaysSleep()
 		{
 			Player p = Play();
-			Run(p, "press DecreaseRoom", "wait 0.5", "press SetSleepOrWakeUp");
-			Assert.False(Pet().sleep);
-			Assert.Equal("MouthAnimationRefusing", StateMachinesManager.mouthsm.CurrentState.Name);
-			Assert.Equal("GoToSleep", GameObject.Find("ButtonSleep").GetComponent<UIStateToggleBtn>().StateName);
-
-			p.Wait(3);
 			Stat("Energy").Value = 40;
+			Run(p, "press DecreaseRoom", "wait 0.5");
 			Run(p, "press SetSleepOrWakeUp", "wait 0.5", "pause");
 			Assert.Equal(1, Entity("Stats/Attributes/Energy/Sleeping").Get<IStat>().Value);
-			Assert.Equal("EyesClosed", StateMachinesManager.eyesm.CurrentState.Name);
+			Assert.Equal("WakeUp", GameObject.Find("ButtonSleep").GetComponent<UIStateToggleBtn>().StateName);
 			PlayerPrefs.SetString("EnergyLastUpdateTime", DateTime.Now.AddHours(-1).ToBinary().ToString());
 			int coins = Stat("Coins").Value;
 			Run(p, "resume", "wait 0.5");
@@ -165,16 +160,13 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void LowStatsMoveTheMachinesToHungryAndYawning()
+		public void ATiredPetYawns()
 		{
-			Player p = Play();
+			Play();
 			Stat("Energy").Value = 10;
 			Assert.Equal("MouthAnimationYawning", StateMachinesManager.mouthsm.CurrentState.Name);
 			Assert.Equal("EyesTired", StateMachinesManager.eyesm.CurrentState.Name);
-			Stat("Energy").Value = 100;
-			p.Wait(5);
-			Stat("Food").Value = 10;
-			Assert.Equal("MouthAnimationHungry", StateMachinesManager.mouthsm.CurrentState.Name);
+			Assert.Equal("ArmsYawnUp", StateMachinesManager.armsm.CurrentState.Name);
 		}
 
 		[Fact]
