@@ -93,13 +93,17 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void APotionDroppedOnThePetInTheBathroomRaisesHealth()
+		public void PotionsDroppedOnThePetRaiseHealthUntilNoneIsLeft()
 		{
 			Player p = Play();
 			Stat("Health").Value = 50;
 			Run(p, "press DecreaseRoom", "press DecreaseRoom", "wait 0.5", "drag InteractuablePotion Pet", "wait 3");
 			Assert.Equal(80, Stat("Health").Value);
 			Assert.Equal(1, Entity("Stats/Inventory/Bathroom/Potions/Potion1").Get<IStat>().Value);
+			Run(p, "drag InteractuablePotion Pet", "wait 3");
+			Assert.Equal(100, Stat("Health").Value);
+			Assert.Null(Entity("Stats/Inventory/Bathroom/Potions/Potion1"));
+			Assert.Null(GameObject.Find("InteractuablePotion"));
 		}
 
 		[Fact]
