@@ -168,7 +168,7 @@ public class LoaderSystem
 
 	/// <summary>
 	/// An entity named like one already at the same place (a root, or a child of root) is merged:
-	/// its components are replaced or added and its children merged the same way.
+	/// its components' values are set (a component of another class is replaced) and its children merged the same way.
 	/// </summary>
 	public IEntity LoadSingleEntity(IDictionary<string, object> data, IEntity root)
 	{
@@ -181,12 +181,19 @@ public class LoaderSystem
 		object value;
 		if (data.TryGetValue("components", out value)) {
 			foreach (KeyValuePair<string, object> component in (IDictionary<string, object>)value) {
-				IEntityComponent instance = (IEntityComponent)Activator.CreateInstance(implementations[component.Key]);
+				// A component of the same class keeps its listeners: only its values are set.
+				IEntityComponent instance = entity.Contains(component.Key) ? entity.Get(component.Key) : null;
+				bool keep = instance != null && instance.GetType() == implementations[component.Key];
+				if (!keep) {
+					instance = (IEntityComponent)Activator.CreateInstance(implementations[component.Key]);
+				}
 				foreach (KeyValuePair<string, object> property in (IDictionary<string, object>)component.Value) {
 					instance[property.Key] = property.Value;
 				}
-				entity.Remove(component.Key);
-				entity.Add(types[component.Key], instance);
+				if (!keep) {
+					entity.Remove(component.Key);
+					entity.Add(types[component.Key], instance);
+				}
 			}
 		}
 		if (data.TryGetValue("children", out value)) {

@@ -57,8 +57,15 @@ static class GameServer
 				+ " -> " + (answer.Length > 100 ? answer.Substring(0, 100) + "..." : answer));
 			byte[] body = Encoding.UTF8.GetBytes(answer);
 			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
+			// A game that quits before reading its answer leaves a broken pipe: the server goes on.
+			try
+			{
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+			catch (HttpListenerException)
+			{
+			}
 		}
 	}
 

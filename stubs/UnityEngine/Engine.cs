@@ -103,6 +103,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Frame()
 		{
+			WWW.AwaitAnswers(frameStep);
 			Time.Advance(frameStep);
 			foreach (MonoBehaviour b in Behaviours(true))
 				if (b.on && !b.started)

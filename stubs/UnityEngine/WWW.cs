@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -51,6 +52,9 @@ namespace UnityEngine
 	{
 		private static readonly HttpClient client = new HttpClient();
 
+		/// <summary>Requests not answered yet.</summary>
+		private static int inFlight;
+
 		private volatile bool done;
 		private string failure;
 		private byte[] body = new byte[0];
@@ -61,6 +65,7 @@ namespace UnityEngine
 		{
 			this.url = url;
 			HttpContent content = form.Content();
+			Interlocked.Increment(ref inFlight);
 			Task.Run(() => Post(content));
 		}
 
@@ -80,6 +85,15 @@ namespace UnityEngine
 				failure = e.Message;
 			}
 			done = true;
+			Interlocked.Decrement(ref inFlight);
+		}
+
+		/// <summary>While requests are in flight a frame lasts its real time (at most that many seconds), as on a device.</summary>
+		internal static void AwaitAnswers(float seconds)
+		{
+			DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+			while (inFlight > 0 && DateTime.UtcNow < end)
+				Thread.Sleep(1);
 		}
 
 		public bool isDone { get { return done; } }
