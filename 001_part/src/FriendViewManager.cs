@@ -92,6 +92,7 @@ public class FriendViewManager : MonoBehaviour {
 	
 	public void RestorePetogotchi(){
 		SubUpperPanel.SetActiveRecursively(true);
+		attrMgr.ChangeSize(attrMgr.sizeEntity.Get<Talvovik.Mechanics.IStat>().Value);
 		friendView = false;
 		eqMgr.LoadEquipment();
 		smm.CalculateCurrentState();		

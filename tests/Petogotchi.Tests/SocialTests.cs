@@ -125,6 +125,7 @@ namespace Petogotchi.Tests
 			player.Wait(1);
 			Assert.Equal("[player] not found: VotedFriendRoom", Said(player, "press VotedFriendRoom"));
 			player.Execute("press CloseFriendRoom");
+			Assert.Equal(0.62f, GameObject.Find("Pet").transform.localScale.x, 3);
 			player.Execute("press LaunchSocialScroller");
 			player.Execute("tap SocialScroller 3");
 			player.Wait(1);
