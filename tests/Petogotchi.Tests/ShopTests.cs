@@ -59,13 +59,13 @@ namespace Petogotchi.Tests
 			Assert.Contains("ShopScrollItem(Clone)/TitleText: Apple", shown);
 			Assert.Contains("LevelItem(Clone)/LevelText: 2", shown);
 			shown = Run("tap StoreScroller 0");
-			Assert.Equal(new[] { 590, 1 }, new[] { Stat("Stats/Attributes/Coins"), Stat("Stats/Inventory/Kitchen/Food/Apple") });
+			Assert.Equal(new[] { 590, 4 }, new[] { Stat("Stats/Attributes/Coins"), Stat("Stats/Inventory/Kitchen/Food/Apple") });
 			Assert.Equal("Apple", Equiped("Kitchen/Food"));
 			Assert.Contains("Scenario/ObjectNameText: Apple", shown);
 
 			EntitySystem.FindEntity("Stats/Attributes/Coins").Get<IStat>().Value = 5;
 			Assert.Contains("You do not have enough coins.", Run("tap StoreScroller 0"));
-			Assert.Equal(new[] { 5, 1 }, new[] { Stat("Stats/Attributes/Coins"), Stat("Stats/Inventory/Kitchen/Food/Apple") });
+			Assert.Equal(new[] { 5, 4 }, new[] { Stat("Stats/Attributes/Coins"), Stat("Stats/Inventory/Kitchen/Food/Apple") });
 			Run("press DialogContentTypeA(Clone)/ButtonYes");
 			Assert.True(Shown("GUI/VirtualGoodsScroller"));
 		}

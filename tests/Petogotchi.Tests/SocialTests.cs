@@ -131,6 +131,7 @@ namespace Petogotchi.Tests
 			player.Wait(1);
 			Assert.True(FriendViewManager.friendView);
 			Assert.NotEqual("fanofpets", Text("FriendRoom/PriceText"));
+			player.Execute("press CloseFriendRoom");
 			player.Quit();
 
 			// The liked player's next session pays 100 coins a like and says so.
