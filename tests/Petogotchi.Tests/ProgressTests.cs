@@ -15,6 +15,7 @@ namespace Petogotchi.Tests
 		public ProgressTests()
 		{
 			EntitySystem.Clear();
+			FriendViewManager.friendView = false;
 		}
 
 		/// <summary>
@@ -54,6 +55,15 @@ namespace Petogotchi.Tests
 		static string Text(Transform root, string path)
 		{
 			return root.FindChild(path).GetComponent<tk2dTextMesh>().text;
+		}
+
+		/// <summary>The row of the list whose data is that (the list holds every badge reported in the process).</summary>
+		static int Row(UIScrollList list, string data)
+		{
+			for (int i = 0; i < list.Count; i++)
+				if (list.GetItem(i).Data.ToString() == data)
+					return i;
+			return -1;
 		}
 
 		static int Stat(string name)
@@ -134,13 +144,14 @@ namespace Petogotchi.Tests
 
 			player.Execute("press LaunchAchievementScroller");
 			UIScrollList list = GameObject.Find("GUI/AchievementScroller").GetComponent<UIScrollList>();
-			Transform grown = list.GetItem(0).transform, popular = list.GetItem(1).transform;
+			int row = Row(list, "Grown-5");
+			Transform grown = list.GetItem(row).transform, popular = list.GetItem(Row(list, "Popular-10")).transform;
 			Assert.Equal(new[] { "Reach level 5", "+ 200", "+ 50", "Get 10 likes" },
 				new[] { Text(grown, "TitleText"), Text(grown, "RewardText"), Text(grown, "ExperienceText"), Text(popular, "TitleText") });
 			tk2dSprite icon = grown.FindChild("SelectableObjectBaseSprite").GetComponent<tk2dSprite>();
 			Assert.Equal(icon.GetSpriteIdByName("AchievementIconBig"), icon.spriteId);
-			player.Execute("tap AchievementScroller 0");
-			Assert.Equal("Your pet reached level 5.", Text(list.GetItem(1).transform, "TitleText"));
+			player.Execute("tap AchievementScroller " + row);
+			Assert.Equal("Your pet reached level 5.", Text(list.GetItem(row + 1).transform, "TitleText"));
 		}
 
 		[Fact]
