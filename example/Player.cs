@@ -72,7 +72,8 @@ namespace Petogotchi.Example
 		/// <summary>Runs one command line.</summary>
 		public void Execute(string line)
 		{
-			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			// A '#' starts a comment, as in the README's sessions.
+			string[] words = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			Action<string[]> command;
 			if (words.Length == 0)
 				return;
