@@ -11,17 +11,6 @@ namespace Petogotchi.Tests
 {
 	public class MechanicsTests
 	{
-		static readonly Dictionary<string, Type[]> Components = new Dictionary<string, Type[]> {
-			{ "IStat", new[] { typeof(IStat), typeof(BaseStat) } },
-			{ "IRequirement", new[] { typeof(IRequirement), typeof(BaseRequirement) } },
-			{ "IReward", new[] { typeof(IReward), typeof(BaseReward) } },
-			{ "IConsumable", new[] { typeof(IConsumable), typeof(BaseConsumable) } },
-			{ "IDescription", new[] { typeof(IDescription), typeof(Description) } },
-			{ "IPattern", new[] { typeof(IPattern), typeof(Pattern) } },
-			{ "IColoredPattern", new[] { typeof(IColoredPattern), typeof(ColoredPattern) } },
-			{ "IPurchaseable", new[] { typeof(IPurchaseable), typeof(Purchaseable) } },
-		};
-
 		readonly GameMechanics gm;
 		readonly IStat coins;
 
@@ -31,31 +20,16 @@ namespace Petogotchi.Tests
 			string dir = AppContext.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "001_part")))
 				dir = Path.GetDirectoryName(dir);
+			LoaderSystem loader = new LoaderSystem(Array.ConvertAll(new[] { "IStat:BaseStat", "IRequirement:BaseRequirement", "IReward:BaseReward",
+				"IConsumable:BaseConsumable", "IDescription:Description", "IPattern:Pattern", "IColoredPattern:ColoredPattern", "IPurchaseable:Purchaseable" },
+				d => new ComponentDescriptor { interfaceName = d.Split(':')[0], implementationName = d.Split(':')[1] }));
 			foreach (string file in new[] { "Items", "Store", "PurchaseableItems" })
-				foreach (IDictionary<string, object> root in (IEnumerable)JsonFx.Json.JsonReader.Deserialize(File.ReadAllText(Path.Combine(dir, "001_part/Resources/Data", file + ".json"))))
-					Load(root, null);
+				loader.LoadMultipleEntity((IDictionary<string, object>[])JsonFx.Json.JsonReader.Deserialize(File.ReadAllText(Path.Combine(dir, "001_part/Resources/Data", file + ".json"))), null);
 			IEntity attributes = EntitySystem.CreateEntity("Attributes");
 			attributes.Parent = EntitySystem.FindEntity("Stats");
 			coins = Stat(attributes, "Coins", 1000);
 			Stat(attributes, "Level", 1);
 			gm = new GameObject("GameMechanics").AddComponent<GameMechanics>();
-		}
-
-		static void Load(IDictionary<string, object> data, IEntity parent)
-		{
-			IEntity e = EntitySystem.CreateEntity((string)data["name"]);
-			e.Parent = parent;
-			if (data.ContainsKey("components"))
-				foreach (KeyValuePair<string, object> c in (IDictionary<string, object>)data["components"])
-				{
-					EntityComponent component = (EntityComponent)Activator.CreateInstance(Components[c.Key][1]);
-					foreach (KeyValuePair<string, object> p in (IDictionary<string, object>)c.Value)
-						component[p.Key] = p.Value;
-					e.Add(Components[c.Key][0], component);
-				}
-			if (data.ContainsKey("children"))
-				foreach (IDictionary<string, object> child in (IEnumerable)data["children"])
-					Load(child, e);
 		}
 
 		static IStat Stat(IEntity parent, string name, int value)
