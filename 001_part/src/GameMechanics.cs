@@ -22,14 +22,11 @@ public class GameMechanics : MonoBehaviour
 	/// </summary>
 	public static int FindRewardValueByStat(IEntity rewardContainer, string stat)
 	{
-		if(rewardContainer != null)
+		foreach(IEntity rewardEntity in rewardContainer.FindChild<IReward>())
 		{
-			foreach(IEntity rewardEntity in rewardContainer.FindChild<IReward>())
-			{
-				IReward reward = rewardEntity.Get<IReward>();
-				if(reward.Stat.Substring(reward.Stat.LastIndexOf('/') + 1) == stat)
-					return reward.Value;
-			}
+			IReward reward = rewardEntity.Get<IReward>();
+			if(reward.Stat.Substring(reward.Stat.LastIndexOf('/') + 1) == stat)
+				return reward.Value;
 		}
 		return 0;
 	}

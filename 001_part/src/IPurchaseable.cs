@@ -1,10 +1,9 @@
 using Talvovik.EntitySystem;
 
 /// <summary>
-/// An item sold for real money: the store's product id and the price shown.
+/// An item sold for real money: its store product id.
 /// </summary>
 public interface IPurchaseable : IEntityComponent
 {
     string ProductID { get; set; }
-    string Price { get; set; }
 }

@@ -145,7 +145,6 @@ namespace Petogotchi.Tests
 			}
 			Assert.Equal(10, GameMechanics.FindRewardValueByStat(action, "Coins"));
 			Assert.Equal(0, GameMechanics.FindRewardValueByStat(action, "Level"));
-			Assert.Equal(0, GameMechanics.FindRewardValueByStat(null, "Coins"));
 		}
 	}
 }

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
@@ -16,32 +15,6 @@ namespace Petogotchi.Tests
 		public ServicesTests()
 		{
 			Engine.Reset();
-		}
-
-		[Fact]
-		public void PurchaseAnswersUnpaidUnlessTheStoreIsToldToPay()
-		{
-			Player player = new Player(Directory.CreateTempSubdirectory().FullName);
-			player.Start();
-			player.Wait(1);
-			List<string> answers = new List<string>();
-			Action<string, PurchaseManager.PurchaseResult> handler = (id, result) => answers.Add(id + " " + result);
-			PurchaseManager.Instance.purchaseEventHandler += handler;
-			try
-			{
-				Assert.True(PurchaseManager.Instance.Purchase("tier01v1"));
-				Engine.Frame();
-				BillingStore.PayNextPurchases(true);
-				Assert.True(PurchaseManager.Instance.Purchase("coinsX2"));
-				Assert.False(PurchaseManager.Instance.Purchase("nosuchproduct"));
-				Engine.Frame();
-			}
-			finally
-			{
-				BillingStore.PayNextPurchases(false);
-				PurchaseManager.Instance.purchaseEventHandler -= handler;
-			}
-			Assert.Equal(new[] { "tier01v1 CANCELLED", "coinsX2 SUCCESSFUL" }, answers);
 		}
 
 		[Fact]

@@ -8,7 +8,6 @@ namespace Talvovik.EntitySystem
 	/// </summary>
 	public interface IEntity
 	{
-		event EventHandler<ParentChangedEventArgs> ParentChanged;
 		event EventHandler<ChildChangedEventArgs> ChildsChanged;
 		event EventHandler<ComponentChangedEventArgs> ComponentChanged;
 
@@ -20,21 +19,15 @@ namespace Talvovik.EntitySystem
 		IEntity GetChild(int index);
 		IEntity FindChild(String name);
 		ICollection<IEntity> FindChild<T>() where T : IEntityComponent;
-		bool IsChildOf(IEntity parent);
 		void Atach(IEntity child);
 		void Deatach(IEntity child);
-		void DeatachChildren();
 
-		IEntityComponent[] Components { get; }
 		String[] ComponentsTypes { get; }
-		T Add<T>() where T : IEntityComponent, new();
 		T Add<T>(T component) where T : IEntityComponent;
 		IEntityComponent Add(Type t, IEntityComponent component);
 		bool Contains<T>() where T : IEntityComponent;
 		bool Contains(String type);
-		bool Contains(Type type);
 		T Get<T>() where T : IEntityComponent;
-		IEntityComponent Get(Type type);
 		IEntityComponent Get(String type);
 		bool Remove<T>() where T : IEntityComponent;
 		bool Remove(Type type);

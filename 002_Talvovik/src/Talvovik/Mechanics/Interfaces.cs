@@ -41,8 +41,6 @@ namespace Talvovik.Mechanics
 		string Stat { get; set; }
 		RewardType RewardType { get; set; }
 		int Value { get; set; }
-		int MaxValue { get; set; }
-		float Chance { get; set; }
 	}
 
 	/// <summary>
