@@ -25,8 +25,6 @@ namespace UnityEngine
 		/// <summary>The device's acceleration; set by the player.</summary>
 		public static Vector3 acceleration { get; set; }
 
-		public static bool GetMouseButton(int button) { return mouse[button]; }
-
 		public static bool GetMouseButtonDown(int button) { return mouse[button] && !mouseBefore[button]; }
 
 		public static bool GetMouseButtonUp(int button) { return !mouse[button] && mouseBefore[button]; }

@@ -196,19 +196,6 @@ namespace UnityEngine
 					result.Add(c);
 			return result.ToArray();
 		}
-
-		/// <summary>Calls the method of that name on every MonoBehaviour of an active object.</summary>
-		public void SendMessage(string methodName, object value = null)
-		{
-			if (!activeInHierarchy)
-				return;
-			bool received = false;
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && Engine.Send((MonoBehaviour)c, methodName, value))
-					received = true;
-			if (!received)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
 	}
 
 	public partial class Component : Object
@@ -227,11 +214,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			return gameObject.GetComponent(type);
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			gameObject.SendMessage(methodName, value);
 		}
 	}
 
@@ -335,18 +317,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
 			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 local)

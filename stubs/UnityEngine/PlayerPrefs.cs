@@ -49,19 +49,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static int GetInt(string key, int defaultValue)
-		{
-			int v;
-			return int.TryParse(GetString(key, null), out v) ? v : defaultValue;
-		}
-
-		public static int GetInt(string key) { return GetInt(key, 0); }
-
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 
 		public static void DeleteAll() { Values.Clear(); Save(); }
 

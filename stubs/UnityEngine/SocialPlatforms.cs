@@ -12,7 +12,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 	}
 }
 
@@ -28,8 +27,6 @@ namespace UnityEngine
 			{
 				callback(false);
 			}
-
-			public bool authenticated { get { return false; } }
 		}
 
 		private static readonly ILocalUser user = new LocalUser();

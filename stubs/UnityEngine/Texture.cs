@@ -66,8 +66,6 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
 
-		public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
-
 		public Color[] GetPixels(int miplevel) { return (Color[])pixels.Clone(); }
 
 		public void SetPixels(Color[] colors, int miplevel) { Array.Copy(colors, pixels, pixels.Length); }
