@@ -18,10 +18,6 @@ namespace Petogotchi.Example
 			cam.GetComponent<Camera>().orthographicSize = 1.5f;
 			Add(null, "GameSpritesManager", 0, 0, 0, typeof(GameSpritesManager));
 			Add(null, "GameMechanics", 0, 0, 0, typeof(GameMechanics));
-			NetClient net = Add(null, "NetClient", 0, 0, 0, typeof(RequestManager), typeof(NetClient)).GetComponent<NetClient>();
-			net.talvovik = GameObject.Find("Talvovik").GetComponent<TalvovikManager>();
-			// The Inspector's server address, else the code's default.
-			net.serverURL = Environment.GetEnvironmentVariable("PETOGOTCHI_SERVER_URL") ?? net.serverURL;
 			ButtonScriptManager bsm = Add(null, "ButtonScriptManager", 0, 0, 0, typeof(ButtonScriptManager)).GetComponent<ButtonScriptManager>();
 			bsm.adviceObjectPrefab = Prefab("AdviceText", new Type[0], "DescriptionText");
 

@@ -10,7 +10,12 @@ namespace Petogotchi.Example
 		/// <summary>Build index 0: loads the data, then goes on to MainScene.</summary>
 		public static void Loader()
 		{
-			Talvovik();
+			TalvovikManager talvovik = Talvovik().GetComponent<TalvovikManager>();
+			// NetClient's Inspector reference to Talvovik holds only in Talvovik's own scene; it is kept from here on.
+			NetClient net = new GameObject("NetClient").AddComponent<RequestManager>().gameObject.AddComponent<NetClient>();
+			net.talvovik = talvovik;
+			// The Inspector's server address, else the code's default.
+			net.serverURL = Environment.GetEnvironmentVariable("PETOGOTCHI_SERVER_URL") ?? net.serverURL;
 			new GameObject("VersionUpdater").AddComponent<VersionUpdater>().Version = "1.0";
 			AdvertisementManager ads = new GameObject("AdvertisementManager").AddComponent<AdvertisementManager>();
 			ads.chartBoostLocations = new List<string> { "SocialScroller", "LikersScroller", "ViewOtherPlayerPetogotchi", "MiniGamesScroller", "LoadingMiniGamesList" };

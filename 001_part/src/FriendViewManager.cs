@@ -93,6 +93,10 @@ public class FriendViewManager : MonoBehaviour {
 	public void RestorePetogotchi(){
 		SubUpperPanel.SetActiveRecursively(true);
 		attrMgr.ChangeSize(attrMgr.sizeEntity.Get<Talvovik.Mechanics.IStat>().Value);
+		attrMgr.ChangeFood(attrMgr.foodEntity.Get<Talvovik.Mechanics.IStat>().Value);
+		attrMgr.ChangeHappiness(attrMgr.happinessEntity.Get<Talvovik.Mechanics.IStat>().Value);
+		attrMgr.ChangeHealth(attrMgr.healthEntity.Get<Talvovik.Mechanics.IStat>().Value);
+		attrMgr.ChangeEnergy(attrMgr.energyEntity.Get<Talvovik.Mechanics.IStat>().Value);
 		friendView = false;
 		eqMgr.LoadEquipment();
 		smm.CalculateCurrentState();		

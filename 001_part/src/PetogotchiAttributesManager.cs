@@ -280,6 +280,7 @@ public class PetogotchiAttributesManager : MonoBehaviour
 
 		sizeEntity = EntitySystem.FindEntity("Stats").FindChild("Attributes").FindChild("Size");
 		size = sizeEntity.Get<IStat>().Value;
+		ChangeSize(size);
 		sizeEntity.Get<IStat>().PropertyChanged["Value"].OnChange += delegate(object sender, EventArgs e) {
 			this.ChangeSize(((IStat)sender).Value);
 		};

@@ -34,7 +34,10 @@ public class StateMachinesManager : MonoBehaviour {
 	}
 
 	void Start() {
-		GameObject.Find("Scenario").GetComponent<RoomObjectsManager>().SetShits(attMgr.dirtiness);
+		// The saved droppings come back with the saved body dirt as it is (SetShits dirties it for a new one).
+		for (int i = 0; i < attMgr.dirtiness; i++) {
+			GameObject.Find("Scenario").GetComponent<RoomObjectsManager>().SetPoo();
+		}
 		OnDirtyBodyChange(attMgr.dirty);
 		CalculateCurrentState();
 	}

@@ -107,21 +107,28 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void PooComesWithTimeTappingItPaysAndTheSpongeCleansTheDirtyPet()
+		public void PooComesWithTimeTheSpongeCleansThePetForGoodAndTappingThePooPays()
 		{
-			Player p = Play(null, "Dirtiness", 5);
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Player p = Play(folder, "Dirtiness", 5);
 			Assert.Equal(1, Stat("Poo").Value);
 			Assert.Equal("Dirty", StateMachinesManager.petsm.CurrentState.Name);
 			int coins = Stat("Coins").Value;
-			Run(p, "tap InteractuablePoo", "wait 0.5");
-			Assert.Equal(0, Stat("Poo").Value);
-			Assert.Equal(coins + 2, Stat("Coins").Value);
-			Assert.Null(GameObject.Find("InteractuablePoo"));
-
 			Run(p, "press IncreaseRoom", "press IncreaseRoom", "wait 0.5", "press StartCleaning", "wait 0.5", "drag InteractuableSponge Pet 2", "wait 1");
 			Assert.Equal(0, Stat("Dirtiness").Value);
-			Assert.Equal(coins + 7, Stat("Coins").Value);
+			Assert.Equal(coins + 5, Stat("Coins").Value);
 			Assert.Equal("Idle", StateMachinesManager.petsm.CurrentState.Name);
+
+			// A restart brings the dropping back and leaves the cleaned pet clean.
+			Run(p, "quit");
+			EntitySystem.Clear();
+			p = Play(folder);
+			Assert.Equal(0, Stat("Dirtiness").Value);
+			Assert.Equal("Idle", StateMachinesManager.petsm.CurrentState.Name);
+			Run(p, "tap InteractuablePoo", "wait 0.5");
+			Assert.Equal(0, Stat("Poo").Value);
+			Assert.Equal(coins + 7, Stat("Coins").Value);
+			Assert.Null(GameObject.Find("InteractuablePoo"));
 		}
 
 		[Fact]

@@ -75,6 +75,7 @@ namespace Petogotchi.Tests
 		public void ExpFromAnActionRaisesTheLevelAndTheLevelPopUpsShowIt()
 		{
 			Player player = Start(Directory.CreateTempSubdirectory().FullName);
+			Assert.Equal(0.62f, GameObject.Find("Pet").transform.localScale.x, 3);
 			TalvovikManager.Instance.attributes["CurrentExp"].Value = 98;
 			int coins = Stat("Coins"), size = Stat("Size");
 			TalvovikManager.Instance.doAction("ActionFeedFood");

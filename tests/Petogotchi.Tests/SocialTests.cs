@@ -126,6 +126,7 @@ namespace Petogotchi.Tests
 			Assert.Equal("[player] not found: VotedFriendRoom", Said(player, "press VotedFriendRoom"));
 			player.Execute("press CloseFriendRoom");
 			Assert.Equal(0.62f, GameObject.Find("Pet").transform.localScale.x, 3);
+			Assert.Equal("80 80 100 100", string.Join(" ", Text("HungerText"), Text("HappinessText"), Text("HealthText"), Text("PowerText")));
 			player.Execute("press LaunchSocialScroller");
 			player.Execute("tap SocialScroller 3");
 			player.Wait(1);
@@ -155,6 +156,29 @@ namespace Petogotchi.Tests
 			try { player.Execute(command); }
 			finally { Console.SetOut(console); }
 			return said.ToString().Trim();
+		}
+
+		/// <summary>Social, then Top: the rows the server's answer lists.</summary>
+		static int TopRows(Player player)
+		{
+			player.Execute("press LaunchSocialScroller");
+			player.Execute("tap SocialScroller 0");
+			player.Wait(1);
+			return GameObject.Find("GUI/SocialScroller").GetComponent<UIScrollList>().Count;
+		}
+
+		[Fact]
+		public void AfterAMinigameTheSocialMenuStillGetsTheServersAnswers()
+		{
+			Player player = NewPlayer(Folder());
+			Register(player, "jumperpet");
+			player.Execute("press LaunchGamesMenu");
+			player.Execute("tap MinigamesScroller 1");
+			player.Wait(0.5f);
+			Application.LoadLevel("MainScene");
+			player.Wait(0.5f);
+			Assert.NotEqual(0, TopRows(player));
+			Assert.Null(GameObject.Find("TryingToConnect(Clone)"));
 		}
 
 		[Fact]
@@ -197,6 +221,7 @@ namespace Petogotchi.Tests
 			Assert.Equal("MainScene", Application.loadedLevelName);
 			Assert.Equal("cloudpet", NetClient.instance.alias.Text);
 			Assert.Equal(777, Stat("Coins"));
+			Assert.NotEqual(0, TopRows(player));
 
 			Environment.SetEnvironmentVariable(FacebookSignIn.UserVariable, null);
 			player = NewPlayer(Folder());

@@ -46,11 +46,11 @@ namespace Petogotchi.Tests
 		public void ANewVersionRunsTheFixesBeforeMainScene()
 		{
 			string save = "[{\"name\": \"Stats\", \"children\": [{\"name\": \"Attributes\", \"children\": [" +
-				"{\"name\": \"Level\", \"components\": {\"IStat\": {\"Value\": 3}}}, {\"name\": \"Size\", \"components\": {\"IStat\": {\"Value\": 50}}}]}]}]";
+				"{\"name\": \"Level\", \"components\": {\"IStat\": {\"Value\": 3}}}, {\"name\": \"Size\", \"components\": {\"IStat\": {\"Value\": 70}}}]}]}]";
 			PlayerPrefs.SetString("Version", "1.0");
 			PlayerPrefs.SetString(TalvovikManager.SAVE_KEY, save);
 			new Player(DataFolder).Start();
-			Assert.Equal(50, TalvovikManager.Instance.attributes["Size"].Value);
+			Assert.Equal(70, TalvovikManager.Instance.attributes["Size"].Value);
 
 			PlayerPrefs.SetString("Version", "0.9");
 			PlayerPrefs.SetString(TalvovikManager.SAVE_KEY, save);
