@@ -20,7 +20,7 @@ public class TutorialBehaviour : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The steps start in the kitchen.
+	/// The steps start in the kitchen, with the food.
 	/// </summary>
 	public void StartTutorial() {
 		tutorialActive = true;
@@ -61,11 +61,13 @@ public class TutorialBehaviour : MonoBehaviour {
 		SetImagesActive(true);
 		GameSpritesManager.ChangeObjectSprite(info.BackImage, transform.FindChild("BackImage").gameObject);
 		GameSpritesManager.ChangeObjectSprite(info.FrontImage, transform.FindChild("FrontImage").gameObject);
-		// The arrow sits at the step's offset from the button, keeping its own depth.
+		// The arrow sits at the step's offset from the button, keeping its own depth; it stays put while the button is not shown.
 		Transform arrow = transform.FindChild("Arrow");
-		Vector3 button = GameObject.Find(info.ButtonName).transform.position;
-		arrow.position = new Vector3(button.x + (float)info.ArrowPositionX, button.y + (float)info.ArrowPositionY, arrow.position.z);
-		arrow.rotation = Quaternion.Euler(0, 0, (float)info.ArrowRotation);
+		GameObject button = GameObject.Find(info.ButtonName);
+		if (button != null) {
+			arrow.position = new Vector3(button.transform.position.x + (float)info.ArrowPositionX, button.transform.position.y + (float)info.ArrowPositionY, arrow.position.z);
+			arrow.rotation = Quaternion.Euler(0, 0, (float)info.ArrowRotation);
+		}
 		bsm.OpenAdvice(TextManager.GetTranslatedText(stepEntity.Name));
 	}
 

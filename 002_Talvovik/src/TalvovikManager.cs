@@ -94,14 +94,27 @@ public class TalvovikManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each level up pays the exp the LevelUp requirement asks for and grants its rewards.
+	/// Each level up pays the exp the LevelUp requirement asks for and grants its rewards. The level
+	/// ups run on a copy of the stats, then each rewarded stat is written once: several levels gained
+	/// together make one Level change.
 	/// </summary>
 	private void OnExpChanged(object sender, EventArgs e)
 	{
 		IEntity levelUp = EntitySystem.FindEntity("Rewards/LevelUp");
+		IEntity copy = new Entity("Attributes");
+		foreach (IEntity stat in entityAttributes.FindChild<IStat>()) {
+			new Entity(stat.Name) { Parent = copy }.Add<IStat>(new BaseStat(stat.Get<IStat>().Value));
+		}
 		ICollection<IRequirement> unmet;
-		while (RequirementSystem.check(levelUp, entityAttributes, out unmet)) {
-			RewardSystem.applyRewards(levelUp, entityAttributes);
+		bool levelledUp = false;
+		while (RequirementSystem.check(levelUp, copy, out unmet)) {
+			RewardSystem.applyRewards(levelUp, copy);
+			levelledUp = true;
+		}
+		foreach (IEntity reward in levelUp.FindChild<IReward>()) {
+			if (levelledUp) {
+				attributes[reward.Get<IReward>().Stat].Value = copy.FindChild(reward.Get<IReward>().Stat).Get<IStat>().Value;
+			}
 		}
 	}
 

@@ -99,6 +99,23 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
+		public void TwoLevelsGainedAtOnceOpenOneLevelUpPopUp()
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Start(folder).Quit();
+			PlayerPrefs.SetString(TalvovikManager.SAVE_KEY, PlayerPrefs.GetString(TalvovikManager.SAVE_KEY)
+				.Replace("{\"name\":\"CurrentExp\",\"components\":{\"IStat\":{\"Value\":0}}", "{\"name\":\"CurrentExp\",\"components\":{\"IStat\":{\"Value\":195}}"));
+			Player player = Start(folder);
+			TalvovikManager.Instance.doAction("ActionFeedFood");
+			player.Wait(0.1f);
+			Assert.Equal(3, Stat("Level"));
+			player.Execute("press PopUp2ContentTypeB(Clone)/ButtonOk");
+			player.Wait(0.1f);
+			Assert.Null(PopUp("LEVEL UP!"));
+			Assert.Equal("3", GameObject.Find("StatsPanel/LevelText").GetComponent<tk2dTextMesh>().text);
+		}
+
+		[Fact]
 		public void TheFirstStartOfANewDayGivesTheDailyRewardOnce()
 		{
 			string folder = Directory.CreateTempSubdirectory().FullName;
@@ -162,7 +179,7 @@ namespace Petogotchi.Tests
 			Assert.Equal("Do you want to see how to take care of your pet?", Text(PopUp("TUTORIAL"), "PopUpContentTypeC(Clone)/DescriptionText"));
 			player.Execute("press ButtonTry");
 			Assert.True(TutorialBehaviour.tutorialActive);
-			Assert.StartsWith("Open the shop", Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
+			Assert.StartsWith("Drag the food", Text(GameObject.Find("AdviceText(Clone)").transform, "DescriptionText"));
 			player.Execute("press Kitchen/ButtonShop");
 
 			// No keeps it going; Yes stops it.

@@ -43,11 +43,17 @@ namespace Petogotchi.Tests
 			player.Execute("press LaunchTutorial");
 			Assert.True(TutorialBehaviour.tutorialActive);
 			Assert.Equal(ScenarioManager.Rooms.Kitchen, ScenarioManager.GetCurrentRoom());
-			Vector3 shop = GameObject.Find("DownIteractuablePanelManager/Kitchen/ButtonShop").transform.position;
-			Assert.Equal(new Vector3(shop.x, shop.y + 0.25f, Arrow().z), Arrow());
+			Vector3 food = GameObject.Find("InteractuableFood").transform.position;
+			Assert.Equal(new Vector3(food.x, food.y + 0.25f, Arrow().z), Arrow());
 			tk2dSprite back = GameObject.Find("Tutorial/BackImage").GetComponent<tk2dSprite>();
 			Assert.Equal(back.GetSpriteIdByName("TutorialShade"), back.spriteId);
 			Assert.NotNull(GameObject.Find("AdviceText(Clone)"));
+
+			// The pet eats one apple, then the shop's step follows.
+			player.Execute("drag InteractuableFood Pet");
+			player.Wait(3);
+			Assert.Equal(2, EntitySystem.FindEntity("Stats/Inventory/Kitchen/Food/Apple").Get<Talvovik.Mechanics.IStat>().Value);
+			Assert.Equal("Open the shop and choose Closet, Clothes, T-shirts.", GameObject.Find("AdviceText(Clone)/DescriptionText").GetComponent<tk2dTextMesh>().text);
 
 			player.Execute("press DownIteractuablePanelManager/Kitchen/ButtonShop");
 			player.Execute("tap GUI/StoreScroller 2");
