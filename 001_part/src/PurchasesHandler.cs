@@ -122,6 +122,7 @@ public class PurchasesHandler : MonoBehaviour
                     inventory = inventory.FindChild(path[i]);
                 }
                 inventory.Atach(someEntity);
+                GameObject.Find("GameMechanics").GetComponent<GameMechanics>().CopyColoredPattern(donatedEntity, someEntity);
                 GameObject.Find("Pet").GetComponent<EquipmentManager>().SaveEquipment(donatedEntity, string.Empty);
                 GameObject.Find("Pet").GetComponent<EquipmentManager>().LoadEquipment();
             }

@@ -1,11 +1,20 @@
 // Stand-in for the Facebook sign-in SDK: signs in the user id named by the environment variable PETOGOTCHI_FACEBOOK_USER, else answers a login error.
 using System;
+using System.IO;
 using Newtonsoft.Json;
 
 public static class FacebookSignIn
 {
 	public const string UserVariable = "PETOGOTCHI_FACEBOOK_USER";
-	private static string userId;
+
+	/// <summary>The session is kept on the device (the data folder) until a login fails.</summary>
+	private static string userId
+	{
+		get { return File.Exists(SessionFile) ? File.ReadAllText(SessionFile) : null; }
+		set { if (value == null) File.Delete(SessionFile); else File.WriteAllText(SessionFile, value); }
+	}
+
+	private static string SessionFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "FacebookSession.txt"); } }
 
 	public static bool IsLoggedIn { get { return userId != null; } }
 

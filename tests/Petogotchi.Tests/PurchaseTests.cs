@@ -13,6 +13,7 @@ namespace Petogotchi.Tests
 	{
 		readonly TextWriter console = Console.Out;
 		readonly StringWriter log = new StringWriter();
+		readonly string folder = Directory.CreateTempSubdirectory().FullName;
 		readonly Player player;
 
 		public PurchaseTests()
@@ -21,7 +22,7 @@ namespace Petogotchi.Tests
 			// Earlier players' PurchasesHandlers stay subscribed to the one PurchaseManager.
 			typeof(PurchaseManager).GetField("purchaseEventHandler", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PurchaseManager.Instance, null);
 			BillingStore.PayNextPurchases(false);
-			player = new Player(Directory.CreateTempSubdirectory().FullName);
+			player = new Player(folder);
 			player.Start();
 			player.Wait(1);
 			Console.SetOut(log);
@@ -99,6 +100,22 @@ namespace Petogotchi.Tests
 			Assert.Equal(0, pending.childCount);
 			Assert.StartsWith("Crown1", EntitySystem.FindEntity("Stats/Inventory/Closet/Hats").GetChild(1).Name);
 			Assert.StartsWith("Crown1", EntitySystem.FindEntity("Stats/Equipment/Closet/Hats").Get<IDescription>().Text);
+
+			// After a restart the paid crown is listed, worn, and equipped again after another hat.
+			player.Quit();
+			Player restarted = new Player(folder);
+			restarted.Start();
+			restarted.Wait(1);
+			foreach (string line in new[] { "press LaunchInventoryScroller", "tap InventoryScroller 0", "tap InventoryScroller 1" })
+				restarted.Execute(line);
+			IEntity worn = EntitySystem.FindEntity("Stats/Equipment/Closet/Hats");
+			string crown = worn.Get<IDescription>().Text;
+			UIScrollList hats = GameObject.Find("InventoryScroller").GetComponent<UIScrollList>();
+			Assert.Equal(new object[] { "Hats0", crown }, new[] { hats.GetItem(0).Data, hats.GetItem(1).Data });
+			restarted.Execute("tap InventoryScroller 0");
+			Assert.Equal("Hats0", worn.Get<IDescription>().Text);
+			restarted.Execute("tap InventoryScroller 1");
+			Assert.Equal(crown, worn.Get<IDescription>().Text);
 		}
 
 		[Fact]

@@ -205,7 +205,8 @@ namespace Petogotchi.Tests
 		public void FacebookLinksThePlayerAndAnotherDeviceGetsItsSaveBack()
 		{
 			Environment.SetEnvironmentVariable(FacebookSignIn.UserVariable, "fb-1001");
-			Player player = NewPlayer(Folder());
+			string linked = Folder();
+			Player player = NewPlayer(linked);
 			Register(player, "cloudpet");
 			TalvovikManager.Instance.attributes["Coins"].Value = 777;
 			player.Execute("press TryFacebookLogin");
@@ -223,14 +224,20 @@ namespace Petogotchi.Tests
 			Assert.Equal(777, Stat("Coins"));
 			Assert.NotEqual(0, TopRows(player));
 
+			// The device keeps its session: a restart still reads connected, another device does not.
 			Environment.SetEnvironmentVariable(FacebookSignIn.UserVariable, null);
+			player = Start(linked);
+			player.Execute("press LaunchLevelPopUp");
+			Assert.Equal("Facebook connected", Text("PopUpContainer(Clone)/PopUpContentTypeE(Clone)/facebookText"));
+			player.Quit();
+
 			player = NewPlayer(Folder());
+			player.Execute("press LaunchLevelPopUp");
+			Assert.Equal("Connect with Facebook", Text("PopUpContainer(Clone)/PopUpContentTypeE(Clone)/facebookText"));
+			player.Execute("key Escape");
 			player.Execute("press TryFacebookLogin");
 			player.Wait(1);
 			Assert.Equal("Could not connect to Facebook.", Text("PopUpContainer(Clone)/DialogContentTypeA(Clone)/TitleText"));
-			player.Execute("key Escape");
-			player.Execute("press LaunchLevelPopUp");
-			Assert.Equal("Connect with Facebook", Text("PopUpContainer(Clone)/PopUpContentTypeE(Clone)/facebookText"));
 		}
 
 		[Fact]
