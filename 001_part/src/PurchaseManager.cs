@@ -8,8 +8,7 @@ public class PurchaseManager {
 	
 	public enum PurchaseResult {
 		SUCCESSFUL,
-		CANCELLED,
-		FAILED
+		CANCELLED
 	}
 	
 	public static readonly PurchaseManager Instance = new PurchaseManager();

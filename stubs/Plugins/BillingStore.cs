@@ -1,4 +1,4 @@
-// Stand-in for the platform billing store: products and prices from products.json; a purchase answers CANCELLED (unpaid) unless a test has told it to pay or to fail.
+// Stand-in for the platform billing store: products and prices from products.json; a purchase answers CANCELLED (unpaid) unless a test has told it to pay.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,8 +10,7 @@ public static class BillingStore
 	public enum Result
 	{
 		SUCCESSFUL,
-		CANCELLED,
-		FAILED
+		CANCELLED
 	}
 
 	private class Product
@@ -60,11 +59,5 @@ public static class BillingStore
 	public static void PayNextPurchases(bool paid)
 	{
 		answer = paid ? Result.SUCCESSFUL : Result.CANCELLED;
-	}
-
-	/// <summary>For tests only: the answer to the purchases from now on.</summary>
-	public static void AnswerNextPurchases(Result result)
-	{
-		answer = result;
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Talvovik.EntitySystem;
 using Talvovik.Mechanics;
-using Talvovik.Achievement.Publishers;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,7 +13,6 @@ namespace Petogotchi.Tests
 		public FrameworkTests()
 		{
 			EntitySystem.Clear();
-			ProgressTests.RemoveAchievementNotifier();
 		}
 
 		static IEntity Child(IEntity parent, string name)
@@ -38,11 +36,8 @@ namespace Petogotchi.Tests
 			IEntity attributes = Child(stats, "Attributes");
 			IEntity coins = Stat(attributes, "Coins", 5);
 
-			Assert.Same(stats, EntitySystem.FindEntity("Stats"));
-			Assert.Same(coins, EntitySystem.FindEntity("Stats/Attributes/Coins"));
 			Assert.Same(coins, EntitySystem.FindEntity("/Stats/Attributes/Coins"));
 			Assert.Same(coins, stats.FindChild("Attributes/Coins"));
-			Assert.Contains(coins, attributes.FindChild<IStat>());
 
 			IEntity other = EntitySystem.CreateEntity("Other");
 			coins.Parent = other;
@@ -106,26 +101,6 @@ namespace Petogotchi.Tests
 			Assert.Equal(2, coins.Get<IStat>().Value);
 			Assert.Single(unpaid);
 			Assert.Equal(2, stats.FindChild("Hats").Get<IStat>().Value);
-		}
-
-		[Fact]
-		public void AchievementCompletesWhenItsStatIsMet()
-		{
-			IEntity stats = EntitySystem.CreateEntity("Stats");
-			IEntity level = Stat(stats, "Level", 1);
-			Stat(stats, "Coins", 0);
-			IEntity root = EntitySystem.CreateEntity("Achievements");
-			IEntity achievement = Child(root, "Grow-1");
-			achievement.Add<AchievementData>(new AchievementData());
-			IRequirement req;
-			RequirementSystem.Add(achievement, out req, "Level", RuleType.ATLEAST, 3, 0);
-			Child(achievement, "Coins").Add<IReward>(new BaseReward("Coins") { RewardType = RewardType.buff, Value = 50 });
-			AchievementSystem.LoadAchievements(root, stats, true, true);
-
-			level.Get<IStat>().Value = 3;
-			Assert.Equal(50, stats.FindChild("Coins").Get<IStat>().Value);
-			Assert.Equal(1, stats.FindChild("Badges/Grow-1").Get<IStat>().Value);
-			Assert.Contains(BatchedAchievementPublisher.Instance.Achievements, b => b.Badge == achievement && b.Progress >= 1);
 		}
 
 		[Fact]

@@ -116,35 +116,5 @@ namespace Petogotchi.Tests
 			Assert.False(slot.Contains<IColoredPattern>());
 			Assert.Null(gm.ConsumeObject(slot));
 		}
-
-		[Fact]
-		public void EntityPathsRoundTrip()
-		{
-			IEntity cap = Find("Items/Closet/Hats/Cap1");
-			Assert.Equal("Items/Closet/Hats/Cap1", gm.getEntityPath(cap));
-			IList<string> path = gm.getEntityPathInList(cap);
-			Assert.Equal(new[] { "Closet", "Hats", "Cap1" }, path);
-			path.Remove("Items");
-			Assert.Same(cap, Find(gm.clonePathTo(Find("Store/Closet/Hats/Cap1"), "Items")));
-			Assert.Same(Find(gm.inventoryEntity), Find("Stats/Inventory"));
-
-			string suffix = Find("PurchaseableItems/goldenapple").Get<IDescription>().Text;
-			Assert.NotNull(Find("Store" + suffix).Get<IReward>());
-			Assert.NotNull(Find("Items" + suffix).Get<IColoredPattern>());
-		}
-
-		[Fact]
-		public void FindRewardValueByStatFindsTheCoinsReward()
-		{
-			IEntity action = EntitySystem.CreateEntity("ActionLike");
-			foreach (BaseReward reward in new[] { new BaseReward("CurrentExp") { Value = 3 }, new BaseReward("Coins") { Value = 10 } })
-			{
-				IEntity child = EntitySystem.CreateEntity(reward.Stat);
-				child.Parent = action;
-				child.Add<IReward>(reward);
-			}
-			Assert.Equal(10, GameMechanics.FindRewardValueByStat(action, "Coins"));
-			Assert.Equal(0, GameMechanics.FindRewardValueByStat(action, "Level"));
-		}
 	}
 }

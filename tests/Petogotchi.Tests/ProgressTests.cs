@@ -18,17 +18,6 @@ namespace Petogotchi.Tests
 			FriendViewManager.friendView = false;
 		}
 
-		/// <summary>
-		/// Takes the game's pop-up publisher out of the achievement system (the next game start adds it again),
-		/// for tests that complete achievements with no scene.
-		/// </summary>
-		internal static void RemoveAchievementNotifier()
-		{
-			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-			((List<Talvovik.Achievement.IAchievementPublisher>)typeof(AchievementSystem).GetField("publishers", flags).GetValue(null)).RemoveAll(p => p is AchievementNotifier);
-			typeof(TalvovikManager).GetField("achievementNotifier", flags).SetValue(null, null);
-		}
-
 		/// <summary>Starts the game in the folder; on a first install the tutorial offer is closed unless kept.</summary>
 		static Player Start(string folder, bool keepOffer = false)
 		{

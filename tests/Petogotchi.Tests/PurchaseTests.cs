@@ -55,10 +55,6 @@ namespace Petogotchi.Tests
 			Assert.Contains("Event business.store.item.cancelled:productid=tier01v1", log.ToString());
 			Assert.Equal(coins, Coins);
 
-			BillingStore.AnswerNextPurchases(BillingStore.Result.FAILED);
-			Run("press LaunchVirtualGoodsPopUp", "tap VirtualGoodsScroller 1 ButtonTry");
-			Assert.Equal(coins, Coins);
-
 			BillingStore.PayNextPurchases(true);
 			Run("press LaunchVirtualGoodsPopUp", "tap VirtualGoodsScroller 1 ButtonTry");
 			Assert.Equal(coins + 10000, Coins);
@@ -87,11 +83,6 @@ namespace Petogotchi.Tests
 			player.Execute(buyCrown[4]);
 			Assert.Equal("crown1", pending.GetChild(0).Name);
 			player.Wait(0.2f);
-			Assert.Equal(0, pending.childCount);
-			Assert.Equal(1, EntitySystem.FindEntity("Stats/Inventory/Closet/Hats").childCount);
-
-			BillingStore.AnswerNextPurchases(BillingStore.Result.FAILED);
-			Run(buyCrown);
 			Assert.Equal(0, pending.childCount);
 			Assert.Equal(1, EntitySystem.FindEntity("Stats/Inventory/Closet/Hats").childCount);
 

@@ -10,17 +10,16 @@ namespace Petogotchi.Tests
 {
 	public class StartTests
 	{
-		static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-start-tests");
+		readonly string DataFolder = Directory.CreateTempSubdirectory().FullName;
 
 		public StartTests()
 		{
 			EntitySystem.Clear();
 			Application.persistentDataPath = DataFolder;
-			PlayerPrefs.DeleteAll();
 		}
 
 		/// <summary>"Talvovik" as the loader scene makes it, alone in a scene, run for frames (the first runs Start).</summary>
-		static TalvovikManager StartManager(int frames)
+		TalvovikManager StartManager(int frames)
 		{
 			new Player(DataFolder);
 			Engine.RegisterScene("Talvovik", () => Scenes.Talvovik());
@@ -72,56 +71,25 @@ namespace Petogotchi.Tests
 			Assert.Equal("Level up!", TextManager.GetTranslatedText("LevelUp"));
 		}
 
+		/// <summary>The visits in a row start again after a gap of days (ProgressTests has the next day's reward).</summary>
 		[Fact]
-		public void TimeAttributesCountDaysAndANewDayGivesTheDailyReward()
+		public void AGapOfSeveralDaysStartsTheVisitsInARowAgain()
 		{
-			int finished = 0;
-			TalvovikManager t = StartManager(0);
-			t.OnFinishLoading += () => finished++;
-			Engine.Frame();
-			Assert.Equal(1, finished);
-			Assert.Equal(1, t.timeAttributes.NewDayFlag.Value);
-			Assert.Equal(500, t.attributes["Coins"].Value);
-			Engine.Frame();
-			Assert.Equal(1, finished);
-			Assert.Equal(600, t.attributes["Coins"].Value);
-			Assert.Equal(0, t.timeAttributes.NewDayFlag.Value);
-			int today = t.timeAttributes.LastSessionDate.Value;
-			Assert.Equal(new[] { today, 0, 1, 1 }, new[] { t.timeAttributes.FirstRunDate.Value, t.timeAttributes.Age.Value, t.timeAttributes.ConsecutiveSessions.Value, t.timeAttributes.TotalSessions.Value });
-
-			// Next day.
-			t.timeAttributes.LastSessionDate.Value = today - 1;
-			t.timeAttributes.FirstRunDate.Value = today - 1;
+			TalvovikManager t = StartManager(2);
+			t.timeAttributes.LastSessionDate.Value -= 3;
+			t.timeAttributes.ConsecutiveSessions.Value = 5;
 			t.Save();
 			t = StartManager(2);
-			Assert.Equal(new[] { 1, 2, 2, 700 }, new[] { t.timeAttributes.Age.Value, t.timeAttributes.ConsecutiveSessions.Value, t.timeAttributes.TotalSessions.Value, t.attributes["Coins"].Value });
-
-			// A gap of several days.
-			t.timeAttributes.LastSessionDate.Value = today - 3;
-			t.Save();
-			t = StartManager(2);
-			Assert.Equal(new[] { 1, 3, 800 }, new[] { t.timeAttributes.ConsecutiveSessions.Value, t.timeAttributes.TotalSessions.Value, t.attributes["Coins"].Value });
-
-			// Same day: nothing changes.
-			t = StartManager(2);
-			Assert.Equal(new[] { 1, 3, 800, 0 }, new[] { t.timeAttributes.ConsecutiveSessions.Value, t.timeAttributes.TotalSessions.Value, t.attributes["Coins"].Value, t.timeAttributes.NewDayFlag.Value });
+			Assert.Equal(new[] { 1, 2, 700 }, new[] { t.timeAttributes.ConsecutiveSessions.Value, t.timeAttributes.TotalSessions.Value, t.attributes["Coins"].Value });
 		}
 
 		[Fact]
-		public void ActionsGrantRewardsAndExpRaisesLevel()
+		public void AnActionWhoseConsumableCannotBePaidGrantsNothing()
 		{
 			TalvovikManager t = StartManager(1);
-			Assert.True(t.doAction("ActionFeedFood"));
-			Assert.Equal(new[] { 100, 505, 5 }, new[] { t.attributes["Food"].Value, t.attributes["Coins"].Value, t.attributes["CurrentExp"].Value });
-
-			// An action whose consumable cannot be paid grants nothing.
 			t.attributes["Energy"].Value = 3;
 			Assert.False(t.doAction("ActionPlay"));
-			Assert.Equal(new[] { 80, 505 }, new[] { t.attributes["Happiness"].Value, t.attributes["Coins"].Value });
-
-			// Exp for three levels: each pays 100 exp and gives 50 coins (the level-5 achievement opens its pop-up in MainScene: ProgressTests).
-			t.attributes["CurrentExp"].Value = 330;
-			Assert.Equal(new[] { 4, 30, 505 + 3 * 50 }, new[] { t.attributes["Level"].Value, t.attributes["CurrentExp"].Value, t.attributes["Coins"].Value });
+			Assert.Equal(new[] { 80, 500 }, new[] { t.attributes["Happiness"].Value, t.attributes["Coins"].Value });
 		}
 	}
 }

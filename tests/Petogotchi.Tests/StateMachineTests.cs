@@ -8,14 +8,13 @@ namespace Petogotchi.Tests
 {
 	public class StateMachineTests
 	{
-		static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-statemachine-tests");
+		readonly string DataFolder = Directory.CreateTempSubdirectory().FullName;
 
 		public StateMachineTests()
 		{
 			EntitySystem.Clear();
 			Engine.Reset();
 			Application.persistentDataPath = DataFolder;
-			PlayerPrefs.DeleteAll();
 		}
 
 		/// <summary>The pet's mouth: its still sprite with MouthAnimationManager, and "MouthAnimatedSprite".</summary>

@@ -8,13 +8,12 @@ namespace Petogotchi.Tests
 {
 	public class TutorialTests
 	{
-		static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-tutorial-tests");
+		readonly string DataFolder = Directory.CreateTempSubdirectory().FullName;
 
 		public TutorialTests()
 		{
 			EntitySystem.Clear();
 			Application.persistentDataPath = DataFolder;
-			PlayerPrefs.DeleteAll();
 		}
 
 		static Vector3 Arrow()
