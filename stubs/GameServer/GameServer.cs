@@ -18,7 +18,6 @@ class Player
 	/// <summary>The players who voted for this one; their count is this player's likes.</summary>
 	public HashSet<string> Voters = new HashSet<string>();
 	public HashSet<string> Claimed = new HashSet<string>();
-	public bool Highlighted;
 }
 
 static class GameServer
@@ -131,8 +130,6 @@ static class GameServer
 			return others.Length == 0 ? ERROR : others[random.Next(others.Length)].Save;
 		case "/top":
 			return Ranks(players.Values);
-		case "/highlight":
-			return Ranks(players.Values.Where(p => p.Highlighted));
 		case "/likers":
 			return Ranks(player == null ? new Player[0] : player.Voters.Select(name => players[name]));
 		case "/vote":
@@ -141,11 +138,6 @@ static class GameServer
 				return ERROR;
 			// A second vote for the same player counts once.
 			votee.Voters.Add(userId);
-			return SUCCESS;
-		case "/highlightPurchase":
-			if (player == null)
-				return ERROR;
-			player.Highlighted = true;
 			return SUCCESS;
 		case "/claim":
 			// Each code pays a player once.

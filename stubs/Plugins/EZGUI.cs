@@ -183,7 +183,6 @@ public class UIListItemContainer : UIListItem
 public class UIScrollList : MonoBehaviour
 {
 	public bool touchScroll = true;
-	public int SelectedIndex = -1;
 	private readonly List<UIListItem> items = new List<UIListItem>();
 
 	public int Count { get { return items.Count; } }
@@ -221,12 +220,10 @@ public class UIScrollList : MonoBehaviour
 	{
 		foreach (UIListItem item in items.ToArray())
 			RemoveItem(item, destroy, false);
-		SelectedIndex = -1;
 	}
 
 	public void SetSelectedItem(int index)
 	{
-		SelectedIndex = index;
 	}
 
 	private void Reindex()
@@ -295,36 +292,27 @@ public class UITextField : AutoSpriteControlBase, IKeyFocusable
 /// <summary>A panel that is brought in or dismissed.</summary>
 public class UIInteractivePanel : MonoBehaviour
 {
-	public bool IsShowing;
-
 	public void BringIn()
 	{
-		IsShowing = true;
 	}
 
 	public void Dismiss()
 	{
-		IsShowing = false;
 	}
 }
 
 /// <summary>A row of panels, one of them in view.</summary>
 public class UIPanelManager : MonoBehaviour
 {
-	public int CurrentPanel;
-
 	public void MoveForward()
 	{
-		CurrentPanel++;
 	}
 
 	public void MoveBack()
 	{
-		CurrentPanel--;
 	}
 
 	public void BringIn(int panel)
 	{
-		CurrentPanel = panel;
 	}
 }

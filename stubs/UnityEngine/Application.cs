@@ -8,8 +8,7 @@ namespace UnityEngine
 	{
 		Catalan,
 		English,
-		Spanish,
-		Unknown
+		Spanish
 	}
 
 	public static partial class Application

@@ -5,8 +5,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface IAchievement
 	{
-		string id { get; set; }
-		double percentCompleted { get; set; }
 	}
 
 	public interface ILocalUser
