@@ -49,21 +49,21 @@ public class FittingRoomManager : MonoBehaviour {
 		/// Each use calls GameObject.Find, so they follow a reloaded scene; Scenario, Pet,
 		/// GameMechanics, ButtonScriptManager and GUI must exist in the scene.
 		/// </summary>
-		private static GameObject 				scenarioObject => GameObject.Find("Scenario");
-		public static RoomObjectsManager		romgr => GameObject.Find("Scenario").GetComponent<RoomObjectsManager>();
+		private static GameObject 				scenarioObject { get { return GameObject.Find("Scenario"); } }
+		public static RoomObjectsManager		romgr { get { return GameObject.Find("Scenario").GetComponent<RoomObjectsManager>(); } }
 		public static PetogotchiAttributesManager	attrmgr 
-												=> GameObject.Find("Pet").GetComponent<PetogotchiAttributesManager>();
+												{ get { return GameObject.Find("Pet").GetComponent<PetogotchiAttributesManager>(); } }
 		public static EquipmentManager 			equipmgr 
-												=> GameObject.Find("Pet").GetComponent<EquipmentManager>();
+												{ get { return GameObject.Find("Pet").GetComponent<EquipmentManager>(); } }
 		
 		private static GameMechanics 			gameMechanics 
-												=> GameObject.Find("GameMechanics").GetComponent<GameMechanics>();
+												{ get { return GameObject.Find("GameMechanics").GetComponent<GameMechanics>(); } }
 		
 		private static ButtonScriptManager 	bsm 
-												=> GameObject.Find("ButtonScriptManager").GetComponent<ButtonScriptManager>();
+												{ get { return GameObject.Find("ButtonScriptManager").GetComponent<ButtonScriptManager>(); } }
 		
 		private static StoreScrollerManager 	ssm 
-												=> GameObject.Find("GUI").GetComponent<StoreScrollerManager>();
+												{ get { return GameObject.Find("GUI").GetComponent<StoreScrollerManager>(); } }
 		
 	void Start () 
 	{
