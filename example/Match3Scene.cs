@@ -12,11 +12,12 @@ namespace Petogotchi.Example
 			GameObject cam = Add(null, "Main Camera", 0, 0, -10, typeof(Camera), typeof(AudioSource));
 			cam.tag = "MainCamera";
 			cam.GetComponent<Camera>().orthographicSize = 6;
-			GameObject board = Add(null, "BoardManager", 0, 0, 0, typeof(Board), typeof(EndGamePopUpManager));
+			GameObject board = Add(null, "BoardManager", 0, 0, 0, typeof(Board), typeof(Game1_Manager), typeof(EndGamePopUpManager));
 			Board b = board.GetComponent<Board>();
 			b.gems = new[] { "GemRed", "GemGreen", "GemBlue", "GemYellow", "GemPurple" };
+			b.roundTime = 60;
 			for (int i = 0; i < 64; i++)
-				Add(board, "Cell" + i, (i % b.columns - 3.5f) * 0.9f, (3.5f - i / b.columns) * 0.9f, 0, typeof(tk2dSprite));
+				Box(Add(board, "Cell" + i, (i % b.columns - 3.5f) * 0.9f, (3.5f - i / b.columns) * 0.9f, 0, typeof(tk2dSprite)), 0.9f, 0.9f);
 			PetoJumpObjects.EndGame(board.GetComponent<EndGamePopUpManager>());
 			Add(null, "Logo", 0, 4.8f, 0, typeof(tk2dSprite), typeof(ResizingDisplay), typeof(RockMovementDisplay)).GetComponent<RockMovementDisplay>().degree = 0.2f;
 			Add(null, "Sparkles", 0, 0, -1, typeof(ParticleSystem), typeof(AutoDestroyShuriken));

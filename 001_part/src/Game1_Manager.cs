@@ -3,8 +3,8 @@ using Talvovik.EntitySystem;
 using Talvovik.Mechanics;
 
 /// <summary>
-/// On "MiniGameManager" in PetoJump, beside the EndGamePopUpManager: the jumping pet's look and the
-/// end of a game.
+/// On "MiniGameManager" in PetoJump and "BoardManager" in Match-3, beside the EndGamePopUpManager: the
+/// jumping pet's look and the end of a game.
 /// </summary>
 public class Game1_Manager : MonoBehaviour {
 

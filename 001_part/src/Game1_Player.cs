@@ -84,6 +84,17 @@ public class Game1_Player : MonoBehaviour {
         {
             MoveUpdate();
             UpdateRay();
+            // A coin within half a unit of the pet is picked up.
+            foreach (SpiningCoin coin in FindObjectsOfType(typeof(SpiningCoin)))
+            {
+                if (Vector3.Distance(coin.transform.position, transform.position) < 0.5f)
+                {
+                    collectedCoins++;
+                    this.GetComponent<AudioSource>().clip = audioCoin;
+                    this.GetComponent<AudioSource>().Play();
+                    Destroy(coin.gameObject);
+                }
+            }
             screen = Camera.main.WorldToScreenPoint(transform.position);
             if (screen.y < -50)
             {

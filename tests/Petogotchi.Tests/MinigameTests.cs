@@ -36,44 +36,25 @@ namespace Petogotchi.Tests
 		}
 
 		[Fact]
-		public void APetoJumpGameOverPaysTheCoinsSavesThemAndOpensTheEndPopUp()
+		public void APetoJumpGameOverPaysTheCoinsPickedAndTheScoreSavesThemAndOpensTheEndPopUp()
 		{
 			Player player = Play("PetoJump");
 			int coins = TalvovikManager.Instance.attributes["Coins"].Value;
 			player.Execute("touch 320 480");
+			Game1_Player jumper = GameObject.Find("Player").GetComponent<Game1_Player>();
+			GameObject coin = (GameObject)Object.Instantiate(jumper.coinsPrefab, jumper.transform.position + new Vector3(0, -0.6f, 0), Quaternion.identity);
+			player.Wait(0.1f);
+			Assert.False(coin);
+			Assert.Equal(jumper.audioCoin, jumper.GetComponent<AudioSource>().clip);
 			player.Wait(60);
 
-			int won = int.Parse(Text("ScoreText")) / 10;
+			Assert.Equal("1", Text("CoinsText"));
+			int won = 1 + int.Parse(Text("ScoreText")) / 10;
 			Assert.True(won > 0);
 			Assert.Equal("+ " + won, Text("PopUpContainer(Clone)/PopUpContentTypeA(Clone)/PriceText"));
 			Assert.Equal(coins + won, TalvovikManager.Instance.attributes["Coins"].Value);
 			new Player(DataFolder).Start();
 			Assert.Equal(coins + won, TalvovikManager.Instance.attributes["Coins"].Value);
-		}
-
-		[Fact]
-		public void AMatch3RoundDealsABoardWithoutLinesAndRetryDealsANewOne()
-		{
-			Player player = Play("Match-3");
-			Board board = GameObject.Find("BoardManager").GetComponent<Board>();
-			int[] first = board.cells;
-			GameObject.Find("BoardManager").GetComponent<EndGamePopUpManager>().LaunchEndGamePopUp(120, 12);
-			player.Execute("tap ButtonRetry");
-			player.Wait(0.1f);
-			Assert.Null(GameObject.Find("PopUpContainer(Clone)"));
-			Assert.NotEqual(first, board.cells);
-
-			foreach (int[] cells in new[] { first, board.cells })
-			{
-				Assert.Equal(64, cells.Length);
-				for (int i = 0; i < 64; i++)
-				{
-					Assert.False(i % 8 >= 2 && cells[i - 1] == cells[i] && cells[i - 2] == cells[i]);
-					Assert.False(i >= 16 && cells[i - 8] == cells[i] && cells[i - 16] == cells[i]);
-				}
-			}
-			tk2dSprite cell = board.transform.GetChild(63).GetComponent<tk2dSprite>();
-			Assert.Equal(cell.GetSpriteIdByName(board.gems[board.cells[63]]), cell.spriteId);
 		}
 
 		static Player Started()
@@ -170,17 +151,41 @@ namespace Petogotchi.Tests
 			Assert.Equal(coins, Coins.Value);
 		}
 
+		/// <summary>Row 3 holds 2 1 1 [0 1] 0 0 2 under columns 3 and 4 of 1 1 and 0 0: swapping Cell27 and Cell28 makes four lines of ten gems.</summary>
 		[Fact]
-		public void Match3OpensFromTheMenuWithItsBoardDealtAndQuitLeaves()
+		public void AMatch3SwapClearsItsLinesAndScoresTheRoundEndsInThePopUpRetryDealsAgainAndQuitKeepsTheCoins()
 		{
 			Player player = InGame(0);
-			Assert.Equal("Match-3", Application.loadedLevelName);
 			Board board = GameObject.Find("BoardManager").GetComponent<Board>();
-			Assert.Equal(64, board.cells.Length);
-			board.GetComponent<EndGamePopUpManager>().LaunchEndGamePopUp(30, 3);
+			int coins = Coins.Value;
+			board.cells = System.Array.ConvertAll("2342342334210234423103422110100234234234423423422342342334234234".ToCharArray(), c => c - '0');
+			int[] dealt = (int[])board.cells.Clone();
+			player.Execute("drag Cell0 Cell1");
+			Assert.Equal(dealt, board.cells);
+			player.Execute("drag Cell27 Cell28");
+			Assert.Equal(new[] { 2, 2, 3, 2, 3, 3, 4, 2 }, board.cells[24..32]);
+			tk2dSprite cell = board.transform.GetChild(25).GetComponent<tk2dSprite>();
+			Assert.Equal(cell.GetSpriteIdByName(board.gems[2]), cell.spriteId);
+
+			player.Wait(60);
+			Assert.Equal("Game over", Text("PopUpContentTypeA(Clone)/TitleText"));
+			Assert.Equal("Score: 10", Text("PopUpContentTypeA(Clone)/DescriptionText"));
+			Assert.Equal("+ 1", Text("PopUpContentTypeA(Clone)/PriceText"));
+			Assert.Equal(coins + 1, Coins.Value);
+			player.Execute("press ButtonRetry");
+			player.Wait(59);
+			Assert.Null(GameObject.Find("PopUpContainer(Clone)"));
+			Assert.NotEqual(dealt, board.cells);
+			for (int i = 0; i < 64; i++)
+			{
+				Assert.False(i % 8 >= 2 && board.cells[i - 1] == board.cells[i] && board.cells[i - 2] == board.cells[i]);
+				Assert.False(i >= 16 && board.cells[i - 8] == board.cells[i] && board.cells[i - 16] == board.cells[i]);
+			}
+			player.Wait(1.5f);
 			player.Execute("press ButtonQuit");
 			player.Wait(0.5f);
 			Assert.Equal("MainScene", Application.loadedLevelName);
+			Assert.Equal(coins + 1, Coins.Value);
 		}
 
 		[Fact]
