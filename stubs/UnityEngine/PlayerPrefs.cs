@@ -51,8 +51,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-		public static void DeleteAll() { Values.Clear(); Save(); }
-
 		public static void Save()
 		{
 			List<string> lines = new List<string>();

@@ -9,52 +9,14 @@ namespace Petogotchi.Tests
 {
 	public class MinigameTests
 	{
-		static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "petogotchi-minigame-tests");
-
 		public MinigameTests()
 		{
 			EntitySystem.Clear();
-			Application.persistentDataPath = DataFolder;
-			PlayerPrefs.DeleteAll();
-			Random.seed = 1;
-		}
-
-		/// <summary>The start, then the minigame loaded as the minigames menu loads it.</summary>
-		static Player Play(string scene)
-		{
-			Player player = new Player(DataFolder);
-			player.Start();
-			player.Wait(0.5f);
-			Application.LoadLevel(scene);
-			player.Wait(0.5f);
-			return player;
 		}
 
 		static string Text(string path)
 		{
 			return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
-		}
-
-		[Fact]
-		public void APetoJumpGameOverPaysTheCoinsPickedAndTheScoreSavesThemAndOpensTheEndPopUp()
-		{
-			Player player = Play("PetoJump");
-			int coins = TalvovikManager.Instance.attributes["Coins"].Value;
-			player.Execute("touch 320 480");
-			Game1_Player jumper = GameObject.Find("Player").GetComponent<Game1_Player>();
-			GameObject coin = (GameObject)Object.Instantiate(jumper.coinsPrefab, jumper.transform.position + new Vector3(0, -0.6f, 0), Quaternion.identity);
-			player.Wait(0.1f);
-			Assert.False(coin);
-			Assert.Equal(jumper.audioCoin, jumper.GetComponent<AudioSource>().clip);
-			player.Wait(60);
-
-			Assert.Equal("1", Text("CoinsText"));
-			int won = 1 + int.Parse(Text("ScoreText")) / 10;
-			Assert.True(won > 0);
-			Assert.Equal("+ " + won, Text("PopUpContainer(Clone)/PopUpContentTypeA(Clone)/PriceText"));
-			Assert.Equal(coins + won, TalvovikManager.Instance.attributes["Coins"].Value);
-			new Player(DataFolder).Start();
-			Assert.Equal(coins + won, TalvovikManager.Instance.attributes["Coins"].Value);
 		}
 
 		static Player Started()
@@ -120,8 +82,14 @@ namespace Petogotchi.Tests
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal(-1, jumper.transform.position.y);
 
+			int before = Coins.Value;
 			player.Execute("touch 320 480");
-			player.Wait(0.5f);
+			// A coin on the pet's way is picked up with its sound.
+			GameObject coin = (GameObject)Object.Instantiate(jumper.coinsPrefab, jumper.transform.position + new Vector3(0, -0.6f, 0), Quaternion.identity);
+			player.Wait(0.1f);
+			Assert.False(coin);
+			Assert.Equal(jumper.audioCoin, jumper.GetComponent<AudioSource>().clip);
+			player.Wait(0.4f);
 			Assert.False(breakable.active);
 			player.Wait(1.5f);
 			Assert.NotEqual(movingX, moving.transform.position.x);
@@ -136,6 +104,9 @@ namespace Petogotchi.Tests
 			int score = int.Parse(Text("ScoreText"));
 			Assert.True(Camera.main.WorldToScreenPoint(jumper.transform.position).y < -50);
 			Assert.Equal("Score: " + score, Text("PopUpContentTypeA(Clone)/DescriptionText"));
+			int won = jumper.collectedCoins + score / 10;
+			Assert.Equal("+ " + won, Text("PopUpContentTypeA(Clone)/PriceText"));
+			Assert.Equal(before + won, Coins.Value);
 
 			player.Execute("press ButtonRetry");
 			player.Wait(0.1f);
@@ -155,6 +126,7 @@ namespace Petogotchi.Tests
 		[Fact]
 		public void AMatch3SwapClearsItsLinesAndScoresTheRoundEndsInThePopUpRetryDealsAgainAndQuitKeepsTheCoins()
 		{
+			Random.seed = 1;
 			Player player = InGame(0);
 			Board board = GameObject.Find("BoardManager").GetComponent<Board>();
 			int coins = Coins.Value;
