@@ -210,57 +210,24 @@ namespace Petogotchi.Example
 				"SelectableObjectBaseSprite", "SelectableObjectContentSprite", "SelectableObjectDecorationSprite",
 				"BasePetogotchiContentSprite", "BasePetogotchiDecorationSprite" };
 
-			NotEnoughCoinsDialogManager noCoins = gui.GetComponent<NotEnoughCoinsDialogManager>();
-			noCoins.dialogContainer = Container();
-			noCoins.dialogContentTypeA = Prefab("DialogContentTypeA", new Type[0], yes);
-			CouldNotConnectDialogManager noConnect = gui.GetComponent<CouldNotConnectDialogManager>();
-			noConnect.dialogContainer = Container();
-			noConnect.dialogContentTypeA = Prefab("DialogContentTypeA", new Type[0], yes);
-			AdvicePurchaseInProgressDialogManager inProgress = gui.GetComponent<AdvicePurchaseInProgressDialogManager>();
-			inProgress.popUpContainer = Container();
-			inProgress.popUpContetTypeA = Prefab("PopUpContentTypeA", new Type[0], yes);
-			QuitDialogManager quit = gui.GetComponent<QuitDialogManager>();
-			quit.dialogContainer = Container();
-			quit.dialogContentTypeA = Prefab("DialogContentTypeA", new Type[0], yesNo);
-			QuitTutorialDialogManager quitTutorial = gui.GetComponent<QuitTutorialDialogManager>();
-			quitTutorial.dialogContainer = Container();
-			quitTutorial.dialogContentTypeA = Prefab("DialogContentTypeA", new Type[0], yesNo);
-			BuyMultiplierPopUpManager multiplier = gui.GetComponent<BuyMultiplierPopUpManager>();
-			multiplier.dialogContainer = Container();
-			multiplier.dialogContentTypeC = Prefab("DialogContentTypeC", new Type[0], "TitleText", "TextYes", "ButtonTry", "Sprite");
-			HelpPopUpManager help = gui.GetComponent<HelpPopUpManager>();
-			help.popUpContainer = Container();
-			help.popUpContetTypeC = Prefab("PopUpContentTypeC", new Type[0], "TitleText", "DescriptionText", "UnblockText", "ButtonTry", "PetogotchiSprite");
-			LevelStatsPopUpManager levelStats = gui.GetComponent<LevelStatsPopUpManager>();
-			levelStats.popUpContainer = Container();
-			levelStats.popUpContetTypeE = Prefab("PopUpContentTypeE", new Type[0], "DescriptionText", "LevelText", "SizeText", "facebookText");
-			StorePopUpManager store = gui.GetComponent<StorePopUpManager>();
-			store.popUpContainer = Container();
-			store.popUpContetTypeA = Prefab("PopUpContentTypeA", new Type[0], unblock);
-			PurchasedObjectPopUpManager purchased = gui.GetComponent<PurchasedObjectPopUpManager>();
-			purchased.popUpContainer = Container();
-			purchased.popUpContetTypeA = Prefab("PopUpContentTypeA", new Type[0], unblock);
-			LevelUpPopUpManager levelUp = gui.GetComponent<LevelUpPopUpManager>();
-			levelUp.popUpContainer2 = Container();
-			levelUp.popUp2ContetTypeB = Prefab("PopUp2ContentTypeB", new Type[0], popUp2);
-			AchievementPopUpManager achievement = gui.GetComponent<AchievementPopUpManager>();
-			achievement.popUpContainer2 = Container();
-			achievement.popUp2ContetTypeB = Prefab("PopUp2ContentTypeB", new Type[0], popUp2);
-			DailyRewardPopUpManager daily = gui.GetComponent<DailyRewardPopUpManager>();
-			daily.popUpContainer2 = Container();
-			daily.popUp2ContetTypeB = Prefab("PopUp2ContentTypeB", new Type[0], popUp2);
-			SetNamePopUpManager setName = gui.GetComponent<SetNamePopUpManager>();
-			setName.popUpContainer = Container();
-			setName.popUpContetTypeB = NameContent();
-			SearchByNamePopUpManager search = gui.GetComponent<SearchByNamePopUpManager>();
-			search.popUpContainer = Container();
-			search.popUpContetTypeB = NameContent();
-		}
-
-		/// <summary>A pop-up frame: its title and close button.</summary>
-		private static PopUpContainer Container()
-		{
-			return Prefab("PopUpContainer", new[] { typeof(PopUpContainer) }, "TitleText", "ButtonClose").GetComponent<PopUpContainer>();
+			PopUp(gui.GetComponent<NotEnoughCoinsDialogManager>(), "dialogContainer", "dialogContentTypeA", Prefab("DialogContentTypeA", new Type[0], yes));
+			PopUp(gui.GetComponent<CouldNotConnectDialogManager>(), "dialogContainer", "dialogContentTypeA", Prefab("DialogContentTypeA", new Type[0], yes));
+			PopUp(gui.GetComponent<AdvicePurchaseInProgressDialogManager>(), "popUpContainer", "popUpContetTypeA", Prefab("PopUpContentTypeA", new Type[0], yes));
+			PopUp(gui.GetComponent<QuitDialogManager>(), "dialogContainer", "dialogContentTypeA", Prefab("DialogContentTypeA", new Type[0], yesNo));
+			PopUp(gui.GetComponent<QuitTutorialDialogManager>(), "dialogContainer", "dialogContentTypeA", Prefab("DialogContentTypeA", new Type[0], yesNo));
+			PopUp(gui.GetComponent<BuyMultiplierPopUpManager>(), "dialogContainer", "dialogContentTypeC",
+				Prefab("DialogContentTypeC", new Type[0], "TitleText", "TextYes", "ButtonTry", "Sprite"));
+			PopUp(gui.GetComponent<HelpPopUpManager>(), "popUpContainer", "popUpContetTypeC",
+				Prefab("PopUpContentTypeC", new Type[0], "TitleText", "DescriptionText", "UnblockText", "ButtonTry", "PetogotchiSprite"));
+			PopUp(gui.GetComponent<LevelStatsPopUpManager>(), "popUpContainer", "popUpContetTypeE",
+				Prefab("PopUpContentTypeE", new Type[0], "DescriptionText", "LevelText", "SizeText", "facebookText"));
+			PopUp(gui.GetComponent<StorePopUpManager>(), "popUpContainer", "popUpContetTypeA", Prefab("PopUpContentTypeA", new Type[0], unblock));
+			PopUp(gui.GetComponent<PurchasedObjectPopUpManager>(), "popUpContainer", "popUpContetTypeA", Prefab("PopUpContentTypeA", new Type[0], unblock));
+			PopUp(gui.GetComponent<LevelUpPopUpManager>(), "popUpContainer2", "popUp2ContetTypeB", Prefab("PopUp2ContentTypeB", new Type[0], popUp2));
+			PopUp(gui.GetComponent<AchievementPopUpManager>(), "popUpContainer2", "popUp2ContetTypeB", Prefab("PopUp2ContentTypeB", new Type[0], popUp2));
+			PopUp(gui.GetComponent<DailyRewardPopUpManager>(), "popUpContainer2", "popUp2ContetTypeB", Prefab("PopUp2ContentTypeB", new Type[0], popUp2));
+			PopUp(gui.GetComponent<SetNamePopUpManager>(), "popUpContainer", "popUpContetTypeB", NameContent());
+			PopUp(gui.GetComponent<SearchByNamePopUpManager>(), "popUpContainer", "popUpContetTypeB", NameContent());
 		}
 
 		/// <summary>The content asking for a name: a text field and its text.</summary>

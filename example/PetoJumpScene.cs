@@ -51,9 +51,8 @@ namespace Petogotchi.Example
 		/// <summary>The end-of-game pop-up's frame and content, with the children its code fills in.</summary>
 		public static void EndGame(EndGamePopUpManager endGame)
 		{
-			endGame.popUpContainer = Prefab("PopUpContainer", new[] { typeof(PopUpContainer) }, "TitleText", "ButtonClose").GetComponent<PopUpContainer>();
-			endGame.popUpContetTypeA = Prefab("PopUpContentTypeA", new Type[0], "TitleText", "PriceText", "DescriptionText", "RetryText", "ButtonRetry",
-				"QuitText", "ButtonQuit");
+			PopUp(endGame, "popUpContainer", "popUpContetTypeA", Prefab("PopUpContentTypeA", new Type[0], "TitleText", "PriceText", "DescriptionText", "RetryText", "ButtonRetry",
+				"QuitText", "ButtonQuit"));
 		}
 	}
 }

@@ -73,6 +73,19 @@ namespace Petogotchi.Example
 			return go;
 		}
 
+		/// <summary>A pop-up frame: its title and close button.</summary>
+		public static PopUpContainer Container()
+		{
+			return Prefab("PopUpContainer", new[] { typeof(PopUpContainer) }, "TitleText", "ButtonClose").GetComponent<PopUpContainer>();
+		}
+
+		/// <summary>A pop-up manager's frame and content prefab, set by field name as the Inspector sets them.</summary>
+		public static void PopUp(MonoBehaviour manager, string containerField, string contentField, GameObject content)
+		{
+			manager.GetType().GetField(containerField).SetValue(manager, Container());
+			manager.GetType().GetField(contentField).SetValue(manager, content);
+		}
+
 		/// <summary>A box the touches and drops hit, of that size in the object's units.</summary>
 		public static void Box(GameObject go, float width, float height)
 		{

@@ -137,23 +137,7 @@ public partial class InventoryScrollerManager : ScrollerManager {
 	public void DisplaySection() {
 		selectedEntity = string.Join("/", entityTree.ToArray());
 		selectedEntityItem = "Items" + selectedEntity.Substring("Stats/Inventory".Length);
-		list.ClearList(true);
-		
-		foreach(IEntity child in EntitySystem.FindEntity(selectedEntity).Childs) {
-			IEntity item = EntitySystem.FindEntity(selectedEntityItem).FindChild(child.Name);
-			if(item.childCount > 0) {
-				newItem = (UIListItem)list.CreateItem(headerObj, string.Empty);
-				newItem.SetValueChangedDelegate(SetSelectedSection);
-			} else {
-				newItem = (UIListItem)list.CreateItem(itemObj, string.Empty);
-				newItem.SetValueChangedDelegate(BtnClickDel);
-				GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, item);
-			}
-			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(child.Name);
-			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
-			newItem.Data = child.Name;
-		}
-		list.SetSelectedItem(0);
+		DisplayOwned(list, selectedEntity, selectedEntityItem, headerObj, itemObj, SetSelectedSection, BtnClickDel);
 	}
 	
 	//-------------------------------------------------

@@ -111,17 +111,7 @@ public partial class KitchenScrollerManager : ScrollerManager {
 	public void DisplaySection() {
 		selectedEntity = string.Join("/", entityTree.ToArray());
 		selectedEntityItem = "Items" + selectedEntity.Substring("Stats/Inventory".Length);
-		list.ClearList(true);
-		
-		foreach(IEntity child in EntitySystem.FindEntity(selectedEntity).Childs) {
-			newItem = (UIListItem)list.CreateItem(itemObj, string.Empty);
-			newItem.SetValueChangedDelegate(BtnClickDel);
-			GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, EntitySystem.FindEntity(selectedEntityItem + "/" + child.Name));
-			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(child.Name);
-			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
-			newItem.Data = child.Name;
-		}
-		list.SetSelectedItem(0);
+		DisplayOwned(list, selectedEntity, selectedEntityItem, headerObj, itemObj, SetSelectedSection, BtnClickDel);
 	}
 	
 	public override void SetSpecialRoom() {

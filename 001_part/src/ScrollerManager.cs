@@ -64,4 +64,24 @@ public abstract class ScrollerManager : MonoBehaviour {
 		devIntMgr.OnEscapePressed += this.BackToSection;
 		ReturnToScroller();
 	}
+	/// <summary>
+	/// Lists the owned entries of the inventory section path, whose items are under itemPath: an entry
+	/// whose item has sub-entries opens with openSection, the others are used with use.
+	/// </summary>
+	protected void DisplayOwned(UIScrollList list, string path, string itemPath, GameObject headerObj, GameObject itemObj, EZValueChangedDelegate openSection, EZValueChangedDelegate use)
+	{
+		list.ClearList(true);
+		foreach(IEntity child in EntitySystem.FindEntity(path).Childs) {
+			IEntity item = EntitySystem.FindEntity(itemPath).FindChild(child.Name);
+			UIListItem newItem = (UIListItem)list.CreateItem(item.childCount > 0 ? headerObj : itemObj, string.Empty);
+			newItem.SetValueChangedDelegate(item.childCount > 0 ? openSection : use);
+			if(item.childCount == 0) {
+				GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, item);
+			}
+			newItem.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(child.Name);
+			newItem.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
+			newItem.Data = child.Name;
+		}
+		list.SetSelectedItem(0);
+	}
 }

@@ -5,6 +5,8 @@ using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
+using static Petogotchi.Tests.SceneTests;
+
 namespace Petogotchi.Tests
 {
 	public class MinigameTests
@@ -12,19 +14,6 @@ namespace Petogotchi.Tests
 		public MinigameTests()
 		{
 			EntitySystem.Clear();
-		}
-
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
-		}
-
-		static Player Started()
-		{
-			Player player = new Player(Directory.CreateTempSubdirectory().FullName);
-			player.Start();
-			player.Wait(1);
-			return player;
 		}
 
 		static Player InGame(int row)

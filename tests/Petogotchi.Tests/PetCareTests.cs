@@ -6,6 +6,8 @@ using Talvovik.Mechanics;
 using UnityEngine;
 using Xunit;
 
+using static Petogotchi.Tests.SceneTests;
+
 namespace Petogotchi.Tests
 {
 	public class PetCareTests
@@ -35,7 +37,6 @@ namespace Petogotchi.Tests
 		static PetogotchiAttributesManager Pet() { return GameObject.Find("Pet").GetComponent<PetogotchiAttributesManager>(); }
 		static IStat Stat(string name) { return TalvovikManager.Instance.attributes[name]; }
 		static IEntity Entity(string path) { return EntitySystem.FindEntity(path); }
-		static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
 		static bool IconIs(string icon, string sprite)
 		{
 			tk2dSprite s = GameObject.Find(icon).GetComponent<tk2dSprite>();

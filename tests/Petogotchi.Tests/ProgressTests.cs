@@ -1,11 +1,11 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Petogotchi.Example;
 using Talvovik.EntitySystem;
 using Talvovik.Mechanics;
 using UnityEngine;
 using Xunit;
+
+using static Petogotchi.Tests.SceneTests;
 
 namespace Petogotchi.Tests
 {
@@ -21,9 +21,7 @@ namespace Petogotchi.Tests
 		/// <summary>Starts the game in the folder; on a first install the tutorial offer is closed unless kept.</summary>
 		static Player Start(string folder, bool keepOffer = false)
 		{
-			Player player = new Player(folder);
-			player.Start();
-			player.Wait(1);
+			Player player = Started(folder);
 			if (!keepOffer && PopUp("TUTORIAL") != null)
 			{
 				player.Execute("press PopUpContainer(Clone)/ButtonClose");
@@ -44,15 +42,6 @@ namespace Petogotchi.Tests
 		static string Text(Transform root, string path)
 		{
 			return root.FindChild(path).GetComponent<tk2dTextMesh>().text;
-		}
-
-		/// <summary>The row of the list whose data is that (the list holds every badge reported in the process).</summary>
-		static int Row(UIScrollList list, string data)
-		{
-			for (int i = 0; i < list.Count; i++)
-				if (list.GetItem(i).Data.ToString() == data)
-					return i;
-			return -1;
 		}
 
 		static int Stat(string name)

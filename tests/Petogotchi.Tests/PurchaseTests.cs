@@ -7,6 +7,8 @@ using Talvovik.Mechanics;
 using UnityEngine;
 using Xunit;
 
+using static Petogotchi.Tests.SceneTests;
+
 namespace Petogotchi.Tests
 {
 	public class PurchaseTests : IDisposable
@@ -22,9 +24,7 @@ namespace Petogotchi.Tests
 			// Earlier players' PurchasesHandlers stay subscribed to the one PurchaseManager.
 			typeof(PurchaseManager).GetField("purchaseEventHandler", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PurchaseManager.Instance, null);
 			BillingStore.PayNextPurchases(false);
-			player = new Player(folder);
-			player.Start();
-			player.Wait(1);
+			player = Started(folder);
 			Console.SetOut(log);
 		}
 
@@ -94,9 +94,7 @@ namespace Petogotchi.Tests
 
 			// After a restart the paid crown is listed, worn, and equipped again after another hat.
 			player.Quit();
-			Player restarted = new Player(folder);
-			restarted.Start();
-			restarted.Wait(1);
+			Player restarted = Started(folder);
 			foreach (string line in new[] { "press LaunchInventoryScroller", "tap InventoryScroller 0", "tap InventoryScroller 1" })
 				restarted.Execute(line);
 			IEntity worn = EntitySystem.FindEntity("Stats/Equipment/Closet/Hats");

@@ -6,6 +6,8 @@ using Talvovik.Mechanics;
 using UnityEngine;
 using Xunit;
 
+using static Petogotchi.Tests.SceneTests;
+
 namespace Petogotchi.Tests
 {
 	/// <summary>The shop, the unlock pop-up, the fitting room, the inventory and the fridge, driven as the player's input.</summary>
@@ -31,9 +33,7 @@ namespace Petogotchi.Tests
 
 		void Restart()
 		{
-			player = new Player(folder);
-			player.Start();
-			player.Wait(1);
+			player = Started(folder);
 		}
 
 		/// <summary>Runs the commands and returns what they printed.</summary>

@@ -8,6 +8,8 @@ using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
+using static Petogotchi.Tests.SceneTests;
+
 namespace Petogotchi.Tests
 {
 	/// <summary>Each test's players (one data folder, so one device, each) against the server stand-in the class starts.</summary>
@@ -28,14 +30,6 @@ namespace Petogotchi.Tests
 			Environment.SetEnvironmentVariable(FacebookSignIn.UserVariable, null);
 		}
 
-		static Player Start(string folder)
-		{
-			Player player = new Player(folder);
-			player.Start();
-			player.Wait(1);
-			return player;
-		}
-
 		static string Folder()
 		{
 			return Directory.CreateTempSubdirectory().FullName;
@@ -44,14 +38,9 @@ namespace Petogotchi.Tests
 		/// <summary>A first start on a new device, its offer of the tutorial closed.</summary>
 		static Player NewPlayer(string folder)
 		{
-			Player player = Start(folder);
+			Player player = Started(folder);
 			player.Execute("key Escape");
 			return player;
-		}
-
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
 		}
 
 		static int Stat(string name)
@@ -104,9 +93,7 @@ namespace Petogotchi.Tests
 			player.Execute("tap SocialScroller 0");
 			player.Wait(1);
 			UIScrollList list = GameObject.Find("GUI/SocialScroller").GetComponent<UIScrollList>();
-			int row = 0;
-			while (list.GetItem(row).Data.ToString() != "likedpet")
-				row++;
+			int row = Row(list, "likedpet");
 			Assert.Equal("0", list.GetItem(row).transform.FindChild("VotesText").GetComponent<tk2dTextMesh>().text);
 			player.Execute("tap SocialScroller " + row);
 			player.Wait(1);
@@ -136,7 +123,7 @@ namespace Petogotchi.Tests
 			player.Quit();
 
 			// The liked player's next session pays 100 coins a like and says so.
-			player = Start(likedFolder);
+			player = Started(likedFolder);
 			Assert.Equal(1, Stat("Likes"));
 			Assert.Equal(600 + 100, Stat("Coins"));
 			Assert.Equal("+ 1", Text("PopUpContainer(Clone)/PopUp2ContentTypeB(Clone)/SizeText2"));
@@ -226,7 +213,7 @@ namespace Petogotchi.Tests
 
 			// The device keeps its session: a restart still reads connected, another device does not.
 			Environment.SetEnvironmentVariable(FacebookSignIn.UserVariable, null);
-			player = Start(linked);
+			player = Started(linked);
 			player.Execute("press LaunchLevelPopUp");
 			Assert.Equal("Facebook connected", Text("PopUpContainer(Clone)/PopUpContentTypeE(Clone)/facebookText"));
 			player.Quit();

@@ -1,44 +1,23 @@
-using System.IO;
 using Talvovik.EntitySystem;
 using Petogotchi.Example;
 using UnityEngine;
 using Xunit;
 
+using static Petogotchi.Tests.SceneTests;
+
 namespace Petogotchi.Tests
 {
 	public class TutorialTests
 	{
-		readonly string DataFolder = Directory.CreateTempSubdirectory().FullName;
-
-		public TutorialTests()
-		{
-			EntitySystem.Clear();
-			Application.persistentDataPath = DataFolder;
-		}
-
 		static Vector3 Arrow()
 		{
 			return GameObject.Find("Tutorial/Arrow").transform.position;
 		}
 
-		/// <summary>Taps the row of the list whose data is that (the inventory's rows follow what the pet owns).</summary>
-		static void TapRow(Player player, string list, string data)
-		{
-			UIScrollList l = GameObject.Find(list).GetComponent<UIScrollList>();
-			for (int i = 0; i < l.Count; i++)
-				if (l.GetItem(i).Data.ToString() == data)
-				{
-					player.Execute("tap " + list + " " + i);
-					return;
-				}
-		}
-
 		[Fact]
 		public void TheTutorialPointsAtEachStepsButtonAndTheNamingEndsIt()
 		{
-			Player player = new Player(DataFolder);
-			player.Start();
-			player.Wait(0.5f);
+			Player player = Started();
 			player.Execute("press LaunchTutorial");
 			Assert.True(TutorialBehaviour.tutorialActive);
 			Assert.Equal(ScenarioManager.Rooms.Kitchen, ScenarioManager.GetCurrentRoom());
@@ -69,7 +48,7 @@ namespace Petogotchi.Tests
 			Assert.Equal(new Vector3(inventory.x - 0.25f, inventory.y, Arrow().z), Arrow());
 			player.Execute("press LaunchInventoryScroller");
 			foreach (string section in new[] { "Closet", "Clothes", "TShirts" })
-				TapRow(player, "GUI/InventoryScroller", section);
+				player.Execute("tap GUI/InventoryScroller " + Row(GameObject.Find("GUI/InventoryScroller").GetComponent<UIScrollList>(), section));
 			Vector3 items = GameObject.Find("GUI/InventoryScroller").transform.position;
 			Assert.Equal(new Vector3(items.x, items.y + 0.3f, Arrow().z), Arrow());
 			player.Execute("tap GUI/InventoryScroller 1");
