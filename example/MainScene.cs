@@ -13,9 +13,7 @@ namespace Petogotchi.Example
 		/// </summary>
 		public static void Build()
 		{
-			GameObject cam = Add(null, "Main Camera", 0, 0, -10, typeof(Camera), typeof(AudioSource), typeof(SoundPlayer));
-			cam.tag = "MainCamera";
-			cam.GetComponent<Camera>().orthographicSize = 1.5f;
+			MainCamera(1.5f).AddComponent<SoundPlayer>();
 			Add(null, "GameSpritesManager", 0, 0, 0, typeof(GameSpritesManager));
 			Add(null, "GameMechanics", 0, 0, 0, typeof(GameMechanics));
 			ButtonScriptManager bsm = Add(null, "ButtonScriptManager", 0, 0, 0, typeof(ButtonScriptManager)).GetComponent<ButtonScriptManager>();

@@ -9,9 +9,7 @@ namespace Petogotchi.Example
 		/// <summary>An 8x8 board of cells, row by row from the top, centred on the camera.</summary>
 		public static void Build()
 		{
-			GameObject cam = Add(null, "Main Camera", 0, 0, -10, typeof(Camera), typeof(AudioSource));
-			cam.tag = "MainCamera";
-			cam.GetComponent<Camera>().orthographicSize = 6;
+			MainCamera(6);
 			GameObject board = Add(null, "BoardManager", 0, 0, 0, typeof(Board), typeof(Game1_Manager), typeof(EndGamePopUpManager));
 			Board b = board.GetComponent<Board>();
 			b.gems = new[] { "GemRed", "GemGreen", "GemBlue", "GemYellow", "GemPurple" };

@@ -11,9 +11,7 @@ namespace Petogotchi.Example
 		/// <summary>The camera shows x -4..4, y -6..6 on a 2:3 screen; platforms wait one above another from y -3.</summary>
 		public static void Build()
 		{
-			GameObject cam = Add(null, "Main Camera", 0, 0, -10, typeof(Camera), typeof(AudioSource));
-			cam.tag = "MainCamera";
-			cam.GetComponent<Camera>().orthographicSize = 6;
+			GameObject cam = MainCamera(6);
 			Add(null, "Background", 0, 0, 5, typeof(tk2dSprite));
 			Text(cam, "ScoreText", -3, 5.5f, "0");
 			Text(cam, "CoinsText", 3, 5.5f, "0");

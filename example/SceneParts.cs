@@ -73,6 +73,15 @@ namespace Petogotchi.Example
 			return go;
 		}
 
+		/// <summary>Unity's main camera (found by its tag), with its AudioSource, showing size units above and below its centre.</summary>
+		public static GameObject MainCamera(float size)
+		{
+			GameObject cam = Add(null, "Main Camera", 0, 0, -10, typeof(Camera), typeof(AudioSource));
+			cam.tag = "MainCamera";
+			cam.GetComponent<Camera>().orthographicSize = size;
+			return cam;
+		}
+
 		/// <summary>A pop-up frame: its title and close button.</summary>
 		public static PopUpContainer Container()
 		{

@@ -11,9 +11,11 @@ namespace Petogotchi.Tests
 {
 	public class MinigameTests
 	{
+		/// <summary>A known deal and level for each test.</summary>
 		public MinigameTests()
 		{
 			EntitySystem.Clear();
+			Random.seed = 1;
 		}
 
 		static Player InGame(int row)
@@ -115,7 +117,6 @@ namespace Petogotchi.Tests
 		[Fact]
 		public void AMatch3SwapClearsItsLinesAndScoresTheRoundEndsInThePopUpRetryDealsAgainAndQuitKeepsTheCoins()
 		{
-			Random.seed = 1;
 			Player player = InGame(0);
 			Board board = GameObject.Find("BoardManager").GetComponent<Board>();
 			int coins = Coins.Value;
