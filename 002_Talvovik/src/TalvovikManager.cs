@@ -101,20 +101,19 @@ public class TalvovikManager : MonoBehaviour
 	private void OnExpChanged(object sender, EventArgs e)
 	{
 		IEntity levelUp = EntitySystem.FindEntity("Rewards/LevelUp");
+		ICollection<IRequirement> unmet;
+		if (!RequirementSystem.check(levelUp, entityAttributes, out unmet)) {
+			return;
+		}
 		IEntity copy = new Entity("Attributes");
 		foreach (IEntity stat in entityAttributes.FindChild<IStat>()) {
 			new Entity(stat.Name) { Parent = copy }.Add<IStat>(new BaseStat(stat.Get<IStat>().Value));
 		}
-		ICollection<IRequirement> unmet;
-		bool levelledUp = false;
-		while (RequirementSystem.check(levelUp, copy, out unmet)) {
+		do {
 			RewardSystem.applyRewards(levelUp, copy);
-			levelledUp = true;
-		}
+		} while (RequirementSystem.check(levelUp, copy, out unmet));
 		foreach (IEntity reward in levelUp.FindChild<IReward>()) {
-			if (levelledUp) {
-				attributes[reward.Get<IReward>().Stat].Value = copy.FindChild(reward.Get<IReward>().Stat).Get<IStat>().Value;
-			}
+			attributes[reward.Get<IReward>().Stat].Value = copy.FindChild(reward.Get<IReward>().Stat).Get<IStat>().Value;
 		}
 	}
 
