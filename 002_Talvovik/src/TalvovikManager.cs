@@ -95,8 +95,8 @@ public class TalvovikManager : MonoBehaviour
 
 	/// <summary>
 	/// Each level up pays the exp the LevelUp requirement asks for and grants its rewards. The level
-	/// ups run on a copy of the stats, then each rewarded stat is written once: several levels gained
-	/// together make one Level change.
+	/// ups run on a copy of the stats, then each rewarded stat gets once what they added to it: several
+	/// levels gained together make one Level change, and a reward granted meanwhile stays.
 	/// </summary>
 	private void OnExpChanged(object sender, EventArgs e)
 	{
@@ -112,8 +112,11 @@ public class TalvovikManager : MonoBehaviour
 		do {
 			RewardSystem.applyRewards(levelUp, copy);
 		} while (RequirementSystem.check(levelUp, copy, out unmet));
+		foreach (IEntity stat in copy.Childs) {
+			stat.Get<IStat>().Value -= attributes[stat.Name].Value;
+		}
 		foreach (IEntity reward in levelUp.FindChild<IReward>()) {
-			attributes[reward.Get<IReward>().Stat].Value = copy.FindChild(reward.Get<IReward>().Stat).Get<IStat>().Value;
+			attributes[reward.Get<IReward>().Stat].Value += copy.FindChild(reward.Get<IReward>().Stat).Get<IStat>().Value;
 		}
 	}
 

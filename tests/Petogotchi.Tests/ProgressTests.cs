@@ -123,20 +123,21 @@ namespace Petogotchi.Tests
 			string folder = Directory.CreateTempSubdirectory().FullName;
 			Player player = Start(folder);
 			int coins = Stat("Coins");
-			TalvovikManager.Instance.attributes["Level"].Value = 5;
+			TalvovikManager.Instance.attributes["Level"].Value = 4;
+			TalvovikManager.Instance.attributes["CurrentExp"].Value = 100;
 			player.Wait(0.1f);
-			Assert.Equal(new[] { coins + 200, 50, 1 }, new[] { Stat("Coins"), Stat("CurrentExp"), EntitySystem.FindEntity("Stats/Attributes/Badges/Grown-5").Get<IStat>().Value });
+			Assert.Equal(new[] { coins + 200 + 50, 50, 1 }, new[] { Stat("Coins"), Stat("CurrentExp"), EntitySystem.FindEntity("Stats/Attributes/Badges/Grown-5").Get<IStat>().Value });
 			Transform popUp = PopUp("ACHIEVEMENT UNLOCKED!");
 			Assert.Equal("Reach level 5", Text(popUp, "PopUp2ContentTypeB(Clone)/NameText"));
 			Assert.Equal("+ 200", Text(popUp, "PopUp2ContentTypeB(Clone)/SizeText"));
 
 			// Earned already: not granted again, in this run or the next.
 			TalvovikManager.Instance.attributes["Level"].Value = 6;
-			Assert.Equal(coins + 200, Stat("Coins"));
+			Assert.Equal(coins + 250, Stat("Coins"));
 			player.Quit();
 			player = Start(folder);
 			TalvovikManager.Instance.attributes["Level"].Value = 7;
-			Assert.Equal(coins + 200, Stat("Coins"));
+			Assert.Equal(coins + 250, Stat("Coins"));
 
 			player.Execute("press LaunchAchievementScroller");
 			UIScrollList list = GameObject.Find("GUI/AchievementScroller").GetComponent<UIScrollList>();
