@@ -17,7 +17,7 @@ namespace Petogotchi.Example
 			for (int i = 0; i < 64; i++)
 				Box(Add(board, "Cell" + i, (i % b.columns - 3.5f) * 0.9f, (3.5f - i / b.columns) * 0.9f, 0, typeof(tk2dSprite)), 0.9f, 0.9f);
 			PetoJumpObjects.EndGame(board.GetComponent<EndGamePopUpManager>());
-			Add(null, "Logo", 0, 4.8f, 0, typeof(tk2dSprite), typeof(ResizingDisplay), typeof(RockMovementDisplay)).GetComponent<RockMovementDisplay>().degree = 0.2f;
+			Add(null, "Logo", 0, 4.8f, 0, typeof(tk2dSprite), typeof(ResizingDisplay), typeof(RockMovementDisplay)).GetComponent<RockMovementDisplay>().degree = 11.5f;
 			Add(null, "Sparkles", 0, 0, -1, typeof(ParticleSystem), typeof(AutoDestroyShuriken));
 		}
 	}

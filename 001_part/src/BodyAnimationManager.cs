@@ -60,7 +60,7 @@ public class BodyAnimationManager : MonoBehaviour {
 				StateMachinesManager.armsm.GoesToChainedEvent(nextEvent);
 			}
 		}
-		if(activated){			
+		if(activated && !returningOriginalPosition){			
 			timer += Time.deltaTime;
 			if(leftEnabled){
 				leftHand.transform.position += transform.up* verticalMoveSpeed*Time.deltaTime;
@@ -72,15 +72,16 @@ public class BodyAnimationManager : MonoBehaviour {
 			}
 
 		}
-		// After 0.1 s the hands are snapped exactly to their rest positions and the floating
-		// effect is turned back on, so any leftover from the lerp is removed.
+		// After 0.1 s the hands are snapped exactly to their rest positions, so any leftover from
+		// the lerp is removed, and the floating effect is turned back on for a hand that no move
+		// started meanwhile. A move waits for this return, then runs its whole time from rest.
 		if(returntimer> 0.1f && returningOriginalPosition){
 			returningOriginalPosition = false;
 			returntimer = 0f;
 			leftHand.transform.localPosition = leftHandOriginalPosition;
 			rightHand.transform.localPosition = rightHandOriginalPosition;
-			leftHand.GetComponent<FloatingIslandDisplay>().enabled = true;
-			rightHand.GetComponent<FloatingIslandDisplay>().enabled = true;
+			leftHand.GetComponent<FloatingIslandDisplay>().enabled = !leftEnabled;
+			rightHand.GetComponent<FloatingIslandDisplay>().enabled = !rightEnabled;
 		}		
 		if(returningOriginalPosition){
 			returntimer += Time.deltaTime;
@@ -92,6 +93,10 @@ public class BodyAnimationManager : MonoBehaviour {
 	}
 
 	public static void SetArmsToDefaultPosition(){
+		// A move still running ends here; one started right after waits for the hands to be back.
+		activated = false;
+		leftEnabled = false;
+		rightEnabled = false;
 		startTime = Time.time;
 		returningOriginalPosition = true;
 		returntimer = 0f;
@@ -100,20 +105,24 @@ public class BodyAnimationManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// handSelected 0 moves the left hand and 1 the right; any other value moves no hand but still
-	/// runs the timer. The floating effect is switched off so it does not fight the movement. The
+	/// handSelected 0 moves the left hand and 1 the right, and stops the other; any other value moves
+	/// no hand but still runs the timer. The floating effect is switched off so it does not fight the
+	/// movement. A new move starts its timer from 0. The
 	/// left hand moves in -x and the right in +x, so the same speed spreads them apart.
 	/// </summary>
 	public static void MoveOneHand(int handSelected, float moveSpeedX,float moveSpeedY, float timeElapsed, StateMachine<ArmsStateMachine>.Event followingEvent){
 
 		if(handSelected == 0){
 		     leftEnabled= true;
+			rightEnabled = false;
 			leftHand.GetComponent<FloatingIslandDisplay>().enabled =false;		
 		}else if(handSelected == 1){
 			rightHand.GetComponent<FloatingIslandDisplay>().enabled =false;
 			rightEnabled = true;		
+			leftEnabled = false;
 		}
 		activated = true;
+		timer = 0f;
 		verticalMoveSpeed = moveSpeedY;
 		horizontalMoveSpeed = moveSpeedX;
 		totalTime = timeElapsed;
@@ -133,15 +142,18 @@ public class BodyAnimationManager : MonoBehaviour {
 		leftHand.GetComponent<FloatingIslandDisplay>().enabled =false;
 		rightHand.GetComponent<FloatingIslandDisplay>().enabled =false;
 		activated = true;
+		timer = 0f;
 		verticalMoveSpeed = moveSpeedY;
 		horizontalMoveSpeed = moveSpeedX;
 		totalTime = timeElapsed;
 
-		// A null followingEvent leaves any earlier chain in place, unlike MoveOneHand, which
-		// clears it.
+		// A null followingEvent clears any earlier chain, as in MoveOneHand.
 		if(followingEvent !=null){
 			isChain = true;
 			nextEvent = followingEvent;
+		}else{
+			isChain = false;
+			nextEvent = null;
 		}
 
 	}

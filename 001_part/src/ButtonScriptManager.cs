@@ -88,12 +88,12 @@ public class ButtonScriptManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores the delta since the last change, not a running sum, so two changes before LateUpdate
-    /// keep only the last delta. Example: baseline 10, then 12, then 15 gives newVotes 3, not 5.
+    /// Adds the delta since the last change to the votes not shown yet, so two changes before
+    /// LateUpdate add up. Example: baseline 10, then 12, then 15 gives newVotes 5.
     /// </summary>
     private void OnVotesChanged(object sender, EventArgs e) {
         Talvovik.Mechanics.IStat votes = (Talvovik.Mechanics.IStat)sender;
-        newVotes = votes.Value - currentVotes;
+        newVotes += votes.Value - currentVotes;
         currentVotes = votes.Value;
     }
 

@@ -33,7 +33,8 @@ public class CouldNotConnectDialogManager : MonoBehaviour
     public void LaunchCouldNotConnectDialog(string errorType)
     {
 
-        // Not closing an earlier dialog lets repeated launches stack and subscribe more than once.
+        // An earlier dialog still open is closed first, so launches do not stack.
+        if (container != null) OnClosePopUp();
         devIntMgr.OnEscapePressed += OnClosePopUp;
         
         container = (GameObject)(Instantiate(dialogContainer.gameObject));

@@ -188,9 +188,9 @@ public class EquipmentManager : MonoBehaviour {
             }
         }
         
-        // A null node or one without a description means no effect; existing ones are still
-        // cleared.
-        if (equipNode != null && equipNode.Contains<IDescription>()) {
+        // A null node, one without a description or one whose description was emptied when the
+        // slot was cleared means no effect; existing ones are still cleared.
+        if (equipNode != null && equipNode.Contains<IDescription>() && equipNode.Get<IDescription>().Text != string.Empty) {
             char[] dashSeparator = new char[] {'-'};
             // The description is split on '-', and only the part before the first dash names the
             // prefab under Resources/Effects. Example: "Sparks-x" loads Effects/Sparks.
@@ -366,9 +366,8 @@ public class EquipmentManager : MonoBehaviour {
     }
     
     /// <summary>
-    /// Keeps the last owned match, but only the first owned item inside each subgroup. The result
-    /// lives in a static field, so without a match it returns whatever an earlier search left
-    /// there.
+    /// Keeps the last owned match, searching subgroups the same way. The result lives in a static
+    /// field, so without a match it returns whatever an earlier search left there.
     /// </summary>
     public static IEntity FindLastEquipedEntity(IEntity parentEntity) {
         foreach (IEntity ent in parentEntity.Childs) {
@@ -377,7 +376,7 @@ public class EquipmentManager : MonoBehaviour {
                         currentEntityInList = ent;    
                 } 
             } else if (ent.childCount > 0) {
-                IEntity currentEntity = FindFirstEquipedEntity(ent);
+                IEntity currentEntity = FindLastEquipedEntity(ent);
                 if(currentEntity != null) {
                     currentEntityInList = currentEntity;
                 }

@@ -130,8 +130,8 @@ public class FriendViewManager : MonoBehaviour {
 	}
 	
 	public void Error(string err_mesage){
-		// The voting flag is left true on failure.
-		ScenarioManager.SetFriendVotingProcess(true);
+		// The vote button comes back, so the player may vote again.
+		ScenarioManager.SetFriendVotingProcess(false);
 		GameObject.Find("GUI").GetComponent<HelpPopUpManager>().LaunchHelpPopup(3);
 		Debug.Log("Could not vote");
 	}

@@ -371,7 +371,7 @@ public class GameSpritesManager : MonoBehaviour {
                     {
                         // Only inventory entries are tinted with the item's base colour, so shop
                         // icons keep their default colour.
-                        ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(itemEntity.Get<IColoredPattern>().BaseColor), background);
+                        ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(((IPattern)itemEntity.Get<IColoredPattern>() ?? itemEntity.Get<IPattern>()).BaseColor), background);
                     }
                     ChangeObjectSprite("Idle", base_);
                     ChangeObjectSprite("Idle", secondary);

@@ -570,7 +570,7 @@ public class NetClient : MonoBehaviour {
 	/// <summary>
 	/// An array response is loaded into root as multiple entities. An object with "result" succeeds
 	/// only on "SUCCESS", and any other value becomes the error string. Other objects are loaded
-	/// into root as a single entity.
+	/// into root as a single entity, and succeed.
 	/// </summary>
 	private void evalResponse(WWW www, IEntity root, Action success, Action<String> error) {
 		if(www.error != null) {
@@ -597,6 +597,7 @@ public class NetClient : MonoBehaviour {
 				}
 			} else {
 				talvovik.loaderSystem.LoadSingleEntity(dict, root);
+				if(success != null) { success(); }
 			}
 		}
 	}

@@ -71,12 +71,11 @@ public class OnDropObjectBehaviour : MonoBehaviour {
             roomObjMgr.SetPotionAsCurrent();
             wasDragged = false;
         }
-        // Cleaning time adds up only while the sponge is over the pet; DragExit stops it but does
-        // not reset it, so short strokes add up to the 1.5 s total.
-        if (cleaning) { cleaningTime += Time.deltaTime; }
+        // Cleaning time adds up only while the sponge is over a dirty pet; DragExit stops it but
+        // does not reset it, so short strokes add up to the 1.5 s total.
+        if (cleaning && attMgr.dirty) { cleaningTime += Time.deltaTime; }
 
-        // Done only while the pet is dirty; the counter then restarts, and on a clean pet it keeps
-        // growing.
+        // Done only while the pet is dirty; the counter then restarts.
         if (cleaningTime > timeNeededToClean && attMgr.dirty) {
             roomObjMgr.SetCleaningDone();
             cleaningTime = 0f;

@@ -456,7 +456,7 @@ public class PetogotchiAttributesManager : MonoBehaviour
 			energyEntity.Get<IStat>().Value = 100;
 			energy = 100;
 		}
-		if(energy < 0)
+		else if(energy < 0)
 		{	
 			reachedHundredEnergy=false;
 			energyEntity.Get<IStat>().Value = 0;

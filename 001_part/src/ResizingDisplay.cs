@@ -23,7 +23,7 @@ public class ResizingDisplay : MonoBehaviour {
 	void Update () {
 
 			if(haciaUnLado){
-			if(transform.localScale.x>0){
+			if(transform.localScale.x>=changeProportion){
 				transform.localScale -= scaleVector;
 			}
 			}else {

@@ -20,9 +20,9 @@ public class RockMovementDisplay : MonoBehaviour {
 		void Update () {		
 	
 			if(haciaUnLado){
-				gameObject.transform.RotateAroundLocal(new Vector3(0,0,1),Time.deltaTime*degree);
+				gameObject.transform.RotateAroundLocal(new Vector3(0,0,1),Time.deltaTime*degree*Mathf.Deg2Rad);
 			}else{
-				gameObject.transform.RotateAroundLocal(new Vector3(0,0,1),Time.deltaTime*-degree);
+				gameObject.transform.RotateAroundLocal(new Vector3(0,0,1),Time.deltaTime*-degree*Mathf.Deg2Rad);
 			}
 			tiempoAcumulado = Time.deltaTime+ tiempoAcumulado;
 			if(tiempoAcumulado>= movetime){

@@ -156,14 +156,13 @@ public class RoomObjectsManager : MonoBehaviour
 			
 				currentObject.transform.localPosition +=  (direction * speed);
 				// Speed decays geometrically by 1/32 per step, so it approaches zero but never
-				// reaches it exactly; the speed <= 0 stop below only triggers if speed starts at
-				// zero or below. Example: 1.25 becomes about 1.211 after one step and about 0.45
-				// after 32 steps.
+				// reaches it; the ball stops below 0.01. Example: 1.25 becomes about 1.211 after
+				// one step and about 0.45 after 32 steps, and stops after about 150 steps.
 				speed -= (speed/32);
 				time = 0;
 			}
 			
-			if(speed <= 0)
+			if(speed <= 0.01f)
 			{
 				inertia = false;
 				time = 0;
@@ -259,6 +258,7 @@ public class RoomObjectsManager : MonoBehaviour
 		{
 			timer = 0;
 			startPosition = parms.dragObj.transform.localPosition;
+			previousPosition = startPosition;
 		}
 		
 		if(parms.evt == EZDragDropEvent.CancelDone)

@@ -12,6 +12,7 @@ public class ScreenshotManager : MonoBehaviour {
   
 	int resWidth  = Screen.width;
 	int resHeight = Screen.height;
+	int resSide = Mathf.Min(Screen.width, Screen.height);
 	
 	void Start (){}
 
@@ -32,18 +33,20 @@ public class ScreenshotManager : MonoBehaviour {
 			rtl = new RenderTexture(resWidth, resHeight, 24);
 
 		} else {
-			// A low-resolution shot is square, using the screen width for both sides, and is later
-			// scaled down to 64x64.
-			rtl = new RenderTexture(resWidth, resWidth, 24);
+			// A low-resolution shot is square, using the screen's shorter side for both sides, and
+			// is later scaled down to 64x64.
+			rtl = new RenderTexture(resSide, resSide, 24);
 		}
 		camera.targetTexture = rtl;
 		Debug.Log ( "Render Texture" + rtl.width);
 		
-		
+		// The textures of the previous shot are released before new ones are made.
+		Destroy(RenderResult);
+		Destroy(RenderResultLow);
 		if(takeHiResShot){
 			RenderResult = new Texture2D(resWidth, resHeight, TextureFormat.ARGB32, true);
 		} else {
-			RenderResult = new Texture2D(resWidth, resWidth, TextureFormat.ARGB32, true);
+			RenderResult = new Texture2D(resSide, resSide, TextureFormat.ARGB32, true);
 		}
 		
 		Rect rect;
@@ -51,7 +54,7 @@ public class ScreenshotManager : MonoBehaviour {
 		if(takeHiResShot){
 			rect = new Rect(0, 0, resWidth, resHeight);
 		} else {
-			rect= new Rect(0, 0, resWidth, resWidth);
+			rect= new Rect(0, 0, resSide, resSide);
 		}
 		RenderResult.ReadPixels(rect, 0, 0, true);		
 		byte[] bytes;

@@ -36,14 +36,14 @@ public class SetNamePopUpManager : MonoBehaviour
 	{
         talvovikMgr = GameObject.Find("Talvovik").GetComponent<TalvovikManager>();
         devIntMgr = GameObject.Find("GUI").GetComponent<DeviceInterfaceManager>();
-        devIntMgr.OnEscapePressed += OnClosePopUp;
         
 		netClient = GameObject.Find("NetClient").GetComponent<NetClient>();
 		container = (GameObject)Instantiate(popUpContainer.gameObject);
-		// During the tutorial the close button is hidden and close is not wired, so the player
-		// must finish naming.
+		// During the tutorial the close button is hidden and neither it nor the back key closes
+		// the pop-up, so the player must finish naming.
 		if (!TutorialBehaviour.tutorialActive)
 		{
+			devIntMgr.OnEscapePressed += OnClosePopUp;
 			container.GetComponent<PopUpContainer>().OnClose += OnClosePopUp;
 		}
 		else

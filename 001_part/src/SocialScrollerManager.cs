@@ -284,13 +284,13 @@ public class SocialScrollerManager : ScrollerManager {
 	}
 	
 	/// <summary>
-	/// Rows built here call BtnClickDel, which reads btn.Data, yet Data is never assigned on these
-	/// rows.
+	/// Rows built here call BtnClickDel, which reads the entity name from btn.Data.
 	/// </summary>
 	public void DisplayList(IList<IEntity> selectedEntities) {
 		foreach (IEntity child in selectedEntities) {
 			newItem = list.CreateItem(itemObj, string.Empty);
 			newItem.SetValueChangedDelegate(BtnClickDel);
+			newItem.Data = child.Name;
 			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.WordWrap(child.Name, 23);
 			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
 		}

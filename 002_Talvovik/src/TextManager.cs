@@ -60,15 +60,14 @@ public class TextManager
 				//improve real maxsize checking if there's already \n before maxsize
 				//mantaining coherence in offset
 				int newlinecheck = s.Substring(i - maxSize + 1, maxSize).IndexOf("\n");
+				// Either way i skips ahead one line length past the break.
 				if(newlinecheck >= 0){
-					i = i - maxSize + newlinecheck + 1;
+					i = i + newlinecheck + 1;
 				}
 				else{
 					s = s.Substring(0,last_space) + "\n" + extra;
+					i = last_space + maxSize;
 				}
-				// Overwrites i from the branch above and skips ahead one line length past the
-				// break.
-				i = last_space + maxSize;
 			}
 			else{
 				i = s.Length;

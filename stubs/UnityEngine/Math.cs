@@ -127,11 +127,13 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Rad2Deg = 180f / PI;
+		public const float Deg2Rad = PI / 180f;
 
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 	}
 

@@ -45,6 +45,14 @@ namespace Petogotchi.Tests
 			Assert.Empty(attributes.FindChild<IStat>());
 			Assert.Same(coins, other.FindChild("Coins"));
 			Assert.Contains(coins, other.FindChild<IStat>());
+
+			// Of two entities of one name, a component finds both, and removing the later one
+			// leaves the first found by path.
+			IEntity spare = Stat(EntitySystem.CreateEntity("Spare"), "Coins", 1);
+			Assert.Contains(coins, EntitySystem.FindAllEntities<IStat>());
+			Assert.Contains(spare, EntitySystem.FindAllEntities<IStat>());
+			EntitySystem.RemoveEntity(EntitySystem.CreateEntity("Stats"));
+			Assert.Same(attributes, EntitySystem.FindEntity("Stats/Attributes"));
 		}
 
 		[Fact]
@@ -57,13 +65,19 @@ namespace Petogotchi.Tests
 			BaseStat stat = new BaseStat(1);
 			stat.Set("Colors", new int[] { 1, 255 });
 			stat.Set("Mixed", new object[] { 1, 2.5 });
+			stat.Set("Whole", 2);
 			Assert.Equal(new byte[] { 1, 255 }, stat.Get<byte[]>("Colors"));
 			Assert.Equal(new float[] { 1f, 2.5f }, stat.Get<float[]>("Mixed"));
+			Assert.Equal(new byte[] { 1, 2 }, stat.Get<byte[]>("Mixed"));
+			Assert.Equal(2.0, stat.Get<double>("Whole"));
 
-			int changes = 0;
+			// A component with no entity yet takes handlers for any change too.
+			int changes = 0, anyChanges = 0;
 			stat.PropertyChanged["Value"].OnChange += (s, e) => changes++;
+			stat.PropertyChanged.Any += (s, e) => anyChanges++;
 			stat.Value = 3;
 			Assert.Equal(1, changes);
+			Assert.Equal(1, anyChanges);
 			Assert.Throws<MissingFieldException>(() => stat.Get<int>("Missing"));
 		}
 
@@ -85,6 +99,14 @@ namespace Petogotchi.Tests
 			Assert.Equal(5, levelStat.Value);
 			RewardSystem.applyReward(new BaseReward("Level") { RewardType = RewardType.FIXED, Value = 1 }, stats);
 			Assert.Equal(1, levelStat.Value);
+			RewardSystem.applyReward(new BaseReward("/Level") { RewardType = RewardType.buff, Value = 1 }, stats);
+			Assert.Equal(2, levelStat.Value);
+			// A global path may name a root stat; one whose root is missing gives nothing.
+			IStat gems = EntitySystem.CreateEntity("Gems").Add<IStat>(new BaseStat(1));
+			RewardSystem.applyReward(new BaseReward("Gems") { RewardType = RewardType.buff, Value = 2 });
+			Assert.Equal(3, gems.Value);
+			RewardSystem.applyReward(new BaseReward("Nowhere/Gems") { RewardType = RewardType.buff, Value = 2 });
+			Assert.Null(EntitySystem.FindEntity("Nowhere"));
 			RewardSystem.applyReward(new BaseReward("Bag/Apples") { RewardType = RewardType.buff, Value = 2 }, stats);
 			Assert.Equal(2, stats.FindChild("Bag/Apples").Get<IStat>().Value);
 
@@ -101,6 +123,16 @@ namespace Petogotchi.Tests
 			Assert.Equal(2, coins.Get<IStat>().Value);
 			Assert.Single(unpaid);
 			Assert.Equal(2, stats.FindChild("Hats").Get<IStat>().Value);
+
+			// The helpers put the cost or the stat they make under the given entity.
+			IEntity fee = EntitySystem.CreateEntity("Fee");
+			IConsumable cost;
+			ConsumableSystem.Add(fee, out cost, "Coins", 1);
+			Assert.True(ConsumableSystem.Do(fee, stats, out unpaid));
+			Assert.Equal(1, coins.Get<IStat>().Value);
+			IStat gold;
+			StatSystem.Add(stats, out gold, "Gold", 3);
+			Assert.Same(gold, stats.FindChild("Gold").Get<IStat>());
 		}
 
 		[Fact]
@@ -111,6 +143,9 @@ namespace Petogotchi.Tests
 			Assert.Equal("Hello!", TextManager.GetTranslatedText("Hello"));
 			Assert.Equal("Hello!", TextManager.GetTranslatedText("Hello-3"));
 			Assert.Equal("", TextManager.GetTranslatedText("Unknown"));
+
+			// A line break already in the text starts the next line's count.
+			Assert.Equal("aaaaa bb\nccccccc\ndddd eeee", TextManager.WordWrap("aaaaa bb\nccccccc dddd eeee", 10));
 		}
 	}
 }

@@ -188,10 +188,11 @@ namespace Petogotchi.Tests
 
 			player = InGame(0);
 			Transform logo = GameObject.Find("Logo").transform;
-			Quaternion rotation = logo.rotation;
 			player.Wait(1.5f);
 			Assert.True(logo.localScale.x < 1);
-			Assert.NotEqual(rotation, logo.rotation);
+			// The logo rocks its degrees a second: about 1.6 s of them since its start.
+			float degree = logo.GetComponent<RockMovementDisplay>().degree;
+			Assert.InRange(2 * System.Math.Atan2(logo.rotation.z, logo.rotation.w) * Mathf.Rad2Deg, degree * 1.5f, degree * 1.7f);
 			Assert.NotNull(GameObject.Find("Sparkles"));
 			player.Wait(4);
 			Assert.Null(GameObject.Find("Sparkles"));

@@ -130,6 +130,12 @@ namespace Petogotchi.Tests
 			Assert.Equal(0, Stat("Poo").Value);
 			Assert.Equal(coins + 7, Stat("Coins").Value);
 			Assert.Null(GameObject.Find("InteractuablePoo"));
+
+			// Scrubbing the clean pet stores no cleaning for later: dirty again, it stays dirty.
+			Run(p, "press StartCleaning", "wait 0.5", "drag InteractuableSponge Pet 2", "wait 1");
+			Stat("Dirtiness").Value = 1;
+			p.Wait(0.5f);
+			Assert.Equal(1, Stat("Dirtiness").Value);
 		}
 
 		[Fact]
@@ -141,6 +147,9 @@ namespace Petogotchi.Tests
 			Assert.Equal(100, Stat("Happiness").Value);
 			Assert.Equal(95, Stat("Energy").Value);
 			Assert.Equal(coins + 5, Stat("Coins").Value);
+			// The ball comes to rest and the eyes stop following it.
+			p.Wait(1);
+			Assert.False(EyesAnimationManager.look);
 		}
 
 		[Fact]

@@ -133,6 +133,17 @@ namespace Petogotchi.Tests
 			Assert.Contains("INVENTORY", Run("press BackSectionInventoryScroller"));
 			Run("key Escape");
 			Assert.False(Shown("GUI/InventoryScroller"));
+
+			// An effect slot once cleared loads as no effect, and the rest still loads.
+			EquipmentManager equipment = GameObject.Find("Pet").GetComponent<EquipmentManager>();
+			equipment.SaveEquipment(EntitySystem.FindEntity("Items/Special/SaiyanEffect"));
+			equipment.LoadEquipment();
+			Run("wait 0.1");
+			Assert.Equal(1, GameObject.Find("Effects").transform.childCount);
+			equipment.SaveEquipment(null, "Stats/Equipment/Special");
+			equipment.LoadEquipment();
+			Run("wait 0.1");
+			Assert.Equal(0, GameObject.Find("Effects").transform.childCount);
 		}
 
 		[Fact]

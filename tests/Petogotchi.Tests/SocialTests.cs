@@ -43,6 +43,15 @@ namespace Petogotchi.Tests
 			return player;
 		}
 
+		/// <summary>The address of a port nothing listens on.</summary>
+		static string DownUrl()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			free.Stop();
+			return "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+		}
+
 		static int Stat(string name)
 		{
 			return TalvovikManager.Instance.attributes[name].Value;
@@ -100,6 +109,12 @@ namespace Petogotchi.Tests
 			Assert.True(FriendViewManager.friendView);
 			Assert.Equal("likedpet", Text("FriendRoom/PriceText"));
 			Assert.Equal(1f, GameObject.Find("Pet").transform.localScale.x, 3);
+			// A vote that does not reach the server leaves the vote button to try again.
+			NetClient.instance.serverURL = DownUrl();
+			player.Execute("press VotedFriendRoom");
+			player.Wait(1);
+			Assert.Equal("", Text("FriendRoom/VotingText"));
+			NetClient.instance.serverURL = server.Url;
 			player.Execute("press VotedFriendRoom");
 			player.Wait(1);
 			Assert.Equal(1, Stat("Votes"));
@@ -230,10 +245,7 @@ namespace Petogotchi.Tests
 		[Fact]
 		public void WithTheServerDownEachRequestEndsInTheNetworkError()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			Environment.SetEnvironmentVariable("PETOGOTCHI_SERVER_URL", "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port);
-			free.Stop();
+			Environment.SetEnvironmentVariable("PETOGOTCHI_SERVER_URL", DownUrl());
 			Player player = NewPlayer(Folder());
 			Register(player, "lonelypet");
 			Assert.Equal("No connection to the server.", Text(NameError));

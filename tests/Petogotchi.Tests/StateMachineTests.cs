@@ -93,5 +93,29 @@ namespace Petogotchi.Tests
 			Assert.Equal(StateMachinesManager.Moods.HUNGRY, StateMachinesManager.currentMood);
 			Assert.Same(MouthStateMachine.MouthAnimationHungry, StateMachinesManager.mouthsm.CurrentState);
 		}
+
+		[Fact]
+		public void SleepDuringAStrokesReactionLowersTheArmsForTheWholeMoveAndKeepsThemAsleep()
+		{
+			Player player = new Player(DataFolder);
+			player.Start();
+			player.Wait(1);
+			TalvovikManager.Instance.attributes["Energy"].Value = 50;
+			player.Execute("touch Pet 0.5");
+			for (int i = 0; i < 60 && StateMachinesManager.armsm.CurrentState != ArmsStateMachine.ArmsPositiveReactionDown; i++)
+				player.Wait(0.01f);
+			player.Wait(0.2f);
+			EntitySystem.FindEntity("Stats/Attributes/Energy/Sleeping").Get<Talvovik.Mechanics.IStat>().Value = 1;
+			Assert.Same(ArmsStateMachine.ArmsSleep, StateMachinesManager.armsm.CurrentState);
+
+			// Back at rest first, the hands then go down 0.125 a second for the move's whole second.
+			for (int i = 0; i < 10 && BodyAnimationManager.returningOriginalPosition; i++)
+				player.Wait(0.01f);
+			Transform hand = GameObject.Find("LeftHandSprite").transform;
+			float rest = hand.position.y;
+			player.Wait(2);
+			Assert.InRange(rest - hand.position.y, 0.12f, 0.135f);
+			Assert.Same(ArmsStateMachine.ArmsSleep, StateMachinesManager.armsm.CurrentState);
+		}
 	}
 }

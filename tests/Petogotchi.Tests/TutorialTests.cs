@@ -58,6 +58,10 @@ namespace Petogotchi.Tests
 			// The name saved ends the tutorial, its closing advice left up.
 			SetNamePopUpManager naming = GameObject.Find("GUI").GetComponent<SetNamePopUpManager>();
 			player.Execute("press LaunchSocialScroller");
+			// The back key leaves the naming up: there is no way past it but a name.
+			player.Execute("key Escape");
+			player.Wait(0.1f);
+			Assert.NotNull(GameObject.Find("PopUpContentTypeB(Clone)"));
 			naming.AlreadySaved();
 			player.Wait(0.1f);
 			Assert.False(TutorialBehaviour.tutorialActive);

@@ -98,11 +98,15 @@ namespace Talvovik.EntitySystem
             }
             catch (InvalidCastException)
             {                
-                // When the direct cast fails, only the array pairs listed below are converted; any
-                // other mismatch returns default(T), which is null for arrays and zero for value
-                // types.
+                // When the direct cast fails, a scalar such as a stored int read as double is
+                // converted, and throws if it cannot be; of arrays only the pairs listed below are
+                // converted, any other pair returns null.
                 T result = default(T);
-                if (typeof(T).IsArray && val.GetType().IsArray)
+                if (!typeof(T).IsArray && val is IConvertible)
+                {
+                    result = (T)Convert.ChangeType(val, typeof(T));
+                }
+                else if (typeof(T).IsArray && val.GetType().IsArray)
                 {
                     if (val.GetType().GetElementType() == typeof(Double) && typeof(T).GetElementType().IsAssignableFrom(typeof(Single)))
                     {
@@ -129,7 +133,7 @@ namespace Talvovik.EntitySystem
                     {
                         result = (T)(object)Array.ConvertAll<Object, Double>((object[])val, new Converter<Object, Double>(Object2Double));
                     }
-                    else if (val.GetType().GetElementType().IsAssignableFrom(typeof(System.Int32)) && typeof(T).GetElementType().IsAssignableFrom(typeof(System.Byte)))
+                    else if (val.GetType().GetElementType() == typeof(System.Int32) && typeof(T).GetElementType().IsAssignableFrom(typeof(System.Byte)))
                     {
                         // Convert.ToByte throws OverflowException for values outside 0 to 255, and
                         // that exception escapes Get.

@@ -135,8 +135,7 @@ namespace Talvovik.EntitySystem
     public class EventArray
     {
 		/// <summary>
-		/// These debug lines read host.Entity.Name, so subscribing to Any before the component has
-		/// an entity throws NullReferenceException.
+		/// These debug lines name the host's entity, or none before the component has one.
 		/// </summary>
 		private static Talvovik.Log.Logger log = new Talvovik.Log.ErrorLogger("Talvovik.EntitySystem.IEntityComponent");
 
@@ -155,11 +154,11 @@ namespace Talvovik.EntitySystem
         public event EventHandler<EventArgs> Any
         {
             add { 
-				log.debug(host.Entity.Name+"<"+host.ComponentType + ">Attach to Any");
+				log.debug((host.Entity != null ? host.Entity.Name : "")+"<"+host.ComponentType + ">Attach to Any");
 				anyPropertyHandler += value; 
 			}
 			remove {             	
-				log.debug(host.Entity.Name+"<"+host.ComponentType + "> Release to Any");
+				log.debug((host.Entity != null ? host.Entity.Name : "")+"<"+host.ComponentType + "> Release to Any");
 				anyPropertyHandler -= value;
 			}
         }
@@ -197,8 +196,8 @@ namespace Talvovik.EntitySystem
             if (this.anyPropertyHandler != null && this.flag)
             {
                 this.flag = false;
-                this.anyPropertyHandler(this.host, e);
-                this.flag = true;
+                try { this.anyPropertyHandler(this.host, e); }
+                finally { this.flag = true; }
             }
         }
 
@@ -243,8 +242,8 @@ namespace Talvovik.EntitySystem
                 if (this.onChangeHandler != null && this.flag)
                 {
                     this.flag = false;
-                    this.onChangeHandler(sender, e);
-                    this.flag = true;
+                    try { this.onChangeHandler(sender, e); }
+                    finally { this.flag = true; }
                 }
             }
         }       

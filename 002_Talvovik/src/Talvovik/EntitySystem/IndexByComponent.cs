@@ -96,8 +96,7 @@ namespace Talvovik.EntitySystem
                 IEntityIndex result;
                 if (this.index.TryGetValue(keyType.Name , out result))
                 {
-                    // IndexByString.All lists only the first entity per name, so same-named
-                    // entities that share a component appear once.
+                    // IndexByString.All lists every entity, same-named ones too.
                     return result.All();
                 }
             }

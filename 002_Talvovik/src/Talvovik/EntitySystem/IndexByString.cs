@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Talvovik.EntitySystem
 {
@@ -50,10 +51,11 @@ namespace Talvovik.EntitySystem
 
         public void UnIndex(IEntity entity)
         {            
-            if (this.index.ContainsKey(entity.Name))
+            IEntity named;
+            if (this.index.TryGetValue(entity.Name, out named) && named == entity)
             {
-                // Removes the name entry even if it points to a different entity with the same
-                // name, and it is not refilled from indexFull.
+                // Removes the name entry only when it points to this entity; it is not refilled
+                // from indexFull.
                 this.index.Remove(entity.Name);
             }
             Dictionary<Guid, IEntity> sameNamedEntity;
@@ -126,7 +128,7 @@ namespace Talvovik.EntitySystem
         public ICollection<IEntity> All()
         {
             ICollection<IEntity> result;
-            result = new List<IEntity>(this.index.Values).AsReadOnly();
+            result = new List<IEntity>(this.indexFull.Values.SelectMany(sameNamed => sameNamed.Values)).AsReadOnly();
             return result;
         }
 

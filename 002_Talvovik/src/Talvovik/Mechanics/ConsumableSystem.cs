@@ -90,8 +90,9 @@ namespace Talvovik.Mechanics
 		/*Para no tener que crear siempre un Entity y un IConsumable lo hacemos directamente con una sola funcion*/
 		public static void Add (IEntity entity, out IConsumable consumer, string stat, int value)
 		{
-			// The new entity is named after the stat and is not attached to the given entity.
+			// The new entity is named after the stat and attached to the given entity.
 			IEntity consumerEntity = EntitySystem.EntitySystem.CreateEntity(stat);
+			entity.Atach(consumerEntity);
 			consumer = consumerEntity.Add<IConsumable>(new BaseConsumable(stat, RuleType.ATLEAST, value, 0));
 		}
 	}

@@ -39,8 +39,8 @@ namespace Talvovik.Mechanics
 			bool done = false;
 			if(checkPresent(req, stat, out progression))
 			{
-				// With MinValue 0 or less, done stays false and progression stays 1 from
-				// checkPresent. The requirement then never passes.
+				// With MinValue 0 or less, progression stays 1 from checkPresent.
+				done = stat.Value >= req.MinValue;
 				if(req.MinValue > 0)
 				{
 					float value = stat.Value;
@@ -118,14 +118,14 @@ namespace Talvovik.Mechanics
 						result.Add(req);
 					}
 
-					// Running mean of the per-requirement progress. Requirements with no stat
-					// entity still raise totalRequirements but add no progress, so later averages
-					// are weighted as if they were absent.
+					// Running mean of the per-requirement progress; a requirement with no stat
+					// entity counts in it with progress 0.
 					progress = ((progress * totalRequirements) + progression) / (totalRequirements + 1);
 				}
 				else
 				{
 					result.Add(req);
+					progress = (progress * totalRequirements) / (totalRequirements + 1);
 				}
 				totalRequirements ++;
 			}
@@ -166,8 +166,8 @@ namespace Talvovik.Mechanics
 		/*Para no tener que crear siempre un Entity y un IRequirement lo hacemos directamente con una sola funcion*/
         public static void Add(IEntity entity, out IRequirement req, string stat, RuleType rule, int min, int max)
 		{
-			// Unlike the consumable and stat helpers, this one attaches the new entity to the
-			// given parent.
+			// Like the consumable and stat helpers, this one attaches the new entity to the given
+			// parent.
 			IEntity reqEntity = EntitySystem.EntitySystem.CreateEntity(stat);
 			entity.Atach(reqEntity);
 			req = reqEntity.Add<IRequirement>(new BaseRequirement(stat, rule, min, max));

@@ -64,7 +64,8 @@ namespace Talvovik.Mechanics
 		public static void applyReward(IReward reward)
 		{
 			IStat stat = getStatOrCreate(reward.Stat);
-			applyReward(reward, stat);
+			// A path whose root entity does not exist names no stat, so nothing is applied.
+			if(stat != null) applyReward(reward, stat);
 		}
 		
 		/// <summary>
@@ -113,8 +114,9 @@ namespace Talvovik.Mechanics
 		private static IStat getStatOrCreate(IEntity rootStats, string childPath)
 		{
 			IStat res = null;
-			//obtenemos la ruta que se ha de seguir para obtener el stat
-			string[] path = childPath.Split('/');
+			//obtenemos la ruta que se ha de seguir para obtener el stat; empty parts, such as the
+			//one before a leading '/', are skipped
+			string[] path = childPath.Split(new Char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 
 			//partimos del stat raiz para recorrer la ruta
 			IEntity finalStat = rootStats;
@@ -158,8 +160,8 @@ namespace Talvovik.Mechanics
 			}
 			if(root != null)
 			{
-				// A path without '/' has no second part, so this index throws.
-				IStat res = getStatOrCreate(root, splittedPath[1]);
+				// A path without a second part names the root's own stat.
+				IStat res = getStatOrCreate(root, splittedPath.Length > 1 ? splittedPath[1] : string.Empty);
 				return res;
 			}
 			return null;

@@ -12,11 +12,12 @@ namespace Talvovik.Mechanics
 		}
 
 		/// <summary>
-		/// The created stat entity is not attached to the given entity.
+		/// The created stat entity is attached to the given entity.
 		/// </summary>
 		public static void Add (IEntity entity, out IStat stat, string statName, int value)
 		{
 			IEntity statEntity = EntitySystem.EntitySystem.CreateEntity(statName);
+			entity.Atach(statEntity);
 			stat = statEntity.Add<IStat>(new BaseStat(value));
 		}
 	}

@@ -70,12 +70,8 @@ namespace Talvovik.Achievement.Publishers
 				PendingAchievement pending 	= new PendingAchievement();
 				pending.achievement 		= badge;
 				pending.progress			= progress;
-				// Before sign-in only the first report per badge name is kept; later progress for
-				// that name is dropped.
-				if(!pendingAchievements.ContainsKey( badge.Name ))
-				{
-					pendingAchievements.Add( badge.Name, pending );
-				}
+				// Before sign-in the latest report per badge name is kept, to be replayed then.
+				pendingAchievements[ badge.Name ] = pending;
 			}
 		}
 
