@@ -106,9 +106,9 @@ public class BodyAnimationManager : MonoBehaviour {
 
 	/// <summary>
 	/// handSelected 0 moves the left hand and 1 the right, and stops the other; any other value moves
-	/// no hand but still runs the timer. The floating effect is switched off so it does not fight the
-	/// movement. A new move starts its timer from 0. The
-	/// left hand moves in -x and the right in +x, so the same speed spreads them apart.
+	/// no hand but still runs the timer, which a new move starts from 0. The floating effect is
+	/// switched off so it does not fight the movement. The left hand moves in -x and the right in
+	/// +x, so the same speed spreads them apart.
 	/// </summary>
 	public static void MoveOneHand(int handSelected, float moveSpeedX,float moveSpeedY, float timeElapsed, StateMachine<ArmsStateMachine>.Event followingEvent){
 

@@ -40,9 +40,8 @@ public class ScreenshotManager : MonoBehaviour {
 		camera.targetTexture = rtl;
 		Debug.Log ( "Render Texture" + rtl.width);
 		
-		// The textures of the previous shot are released before new ones are made.
+		// Each texture of an earlier shot is released when a new one takes its place.
 		Destroy(RenderResult);
-		Destroy(RenderResultLow);
 		if(takeHiResShot){
 			RenderResult = new Texture2D(resWidth, resHeight, TextureFormat.ARGB32, true);
 		} else {
@@ -63,6 +62,7 @@ public class ScreenshotManager : MonoBehaviour {
 			bytes = RenderResult.EncodeToPNG();
 			takeHiResShot = false;
 		} else {
+			Destroy(RenderResultLow);
 			RenderResultLow = ScaleTexture(RenderResult, 64, 64);
 			bytes = RenderResultLow.EncodeToPNG();
 			takelowResShot = false;
