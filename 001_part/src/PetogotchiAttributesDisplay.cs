@@ -37,7 +37,7 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 	/// their named children must exist before this runs, or the lookups throw.
 	/// </summary>
 	void Awake() {
-		displayingPosition = new Vector3 (0, 0, 0);
+		displayingPosition = Vector3.zero;
 		splayer = GetComponent<SoundPlayer> ();
 		// The three sound players are static, so the last instance to wake decides which players
 		// SetSoundInterfaceMute affects.
@@ -136,8 +136,8 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 		// A gain is shown only once the manager is ready and not while viewing a friend, and only
 		// for increases, so loading or decay never shows a popup. Rising from 40 to 55 shows
 		// "+15".
-		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(foodText.GetComponent<tk2dTextMesh>().text.ToString())<foods){
-			DisplayImprovingAttr(foods-int.Parse(foodText.GetComponent<tk2dTextMesh>().text.ToString()), "Hungry");
+		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(foodText.GetComponent<tk2dTextMesh>().text)<foods){
+			DisplayImprovingAttr(foods-int.Parse(foodText.GetComponent<tk2dTextMesh>().text), "Hungry");
 		}
 		// Colour bands: above 70 green, 36 to 70 orange, 35 or less red. The same thresholds are
 		// used for happiness, health and energy.
@@ -154,8 +154,8 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 	
 	public void OnHappinessChange(int happiness)
 	{	
-		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(happinessText.GetComponent<tk2dTextMesh>().text.ToString())<happiness){
-			DisplayImprovingAttr(happiness-int.Parse(happinessText.GetComponent<tk2dTextMesh>().text.ToString()), "Happiness");
+		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(happinessText.GetComponent<tk2dTextMesh>().text)<happiness){
+			DisplayImprovingAttr(happiness-int.Parse(happinessText.GetComponent<tk2dTextMesh>().text), "Happiness");
 		}
 		if(happiness>70){
 			GameSpritesManager.ChangeObjectSprite("IconHappinessGreen",happinessIcon);
@@ -171,8 +171,8 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 	
 	public void OnHealthChange(int health)
 	{
-		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(healthText.GetComponent<tk2dTextMesh>().text.ToString())<health){
-			DisplayImprovingAttr(health-int.Parse(healthText.GetComponent<tk2dTextMesh>().text.ToString()), "Health");
+		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(healthText.GetComponent<tk2dTextMesh>().text)<health){
+			DisplayImprovingAttr(health-int.Parse(healthText.GetComponent<tk2dTextMesh>().text), "Health");
 		}
 		if(health>70){
 			GameSpritesManager.ChangeObjectSprite("IconHealthGreen",healthIcon);
@@ -187,8 +187,8 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 	
 	public void OnEnergyChange(int energy)
 	{
-		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(energyText.GetComponent<tk2dTextMesh>().text.ToString())<energy){
-			DisplayImprovingAttr(energy-int.Parse(energyText.GetComponent<tk2dTextMesh>().text.ToString()), "Energy");
+		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(energyText.GetComponent<tk2dTextMesh>().text)<energy){
+			DisplayImprovingAttr(energy-int.Parse(energyText.GetComponent<tk2dTextMesh>().text), "Energy");
 		}
 		if(energy>70){
 			GameSpritesManager.ChangeObjectSprite("IconEnergyGreen",energyIcon);
@@ -206,10 +206,10 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 		// On a level rise the success sound, the level-up text and the level pop-up all fire once,
 		// even when several levels are gained together. The pop-up gets the count, so 3 to 5
 		// passes 2.
-		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(levelText.GetComponent<tk2dTextMesh>().text.ToString())<level){ 
-			int diferencia = level -int.Parse(levelText.GetComponent<tk2dTextMesh>().text.ToString());
+		if(attMgr.ready && !FriendViewManager.friendView && int.Parse(levelText.GetComponent<tk2dTextMesh>().text)<level){ 
+			int diferencia = level -int.Parse(levelText.GetComponent<tk2dTextMesh>().text);
 			cSplayer.PlayOneSound ("Exito");
-			DisplayImprovingLevel(level-int.Parse(levelText.GetComponent<tk2dTextMesh>().text.ToString()));
+			DisplayImprovingLevel(level-int.Parse(levelText.GetComponent<tk2dTextMesh>().text));
 			GameObject.Find("GUI").GetComponent<LevelUpPopUpManager>().LaunchLevelPopup(diferencia);
 		}
 
@@ -221,9 +221,9 @@ public class PetogotchiAttributesDisplay : MonoBehaviour {
 	{
 		// Unlike the attributes, coins show both gains and losses, and they do so even in friend
 		// view. Any change plays the coin sound.
-		if(attMgr.ready && int.Parse(coinsText.GetComponent<tk2dTextMesh>().text.ToString())!=coins){
+		if(attMgr.ready && int.Parse(coinsText.GetComponent<tk2dTextMesh>().text)!=coins){
 			splayer.PlayOneSound("Moneda");
-			DisplayImprovingCoins(coins - int.Parse(coinsText.GetComponent<tk2dTextMesh>().text.ToString()));
+			DisplayImprovingCoins(coins - int.Parse(coinsText.GetComponent<tk2dTextMesh>().text));
 		}
 		coinsText.GetComponent<tk2dTextMesh>().text= coins.ToString();
 		coinsText.GetComponent<tk2dTextMesh>().Commit();

@@ -336,62 +336,62 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		if (PlayerPrefs.GetString("FoodLastUpdateTime") != string.Empty) {
 			if (Convert.ToInt64 (PlayerPrefs.GetString ("FoodLastUpdateTime")) > DateTime.Now.ToBinary ()) {
 				PlayerPrefs.SetString ("FoodLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-				foodLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+				foodLastUpdate = DateTime.Now.ToBinary ();
 			} else {
 				foodLastUpdate = Convert.ToInt64 (PlayerPrefs.GetString ("FoodLastUpdateTime"));
 			}
 		}else {
 			PlayerPrefs.SetString ("FoodLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-			foodLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+			foodLastUpdate = DateTime.Now.ToBinary ();
 		}
 
 		if (PlayerPrefs.GetString("HappinessLastUpdateTime") != string.Empty) {
 			if (Convert.ToInt64 (PlayerPrefs.GetString ("HappinessLastUpdateTime")) > DateTime.Now.ToBinary ()) {
 				PlayerPrefs.SetString ("HappinessLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-				happinessLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+				happinessLastUpdate = DateTime.Now.ToBinary ();
 			} else {
 				happinessLastUpdate = Convert.ToInt64 (PlayerPrefs.GetString ("HappinessLastUpdateTime"));
 			}
 		}else {
 			PlayerPrefs.SetString ("HappinessLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-			happinessLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+			happinessLastUpdate = DateTime.Now.ToBinary ();
 		}
 
 
 		if (PlayerPrefs.GetString ("EnergyLastUpdateTime") != string.Empty) {
 			if (Convert.ToInt64 (PlayerPrefs.GetString ("EnergyLastUpdateTime")) > DateTime.Now.ToBinary ()) {
 				PlayerPrefs.SetString ("EnergyLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-				energyLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+				energyLastUpdate = DateTime.Now.ToBinary ();
 			} else {
 				energyLastUpdate = Convert.ToInt64 (PlayerPrefs.GetString ("EnergyLastUpdateTime"));
 			}
 		}else{
 			PlayerPrefs.SetString ("EnergyLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-			energyLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+			energyLastUpdate = DateTime.Now.ToBinary ();
 		}
 
 		if (PlayerPrefs.GetString ("HealthLastUpdateTime") != string.Empty) {
 			if (Convert.ToInt64 (PlayerPrefs.GetString ("HealthLastUpdateTime")) > DateTime.Now.ToBinary ()) {
 				PlayerPrefs.SetString ("HealthLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-				healthLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+				healthLastUpdate = DateTime.Now.ToBinary ();
 			} else {
 				healthLastUpdate = Convert.ToInt64 (PlayerPrefs.GetString ("HealthLastUpdateTime"));
 			}
 		}else{
 			PlayerPrefs.SetString ("HealthLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-			healthLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+			healthLastUpdate = DateTime.Now.ToBinary ();
 		}
 
 		if (PlayerPrefs.GetString ("DirtinessLastUpdateTime") != string.Empty) {
 			if (Convert.ToInt64 (PlayerPrefs.GetString ("DirtinessLastUpdateTime")) > DateTime.Now.ToBinary ()) {
 				PlayerPrefs.SetString ("DirtinessLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-				dirtinessLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+				dirtinessLastUpdate = DateTime.Now.ToBinary ();
 			} else {
 				dirtinessLastUpdate = Convert.ToInt64 (PlayerPrefs.GetString ("DirtinessLastUpdateTime"));
 			}
 		}else{
 			PlayerPrefs.SetString ("DirtinessLastUpdateTime", DateTime.Now.ToBinary ().ToString ());
-			dirtinessLastUpdate = Convert.ToInt64 (DateTime.Now.ToBinary ());
+			dirtinessLastUpdate = DateTime.Now.ToBinary ();
 		}
 
 	}
@@ -408,11 +408,11 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		pReady = true;
 	}
 	
-	public void ChangeFood(int modifier)
+	public void ChangeFood(int newValue)
 	{
 		// Values outside 0..100 are written back clamped. That write fires the stat's change
 		// handler, which calls this method again with the clamped value.
-		food = modifier;
+		food = newValue;
 		if(food > 100)
 		{
 			foodEntity.Get<IStat>().Value = 100;
@@ -431,9 +431,9 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		CheckEnergyRecovery();
 	}
 	
-	public void ChangeHealth(int modifier)
+	public void ChangeHealth(int newValue)
 	{	
-		health = modifier;
+		health = newValue;
 		if(health > 100)
 		{
 			healthEntity.Get<IStat>().Value = 100;
@@ -447,9 +447,9 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		TriggerOnHealthChange();
 	}
 
-	public void ChangeEnergy(int modifier)
+	public void ChangeEnergy(int newValue)
 	{	
-		energy = modifier;
+		energy = newValue;
 		if(energy > 100)
 		{
 			reachedHundredEnergy = true;
@@ -471,9 +471,9 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		CheckHappinessRecovery();
 	}
 
-	public void ChangeSleep(int modifier)
+	public void ChangeSleep(int newValue)
 	{
-		if(modifier == 0)
+		if(newValue == 0)
 		{
 			sleep = false;
 		}
@@ -484,9 +484,9 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		TriggerOnSleepChange();
 	}
 
-	public void ChangeHappiness(int modifier)
+	public void ChangeHappiness(int newValue)
 	{	
-		happiness = modifier;
+		happiness = newValue;
 		if(happiness > 100)
 		{	
 			happiness = 100;
@@ -502,9 +502,9 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		CheckEnergyRecovery();
 	}
 
-	public void ChangeLevel(int modifier)
+	public void ChangeLevel(int newValue)
 	{
-		level = modifier;
+		level = newValue;
 		if(isGrowingEntity.Get<IStat>().Value > 0)
 		{
 			ChangeSize();
@@ -513,30 +513,30 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		TriggerOnLevelChange();
 	}
 
-	public void ChangeExp(int modifier)
+	public void ChangeExp(int newValue)
 	{
 		previousExp = exp;
-		exp = modifier;
+		exp = newValue;
 		TriggerOnExpChange();
 	}
 	
-	public void GiveExtraCoins(int modifierCoins)
+	public void GiveExtraCoins(int baseCoins)
 	{
 		Debug.Log("Coins Modifier =  " +  coinsModifierEntity.Get<IStat>().Value);
 		
 		int reward = 0;
-		if(modifierCoins > 0)
+		if(baseCoins > 0)
 		{
 			// Pays only the part above the base reward. Example: 10 coins with a multiplier of 2
 			// adds 10 more; a multiplier of 1 adds nothing. Zero or negative rewards add nothing.
-			reward = (modifierCoins * coinsModifierEntity.Get<IStat>().Value) - modifierCoins;
+			reward = (baseCoins * coinsModifierEntity.Get<IStat>().Value) - baseCoins;
 		}
 		coinsEntity.Get<IStat>().Value += reward;	
 	}
 	
-	public void ChangeCoins(int modifier)
+	public void ChangeCoins(int newValue)
 	{
-		coins = modifier;
+		coins = newValue;
 		if(coins < 0)
 		{
 			coins = 0;
@@ -544,9 +544,9 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		TriggerOnCoinsChange();
 	}
 
-	public void ChangeDirtiness(int modifier)
+	public void ChangeDirtiness(int newValue)
 	{
-		dirtiness = modifier;
+		dirtiness = newValue;
 		if(dirtiness < 0)
 		{
 			dirtiness = 0;
@@ -560,17 +560,17 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		TriggerOnDirtinessChange();
 	}
 
-	public void ChangeDirty(int modifier)
+	public void ChangeDirty(int newValue)
 	{
-		bodyDirtiness = modifier;
+		bodyDirtiness = newValue;
 		// When the body goes from dirty to clean, the dirtiness clock restarts, so time spent
 		// dirty does not count toward new dirtiness.
-		if(dirty && modifier == 0)
+		if(dirty && newValue == 0)
 		{
-			dirtinessLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+			dirtinessLastUpdate = DateTime.Now.ToBinary();
 		}
 
-		if(modifier == 1)
+		if(newValue == 1)
 		{
 			dirty = true;
 		}
@@ -595,7 +595,7 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		{
 			healthRecovery -= 3;
 		}
-		if(dirty == true)
+		if(dirty)
 		{
 			healthRecovery -= 5;
 		}
@@ -618,7 +618,7 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		{
 			happinessRecovery -= 5;
 		}
-		if(dirty == true)
+		if(dirty)
 		{
 			happinessRecovery -= 1;
 		}
@@ -647,16 +647,16 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		SetSize(level);
 	}
 
-	public void ChangeSize(int modifier)
+	public void ChangeSize(int newValue)
 	{
 		// A smaller size than the current one clears the growing flag. This happens only outside
 		// friend view, so a visited pet's stored stats are not written.
-		if (size > modifier)
+		if (size > newValue)
 		if (!FriendViewManager.friendView)
 			{
 				isGrowingEntity.Get<IStat>().Value = 0;
 			}
-		size = modifier;
+		size = newValue;
 		// Size is kept in 60..110. Written-back clamps go through the stat again and re-enter this
 		// method via the change handler.
 		if(size > 110)
@@ -729,102 +729,102 @@ public class PetogotchiAttributesManager : MonoBehaviour
 	{
 		// Elapsed time is the difference of the two ToBinary values divided by 10,000,000 ticks
 		// (100 ns each), giving whole seconds.
-		long currentTimeHealth = (DateTime.Now.ToBinary() - healthLastUpdate) / Convert.ToInt64(10000000);
-		long currentTimeEnergy = (DateTime.Now.ToBinary() - energyLastUpdate) / Convert.ToInt64(10000000);
-		long currentTimeFood = (DateTime.Now.ToBinary() - foodLastUpdate) / Convert.ToInt64(10000000);
-		long currentTimeHappiness = (DateTime.Now.ToBinary() - happinessLastUpdate) / Convert.ToInt64(10000000);
-		long currentTimeDirty = (DateTime.Now.ToBinary() - dirtinessLastUpdate) / Convert.ToInt64(10000000);
+		long elapsedTimeHealth = (DateTime.Now.ToBinary() - healthLastUpdate) / TimeSpan.TicksPerSecond;
+		long elapsedTimeEnergy = (DateTime.Now.ToBinary() - energyLastUpdate) / TimeSpan.TicksPerSecond;
+		long elapsedTimeFood = (DateTime.Now.ToBinary() - foodLastUpdate) / TimeSpan.TicksPerSecond;
+		long elapsedTimeHappiness = (DateTime.Now.ToBinary() - happinessLastUpdate) / TimeSpan.TicksPerSecond;
+		long elapsedTimeDirty = (DateTime.Now.ToBinary() - dirtinessLastUpdate) / TimeSpan.TicksPerSecond;
 				
-		double days;
+		double change;
 		
-		if(sleep == false)
+		if(!sleep)
 		{
 			// Decay per interval times elapsed intervals. Example: 3600 s elapsed, interval 3600,
 			// recovery -10, modifier 5 gives -5. While sleeping this is divided by 4, giving
 			// -1.25, which rounds to -1.
-			days = (((double)currentTimeFood / (double)foodInterval.Value) * (foodRecovery + recoveryModifier));
+			change = (((double)elapsedTimeFood / (double)foodInterval.Value) * (foodRecovery + recoveryModifier));
 		}
 		else
 		{
-			days = (((double)currentTimeFood / (double)foodInterval.Value)) * (foodRecovery + recoveryModifier) / 4;
+			change = (((double)elapsedTimeFood / (double)foodInterval.Value)) * (foodRecovery + recoveryModifier) / 4;
 		}
 
-		int minutes = Mathf.RoundToInt ((float)days);
+		int wholeChange = Mathf.RoundToInt ((float)change);
 		// Only whole losses are applied, and the timestamp resets only when one is applied.
 		// Smaller amounts keep building up from the old timestamp instead of being lost on every
 		// frame.
-		if(minutes <= -1)
+		if(wholeChange <= -1)
 		{
-			foodEntity.Get<IStat>().Value += minutes;
-			foodLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+			foodEntity.Get<IStat>().Value += wholeChange;
+			foodLastUpdate = DateTime.Now.ToBinary();
 		}
 		
-		if(sleep == false)
+		if(!sleep)
 		{
-			days = (((double)currentTimeHappiness / (double)happinessInterval.Value)) * (happinessRecovery + recoveryModifier);
+			change = (((double)elapsedTimeHappiness / (double)happinessInterval.Value)) * (happinessRecovery + recoveryModifier);
 		}
 		else
 		{
-			days = (((double)currentTimeHappiness / (double)happinessInterval.Value)) * (happinessRecovery + recoveryModifier) / 4;
+			change = (((double)elapsedTimeHappiness / (double)happinessInterval.Value)) * (happinessRecovery + recoveryModifier) / 4;
 		}
 				
-		minutes = Mathf.RoundToInt ((float)days);
-		if(minutes <= -1)
+		wholeChange = Mathf.RoundToInt ((float)change);
+		if(wholeChange <= -1)
 		{
-			happinessEntity.Get<IStat>().Value += minutes;
-			happinessLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+			happinessEntity.Get<IStat>().Value += wholeChange;
+			happinessLastUpdate = DateTime.Now.ToBinary();
 		}
 		
 		// Integer division truncates toward zero: -3 becomes -1, -5 becomes -1, -8 becomes -2, and
 		// -1 becomes 0. So happiness at zero alone never lowers health.
 		int currentHealthRecovery = healthRecovery / 3;
 
-		if(sleep == false)
+		if(!sleep)
 		{
-			days = (((double)currentTimeHealth / (double)healthInterval.Value)) * currentHealthRecovery;
+			change = (((double)elapsedTimeHealth / (double)healthInterval.Value)) * currentHealthRecovery;
 		}
 		else
 		{
-			days = (((double)currentTimeHealth / (double)healthInterval.Value)) * currentHealthRecovery / 4;
+			change = (((double)elapsedTimeHealth / (double)healthInterval.Value)) * currentHealthRecovery / 4;
 		}
 
-		minutes = Mathf.RoundToInt ((float)days);
-		if(minutes <= -1)
+		wholeChange = Mathf.RoundToInt ((float)change);
+		if(wholeChange <= -1)
 		{
-			healthEntity.Get<IStat>().Value += minutes;
-			healthLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+			healthEntity.Get<IStat>().Value += wholeChange;
+			healthLastUpdate = DateTime.Now.ToBinary();
 		}
 		
 
 		
-		if(sleep == false)
+		if(!sleep)
 		{
-			days = (((double)currentTimeEnergy / (double)energyInterval.Value)) * (energyRecovery);
-			minutes = Mathf.RoundToInt ((float)days);
-			if(minutes <= -1)
+			change = (((double)elapsedTimeEnergy / (double)energyInterval.Value)) * (energyRecovery);
+			wholeChange = Mathf.RoundToInt ((float)change);
+			if(wholeChange <= -1)
 			{
-				energyEntity.Get<IStat>().Value += minutes;
-				energyLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+				energyEntity.Get<IStat>().Value += wholeChange;
+				energyLastUpdate = DateTime.Now.ToBinary();
 			}
 		}
 		else
 		{
 			// While sleeping, energy rises at a fixed 50 per interval instead of using
 			// energyRecovery.
-			days = (((double)currentTimeEnergy / (double)energyInterval.Value)) * (energySleepRecovery);
-			minutes = Mathf.RoundToInt ((float)days);
+			change = (((double)elapsedTimeEnergy / (double)energyInterval.Value)) * (energySleepRecovery);
+			wholeChange = Mathf.RoundToInt ((float)change);
             // At or above 100 the timestamp is still moved forward, so time spent full is not
             // stored up as gain for later.
             if (energyEntity.Get<IStat>().Value < 100)
             {
-                if (minutes >= 1)
+                if (wholeChange >= 1)
                 {
-                    energyEntity.Get<IStat>().Value += minutes;
-                    energyLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+                    energyEntity.Get<IStat>().Value += wholeChange;
+                    energyLastUpdate = DateTime.Now.ToBinary();
 
                     // Sleep gains add up across updates. Once the total reaches EnergyAcumulated,
                     // the sleep action runs, its coin reward is boosted, and the counter restarts.
-                    acumulatedEnergyCounter += minutes;
+                    acumulatedEnergyCounter += wholeChange;
                     if (acumulatedEnergyCounter >= EnergyAcumulated.Value && !reachedHundredEnergy)
                     {
                         talvovikMgr.doAction("ActionSleep");
@@ -835,21 +835,21 @@ public class PetogotchiAttributesManager : MonoBehaviour
             }
             else
             {
-                energyLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+                energyLastUpdate = DateTime.Now.ToBinary();
             }
 		}	
 
 		// Dirtiness grows here, unlike the stats above, which fall. It is applied only once it
 		// reaches at least +1.
-		days = (((double)currentTimeDirty / (double)dirtinessInterval.Value)) * dirtinessRecovery;
-		minutes = Mathf.RoundToInt ((float)days);
-		if(minutes >= 1)
+		change = (((double)elapsedTimeDirty / (double)dirtinessInterval.Value)) * dirtinessRecovery;
+		wholeChange = Mathf.RoundToInt ((float)change);
+		if(wholeChange >= 1)
 		{
 			// After each increase the interval is re-rolled. Random.Range with ints excludes the
 			// upper bound, so the value is 14400 to 17999 seconds.
 			dirtinessInterval.Value = UnityEngine.Random.Range(14400,18000);
-			dirtinessEntity.Get<IStat>().Value += minutes;
-			dirtinessLastUpdate = Convert.ToInt64(DateTime.Now.ToBinary());
+			dirtinessEntity.Get<IStat>().Value += wholeChange;
+			dirtinessLastUpdate = DateTime.Now.ToBinary();
 		}
 	}
 	
@@ -909,26 +909,26 @@ public class PetogotchiAttributesManager : MonoBehaviour
 		{
             if (sleepStat.Value == 0)
             {
-                PetogotchiNotificationManager.SetNotificationByCode("energy", GetRemainingTimeUntilZero(energyEntity), 1, 1);
+                PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.ENERGYICON, GetRemainingTimeUntilZero(energyEntity), 1, PetogotchiNotificationManager.ENERGYALARM);
             }
             else
             {
                 // Adding 63072000 s (two 365-day years) pushes the notification far enough out
                 // that it will not fire in practice.
-                PetogotchiNotificationManager.SetNotificationByCode("energy", GetRemainingTimeUntilZero(energyEntity) + 63072000, 1, 1);      //Cancel notification if pet sleeping 
+                PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.ENERGYICON, GetRemainingTimeUntilZero(energyEntity) + 63072000, 1, PetogotchiNotificationManager.ENERGYALARM);      //Cancel notification if pet sleeping 
             }
 
-			PetogotchiNotificationManager.SetNotificationByCode("hunger", GetRemainingTimeUntilZero(foodEntity), 1, 2);
-			PetogotchiNotificationManager.SetNotificationByCode("happiness", GetRemainingTimeUntilZero(happinessEntity), 2, 3);
-			PetogotchiNotificationManager.SetNotificationByCode("health", GetRemainingTimeUntilZero(healthEntity), 2, 4);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.HUNGERICON, GetRemainingTimeUntilZero(foodEntity), 1, PetogotchiNotificationManager.HUNGERALARM);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.HAPPINESSICON, GetRemainingTimeUntilZero(happinessEntity), 2, PetogotchiNotificationManager.HAPPINESSALARM);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.HEALTHICON, GetRemainingTimeUntilZero(healthEntity), 2, PetogotchiNotificationManager.HEALTHALARM);
 		}
 		else
 		{
 			// With notifications off, every reminder is still scheduled, but two years later.
-			PetogotchiNotificationManager.SetNotificationByCode("energy", GetRemainingTimeUntilZero(energyEntity)+63072000, 1, 1);
-			PetogotchiNotificationManager.SetNotificationByCode("hunger", GetRemainingTimeUntilZero(foodEntity)+63072000, 1, 2);
-			PetogotchiNotificationManager.SetNotificationByCode("happiness", GetRemainingTimeUntilZero(happinessEntity)+63072000, 2, 3);
-			PetogotchiNotificationManager.SetNotificationByCode("health", GetRemainingTimeUntilZero(healthEntity)+63072000, 2, 4);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.ENERGYICON, GetRemainingTimeUntilZero(energyEntity)+63072000, 1, PetogotchiNotificationManager.ENERGYALARM);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.HUNGERICON, GetRemainingTimeUntilZero(foodEntity)+63072000, 1, PetogotchiNotificationManager.HUNGERALARM);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.HAPPINESSICON, GetRemainingTimeUntilZero(happinessEntity)+63072000, 2, PetogotchiNotificationManager.HAPPINESSALARM);
+			PetogotchiNotificationManager.SetNotificationByCode(PetogotchiNotificationManager.HEALTHICON, GetRemainingTimeUntilZero(healthEntity)+63072000, 2, PetogotchiNotificationManager.HEALTHALARM);
 		}
 	}
 	
