@@ -104,21 +104,21 @@ public class AchievementPopUpManager : MonoBehaviour
 		}
 
 		ICollection<IEntity> achRewards = badge.FindChild<IReward> ();
-		IList<IEntity> btnOption = new List<IEntity> ();
+		IList<IEntity> rewardEntities = new List<IEntity> ();
 		
 		if (achRewards != null)
 		{
 			foreach (IEntity entity in achRewards)
 			{
-				btnOption.Add (entity);
+				rewardEntities.Add (entity);
 			}
 		}
 		
 		string subject = string.Empty;
 		
-		if (btnOption.Count > 0)
+		if (rewardEntities.Count > 0)
 		{
-			foreach (IEntity rw in btnOption)
+			foreach (IEntity rw in rewardEntities)
 			{
 				// Only "Coins" and "Exp" rewards are shown; other reward names are ignored.
 				if (rw.Name == "Coins")

@@ -118,30 +118,30 @@ public class AchievementScrollerManager : ScrollerManager {
 	void LaunchDescription (IUIObject btn) {
 		UIListItem btnTochange = (UIListItem)btn;
 		
-		bool changingList = false;
+		bool sameItemPressed = false;
 		if(newDescription != null) {
 			// Pressing the row whose description is open closes it; pressing another row moves the
 			// description under that row.
-			if(((AutoSpriteControlBase)newDescription).Data.ToString() == ((IEZDragDrop)btn).Data.ToString()) {
-				changingList = true;
+			if(newDescription.Data.ToString() == btn.Data.ToString()) {
+				sameItemPressed = true;
 			}
 			list.RemoveItem(newDescription,true,true);
 		} 
-		if(!changingList) {
+		if(!sameItemPressed) {
 			char[] delimiterChar = {'-'};
 			// Data in the form "Name-N" shows N through the "NameDesc" format; any text after a
 			// second '-' is ignored, and a non-number N throws.
-			string[] elements = ((IEZDragDrop)btn).Data.ToString().Split(delimiterChar);
+			string[] elements = btn.Data.ToString().Split(delimiterChar);
 			newDescription = (UIListItem)list.CreateItem(descriptionItemObj,btnTochange.Index + 1, true);
 			if(elements.Length > 1) {
 				newDescription.gameObject.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh>().text = Convert.ToInt32(elements[1]).ToString(TextManager.GetTranslatedText(elements[0] + "Desc"));
 			} else {
-				newDescription.gameObject.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText( ((IEZDragDrop)btn).Data.ToString() + "Desc");
+				newDescription.gameObject.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText( btn.Data.ToString() + "Desc");
 			}
 			newDescription.gameObject.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh>().Commit();
 			
-			((AutoSpriteControlBase)newDescription).Data = ((IEZDragDrop)btn).Data;
-			((AutoSpriteControlBase)newDescription).SetValueChangedDelegate (DestroyDescription);
+			newDescription.Data = btn.Data;
+			newDescription.SetValueChangedDelegate (DestroyDescription);
 		}
 	}
 	

@@ -62,7 +62,7 @@ public class CouldNotConnectDialogManager : MonoBehaviour
         UIButton btnYes = content.transform.FindChild("ButtonYes").GetComponent<UIButton>();
         
         btnYes.Data = "Name";
-        btnYes.SetValueChangedDelegate(BuyCoins);
+        btnYes.SetValueChangedDelegate(OkButton);
     }
     
     public void OnClosePopUp()
@@ -71,10 +71,7 @@ public class CouldNotConnectDialogManager : MonoBehaviour
         Destroy(container);
     }
     
-    /// <summary>
-    /// Despite its name, this only closes the dialog.
-    /// </summary>
-    private void BuyCoins(IUIObject btn)
+    private void OkButton(IUIObject btn)
     {
         OnClosePopUp();
 

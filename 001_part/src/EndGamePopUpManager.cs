@@ -102,12 +102,12 @@ public class EndGamePopUpManager : MonoBehaviour {
 	private void GameOverButtonsClick (IUIObject btn)
 	{
 		// Buttons are told apart by the string kept in their Data.
-		if (((object)((IEZDragDrop)btn).Data).ToString () == "RetryText") 
+		if (btn.Data.ToString () == "RetryText") 
 		{
 			OnClosePopUp();	
 			AnalyticsManager.Instance.RegisterEvent("game.scene:name="+Application.loadedLevelName+":stat=replay");
 		}
-		else if (((object)((IEZDragDrop)btn).Data).ToString () == "QuitText") 
+		else if (btn.Data.ToString () == "QuitText") 
 		{
 			//Show Interstitial
             AdvertisementManager.Instance.showAdvertisement("MiniGamesScroller");

@@ -7,7 +7,7 @@ using Talvovik;
 public class FacebookButtonManager : MonoBehaviour {
     public GameObject tryingToConnect;
     public GameObject tryingToConnectInstance;
-    private IFacebook f;
+    private IFacebook facebook;
     private Talvovik.Log.Logger log = new InfoLogger("NetClient");
       
     /// <summary>
@@ -15,20 +15,20 @@ public class FacebookButtonManager : MonoBehaviour {
     /// receiving login callbacks.
     /// </summary>
     void OnEnable() {
-        f = SocialFacebookManager.instance;
-        f.loginErrorEvent += LoginFailed;
-        f.loginSuccessEvent += LoginSuccesfully;
+        facebook = SocialFacebookManager.instance;
+        facebook.loginErrorEvent += LoginFailed;
+        facebook.loginSuccessEvent += LoginSuccesfully;
     }
     
     public void LoginSuccesfully() {
         log.info("Facebook ON");
         // After a successful login, the user's id from /me is registered with the game server.
-        f.GraphRequest("/me", delegate(string err, object arg2) {
+        facebook.GraphRequest("/me", delegate(string err, object response) {
             if (err != null) {
                 log.error(err);
             }
-            // This also runs when err is set, so arg2 must still be a dictionary holding "id".
-            var dict = (System.Collections.IDictionary)arg2;
+            // This also runs when err is set, so response must still be a dictionary holding "id".
+            var dict = (System.Collections.IDictionary)response;
             string id = (string)dict["id"];
             NetClient.instance.doFacebookRegister(id, () => {
                 Success();
@@ -62,7 +62,7 @@ public class FacebookButtonManager : MonoBehaviour {
     public void TryFacebookLogin() {
         // The connecting dialog is only created once. Every outcome destroys it, so repeated taps
         // do not stack dialogs.
-        f.Login ();
+        facebook.Login ();
         if (tryingToConnectInstance == null) {
             tryingToConnectInstance = (GameObject) Instantiate (tryingToConnect);
             tryingToConnectInstance.transform.FindChild ("DescriptionText").GetComponent<tk2dTextMesh> ().text = TextManager.GetTranslatedText ("ConnectingServer");
@@ -71,12 +71,12 @@ public class FacebookButtonManager : MonoBehaviour {
     }
     
     void OnDisable() {
-        f.loginErrorEvent -= LoginFailed;
-        f.loginSuccessEvent -= LoginSuccesfully;
+        facebook.loginErrorEvent -= LoginFailed;
+        facebook.loginSuccessEvent -= LoginSuccesfully;
     }
     
     public bool IsFacebookAlreadySet() {
-        return f.isSessionValid();
+        return facebook.isSessionValid();
     }
     
 	// Update is called once per frame

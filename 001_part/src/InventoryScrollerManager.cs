@@ -67,33 +67,33 @@ public partial class InventoryScrollerManager : ScrollerManager {
 					// Create the new item.
 					newItem = (UIListItem)list.CreateItem(headerObj, string.Empty);
 					
-					IEntity first = child;
-					IEntity second = templateChild;
+					IEntity inventoryItem = child;
+					IEntity templateItem = templateChild;
 					
 					// Sections with no icon named after them take the icon of their first leaf
 					// item instead; if that leaf's name contains "0" and it has a sibling, the
 					// second sibling is used.
-					if(newItem.transform.FindChild("IconObjectBase").gameObject.GetComponent<tk2dSprite>().GetSpriteIdByName(second.Name) < 1)
+					if(newItem.transform.FindChild("IconObjectBase").gameObject.GetComponent<tk2dSprite>().GetSpriteIdByName(templateItem.Name) < 1)
 					{
-						while(first.childCount > 0)
+						while(inventoryItem.childCount > 0)
 						{
-							first = first.Childs[0];
-							second = second.FindChild(first.Name);
+							inventoryItem = inventoryItem.Childs[0];
+							templateItem = templateItem.FindChild(inventoryItem.Name);
 						}
-						if(first.Name.Contains("0") && first.Parent.childCount > 1)
+						if(inventoryItem.Name.Contains("0") && inventoryItem.Parent.childCount > 1)
 						{
-							first = first.Parent.Childs[1];
-							second = second.Parent.FindChild(first.Name);
+							inventoryItem = inventoryItem.Parent.Childs[1];
+							templateItem = templateItem.Parent.FindChild(inventoryItem.Name);
 						}
 					}
 					// The Special section always shows the SaiyanEffect icon, overriding the leaf
 					// search above.
 					if(child.Name == "Special")
 					{
-						second = templateChild.FindChild("SaiyanEffect");
+						templateItem = templateChild.FindChild("SaiyanEffect");
 					}
 
-					GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, second);
+					GameSpritesManager.SetSelectableObjectSprites(newItem.gameObject, templateItem);
 					
 					// In the tutorial the Closet header is pulled forward in z so it draws in
 					// front of the tutorial overlay.

@@ -103,14 +103,14 @@ public class MinigamesScrollerManager : ScrollerManager {
 			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(game);
 			newItem.gameObject.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
 			
-			GameObject spriteContainerEntity = newItem.gameObject.transform.FindChild("SelectableObjectBaseSprite").gameObject;
-			GameObject texturedObject = GameSpritesManager.SetTexturedObject("GUI/Sprites/Screenshots/"+game, spriteContainerEntity);
+			GameObject spriteContainer = newItem.gameObject.transform.FindChild("SelectableObjectBaseSprite").gameObject;
+			GameObject texturedObject = GameSpritesManager.SetTexturedObject("GUI/Sprites/Screenshots/"+game, spriteContainer);
 			
 			// Fixed scale and offset fit the screenshot into the item's sprite frame.
 			texturedObject.transform.localScale = new Vector3(1.2f, 0.3f, 1.0f);
 			texturedObject.transform.localPosition = new Vector3(0.365f, -0.032f, texturedObject.transform.localPosition.z);
 			
-			GameSpritesManager.ChangeObjectSprite("Idle", spriteContainerEntity);
+			GameSpritesManager.ChangeObjectSprite("Idle", spriteContainer);
 		}
 		gamesList.Clear();
 	}

@@ -399,9 +399,9 @@ public class NetClient : MonoBehaviour {
 	private IEntity storeFriend (IEntity tmpFriend) {
 		// The friend is keyed by the Name attribute inside the loaded data. Without it, nothing is
 		// stored and null is returned.
-		var friendName_pass = tmpFriend.FindChild ("Stats/Attributes/Name");
-		if (friendName_pass != null) {
-			var friendName = friendName_pass.Get<IDescription>().Text;
+		var friendNameEntity = tmpFriend.FindChild ("Stats/Attributes/Name");
+		if (friendNameEntity != null) {
+			var friendName = friendNameEntity.Get<IDescription>().Text;
 			var friend = friendsData.FindChild(friendName);
 			// An earlier copy of the same friend is removed first, so the newly loaded data
 			// replaces it completely.

@@ -29,9 +29,9 @@ public class PopUpContainer : MonoBehaviour{
 	/// is allowed; the pop-up then simply never raises OnClose by itself.
 	/// </summary>
 	void OnEnable (){
-	titleText = (tk2dTextMesh) transform.FindChild("TitleText").GetComponent<tk2dTextMesh>();
+	titleText = transform.FindChild("TitleText").GetComponent<tk2dTextMesh>();
 		if(transform.FindChild ("ButtonClose") != null){
-			(transform.FindChild ("ButtonClose").GetComponent<UIButton>() as AutoSpriteControlBase).SetValueChangedDelegate (CrossDelegate);
+			transform.FindChild ("ButtonClose").GetComponent<UIButton>().SetValueChangedDelegate (CrossDelegate);
 		}
 	}
 	

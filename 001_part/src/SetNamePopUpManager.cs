@@ -86,8 +86,7 @@ public class SetNamePopUpManager : MonoBehaviour
 		content.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().text 
 		= TextManager.GetTranslatedText("SetNameText");
 		content.transform.FindChild("TitleText").GetComponent<tk2dTextMesh>().Commit();
-		string s = description;
-		content.transform.FindChild("DescriptionText").GetComponent<tk2dTextMesh>().text = s;
+		content.transform.FindChild("DescriptionText").GetComponent<tk2dTextMesh>().text = description;
 		content.transform.FindChild("DescriptionText").GetComponent<tk2dTextMesh>().Commit();
 		content.transform.FindChild("UnblockText").GetComponent<tk2dTextMesh>().text 
 		= TextManager.GetTranslatedText("SetNameButton");

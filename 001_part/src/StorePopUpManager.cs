@@ -93,8 +93,8 @@ public class StorePopUpManager : MonoBehaviour
 		content.transform.FindChild("PriceText").GetComponent<tk2dTextMesh>().Commit();
 		
 		// The translated text is used as a numeric format string for the required level.
-		string s = shopEntity.Get<IRequirement>().MinValue.ToString(TextManager.GetTranslatedText("LockedByLevel"));
-		content.transform.FindChild("DescriptionText").GetComponent<tk2dTextMesh>().text = s;
+		content.transform.FindChild("DescriptionText").GetComponent<tk2dTextMesh>().text 
+		= shopEntity.Get<IRequirement>().MinValue.ToString(TextManager.GetTranslatedText("LockedByLevel"));
 		content.transform.FindChild("DescriptionText").GetComponent<tk2dTextMesh>().Commit();
 		content.transform.FindChild("UnblockText").GetComponent<tk2dTextMesh>().text 
 		= TextManager.GetTranslatedText("Unlock");
@@ -120,16 +120,16 @@ public class StorePopUpManager : MonoBehaviour
 		}
 		else
 		{
-			ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray (greenColorArray), content.gameObject.transform.FindChild("SelectableObjectBaseSprite").gameObject);
+			ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray (greenColorArray), content.transform.FindChild("SelectableObjectBaseSprite").gameObject);
             if (entityItemPath.Contains("Clothes"))
             {
-                ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(greenColorArray2), content.gameObject.transform.FindChild("SelectableObjectContentSprite").gameObject);
+                ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(greenColorArray2), content.transform.FindChild("SelectableObjectContentSprite").gameObject);
             }
             else
             {
-                ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(greenColorArray), content.gameObject.transform.FindChild("SelectableObjectContentSprite").gameObject);
+                ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(greenColorArray), content.transform.FindChild("SelectableObjectContentSprite").gameObject);
             }
-			ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray (greenColorArray), content.gameObject.transform.FindChild("SelectableObjectDecorationSprite").gameObject);
+			ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray (greenColorArray), content.transform.FindChild("SelectableObjectDecorationSprite").gameObject);
 		}
 	}
 	

@@ -97,15 +97,15 @@ public class StoreScrollerManager : ScrollerManager
 		list.ClearList(true);
 		
 		if(EntitySystem.FindEntity("Items") != null && EntitySystem.FindEntity("Store") != null){
-			foreach(IEntity entitySectionX in EntitySystem.FindEntity("Store").Childs){
-				if(IsDrawableSection(entitySectionX)){
+			foreach(IEntity storeSection in EntitySystem.FindEntity("Store").Childs){
+				if(IsDrawableSection(storeSection)){
 					// Store sections are matched by name to the same-named child under "Items",
 					// which supplies the icon and title.
-					IEntity entitySection = EntitySystem.FindEntity("Items").FindChild(entitySectionX.Name);
+					IEntity itemSection = EntitySystem.FindEntity("Items").FindChild(storeSection.Name);
 					newItem = (UIListItem)list.CreateItem(headerObj, string.Empty);
 					
-					IEntity entity = entitySectionX;
-					IEntity item = entitySection;
+					IEntity entity = storeSection;
+					IEntity item = itemSection;
 					int spritePos = newItem.transform.FindChild("IconObjectBase").gameObject.GetComponent<tk2dSprite>().GetSpriteIdByName(item.Name);
 					//buscamos en los hijos si es un selectable object
 					if(spritePos < 1){
@@ -119,14 +119,14 @@ public class StoreScrollerManager : ScrollerManager
 					
 					newItem.SetValueChangedDelegate(SetSelectedSection);
 
-					((tk2dTextMesh)newItem.gameObject.transform.FindChild("TitleText").GetComponent(typeof(tk2dTextMesh))).text = TextManager.GetTranslatedText(entitySection.Name);
+					((tk2dTextMesh)newItem.gameObject.transform.FindChild("TitleText").GetComponent(typeof(tk2dTextMesh))).text = TextManager.GetTranslatedText(itemSection.Name);
 					((tk2dTextMesh)newItem.gameObject.transform.FindChild("TitleText").GetComponent(typeof(tk2dTextMesh))).Commit();
 					
-					newItem.Data = entitySectionX.Name;
+					newItem.Data = storeSection.Name;
 					
 					// During the tutorial the Closet header is moved to z = -6.25, in front of
 					// other list items.
-					if(TutorialBehaviour.tutorialActive && (entitySectionX.Name == "Closet"))
+					if(TutorialBehaviour.tutorialActive && (storeSection.Name == "Closet"))
 					{
 						newItem.transform.position = new Vector3(
 							newItem.transform.position.x,
@@ -136,7 +136,7 @@ public class StoreScrollerManager : ScrollerManager
 					}
 				}
 			}
-			((GameObject)list.gameObject.transform.FindChild("ButtonBack").gameObject).SetActiveRecursively(false);
+			list.gameObject.transform.FindChild("ButtonBack").gameObject.SetActiveRecursively(false);
 			
 			// The back button is hidden at the top level because BackToSection here would only
 			// close the store.
@@ -148,7 +148,7 @@ public class StoreScrollerManager : ScrollerManager
 	{
 		list.ClearList(true);
 		equipmgr.LoadEquipment();
-		((GameObject)list.gameObject).SetActiveRecursively(false);
+		list.gameObject.SetActiveRecursively(false);
 		
 		if(tryingToConnectInstance != null)
 		{
@@ -161,7 +161,7 @@ public class StoreScrollerManager : ScrollerManager
 		// entry.
 		entityTree.Add(btn.Data.ToString());
 		
-		((GameObject)list.gameObject.transform.FindChild("ButtonBack").gameObject).SetActiveRecursively(true);
+		list.gameObject.transform.FindChild("ButtonBack").gameObject.SetActiveRecursively(true);
 		
 		DisplaySection();
 		
@@ -240,7 +240,7 @@ public class StoreScrollerManager : ScrollerManager
 		// Count 2 means one section below "Store". Going back rebuilds the root, which also resets
 		// the path to just "Store".
 		if(entityTree.Count == 2){
-			((GameObject)list.gameObject.transform.FindChild("ButtonBack").gameObject).SetActiveRecursively(false);
+			list.gameObject.transform.FindChild("ButtonBack").gameObject.SetActiveRecursively(false);
 			
 			SetScrollerActive();
 		}
@@ -264,18 +264,18 @@ public class StoreScrollerManager : ScrollerManager
 		IEntity itemEnt = EntitySystem.FindEntity(selectedEntityItem).FindChild(btn.Data.ToString());
 		
 		// Items whose pattern has a preview are tried on in the fitting room instead of bought.
-		bool isÇcolored = false;
+		bool hasPreview = false;
 		Debug.Log("Current entity "+itemEnt.Name+" "+itemEnt.Contains<IPattern>());
 		if(itemEnt.Get<IPattern>() != null)
 		{
-			isÇcolored = itemEnt.Get<IPattern>().HasPreview;
+			hasPreview = itemEnt.Get<IPattern>().HasPreview;
 		}
 		else if(itemEnt.Get<IColoredPattern>() != null)
 		{
-			isÇcolored = itemEnt.Get<IColoredPattern>().HasPreview;
+			hasPreview = itemEnt.Get<IColoredPattern>().HasPreview;
 		}
 		
-		if(!isÇcolored){
+		if(!hasPreview){
 			
 			IEntity entity = EntitySystem.FindEntity(selectedEntity).FindChild(btn.Data.ToString());
 			
@@ -370,16 +370,16 @@ public class StoreScrollerManager : ScrollerManager
 	/// </summary>
 	private void LaunchDescription( IUIObject btn ){
 		UIListItem listBtnItem = (UIListItem)btn;
-		bool doNotCreateNews = false;
+		bool sameItemPressed = false;
 		if(newDescription != null){
 			if(newDescription.Data.ToString() == btn.Data.ToString()) {
-				doNotCreateNews = true;
+				sameItemPressed = true;
 			}
 			list.RemoveItem(newDescription,true,true);
 		}
 		
 		
-		if(!doNotCreateNews){
+		if(!sameItemPressed){
 			newDescription = (UIListItem)list.CreateItem( descriptionItemObj, listBtnItem.Index + 1, true );
 			((tk2dTextMesh)newDescription.gameObject.transform.FindChild("TitleText").GetComponent(typeof(tk2dTextMesh))).text = TextManager.GetTranslatedText(btn.Data.ToString() + "Desc");
 			((tk2dTextMesh)newDescription.gameObject.transform.FindChild("TitleText").GetComponent(typeof(tk2dTextMesh))).Commit();

@@ -13,8 +13,8 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 	public GameObject descriptionItemObj;
 	public GameObject dialogContainter;
 	public GameObject dialogContent;
-	private UITextField nameText;
-	private tk2dTextMesh nameTextMesh;
+	private UITextField codeText;
+	private tk2dTextMesh codeTextMesh;
 	private NetClient netClient;
 	private UIListItem coinsMultiX2;
 	private UIListItem tier1;
@@ -39,10 +39,10 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 		talvovikMgr = GameObject.Find ("Talvovik").GetComponent<TalvovikManager> ();
 		netClient = GameObject.Find ("NetClient").GetComponent<NetClient> ();
 
-		nameTextMesh = (tk2dTextMesh)list.transform.FindChild ("BaseSpriteText").GetComponent<tk2dTextMesh> ();
-		nameText = (UITextField)list.transform.FindChild ("SelectableObjectBaseSprite").GetComponent<UITextField> ();
-		nameText.SetValidationDelegate (NamesValidator);			
-		nameText.SetCommitDelegate (SetCode);
+		codeTextMesh = list.transform.FindChild ("BaseSpriteText").GetComponent<tk2dTextMesh> ();
+		codeText = list.transform.FindChild ("SelectableObjectBaseSprite").GetComponent<UITextField> ();
+		codeText.SetValidationDelegate (NamesValidator);			
+		codeText.SetCommitDelegate (SetCode);
 	}
 
 	public override void SetScrollerActive ()
@@ -107,17 +107,17 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 
 	private void SetContent (String description)
 	{
-		((tk2dTextMesh)list.transform.FindChild ("PriceText").GetComponent<tk2dTextMesh> ()).text = TextManager.GetTranslatedText ("Coins").ToUpper ();
-		((tk2dTextMesh)list.transform.FindChild ("PriceText").GetComponent<tk2dTextMesh> ()).Commit ();
+		list.transform.FindChild ("PriceText").GetComponent<tk2dTextMesh> ().text = TextManager.GetTranslatedText ("Coins").ToUpper ();
+		list.transform.FindChild ("PriceText").GetComponent<tk2dTextMesh> ().Commit ();
 
-		((tk2dTextMesh)list.transform.FindChild ("PromoText").GetComponent<tk2dTextMesh> ()).text = TextManager.GetTranslatedText ("ValidateCodeText");
-		((tk2dTextMesh)list.transform.FindChild ("PromoText").GetComponent<tk2dTextMesh> ()).Commit ();
+		list.transform.FindChild ("PromoText").GetComponent<tk2dTextMesh> ().text = TextManager.GetTranslatedText ("ValidateCodeText");
+		list.transform.FindChild ("PromoText").GetComponent<tk2dTextMesh> ().Commit ();
 
-		((tk2dTextMesh)list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ()).text = TextManager.GetTranslatedText ("ValidateCodeButton");
-		((tk2dTextMesh)list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ()).Commit ();
+		list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ().text = TextManager.GetTranslatedText ("ValidateCodeButton");
+		list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ().Commit ();
 
-		((UIButton)list.transform.FindChild("ButtonTry").GetComponent<UIButton> ()).Data = string.Empty;	
-		((UIButton)list.transform.FindChild("ButtonTry").GetComponent<UIButton> ()).SetValueChangedDelegate (SetCode);
+		list.transform.FindChild("ButtonTry").GetComponent<UIButton> ().Data = string.Empty;	
+		list.transform.FindChild("ButtonTry").GetComponent<UIButton> ().SetValueChangedDelegate (SetCode);
 		
 		if (description != string.Empty) {	
 			if (newDescription != null)
@@ -125,8 +125,8 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 			newDescription = (UIListItem)list.CreateItem (descriptionItemObj, 0, true);
 			newDescription.Data = string.Empty;
 			newDescription.SetValueChangedDelegate (DestroyDescription);
-			((tk2dTextMesh)newDescription.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh> ()).text = description;
-			((tk2dTextMesh)newDescription.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh> ()).Commit ();			
+			newDescription.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh> ().text = description;
+			newDescription.transform.FindChild ("TitleText").GetComponent<tk2dTextMesh> ().Commit ();			
 		}
 	}
 	
@@ -150,10 +150,10 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 	private void SetCode (IKeyFocusable field)
 	{				
 		if (netClient.isRegistered) {
-			((tk2dTextMesh)list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ()).text = TextManager.GetTranslatedText ("Validating");
-			((tk2dTextMesh)list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ()).Commit ();			
-			((UIButton)list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ()).gameObject.SetActiveRecursively (false);			
-			netClient.doSendCode (nameText.Content, Success, Error);
+			list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ().text = TextManager.GetTranslatedText ("Validating");
+			list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ().Commit ();			
+			list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ().gameObject.SetActiveRecursively (false);			
+			netClient.doSendCode (codeText.Content, Success, Error);
 		} else {						
 			gameObject.GetComponent<SetNamePopUpManager> ().LaunchUnblockPopup ();
 		}
@@ -162,10 +162,10 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 	private void SetCode (IUIObject btn)
 	{				
 		if (netClient.isRegistered) {
-			((tk2dTextMesh)list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ()).text = TextManager.GetTranslatedText ("Validating");
-			((tk2dTextMesh)list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ()).Commit ();		
-			((UIButton)list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ()).gameObject.SetActiveRecursively (false);			
-			netClient.doSendCode (nameText.Content, Success, Error);
+			list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ().text = TextManager.GetTranslatedText ("Validating");
+			list.transform.FindChild ("UnblockText").GetComponent<tk2dTextMesh> ().Commit ();		
+			list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ().gameObject.SetActiveRecursively (false);			
+			netClient.doSendCode (codeText.Content, Success, Error);
 		} else {
 			gameObject.GetComponent<SetNamePopUpManager> ().LaunchUnblockPopup ();
 		}
@@ -173,8 +173,8 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 
 	public void Success()
 	{
-		AnalyticsManager.Instance.RegisterEvent ("game.redeem:code=" + nameText.Content);
-		((UIButton)list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ()).gameObject.SetActiveRecursively (true);
+		AnalyticsManager.Instance.RegisterEvent ("game.redeem:code=" + codeText.Content);
+		list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ().gameObject.SetActiveRecursively (true);
 		SetContent (TextManager.GetTranslatedText ("ValidateCodeSuccess"));	
 		talvovikMgr.Save ();
 	}
@@ -186,7 +186,7 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 
 	public void Error (string err_msg)
 	{
-		((UIButton)list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ()).gameObject.SetActiveRecursively (true);
+		list.transform.FindChild ("ButtonTry").GetComponent<UIButton> ().gameObject.SetActiveRecursively (true);
 		if (err_msg == "ERROR")
 			SetContent (TextManager.GetTranslatedText ("ValidateCodeError"));
 		else
@@ -196,8 +196,8 @@ public class VirtualGoodsScrollerManager : ScrollerManager
 	private string NamesValidator (UITextField field, string text, ref int i)
 	{	
 		text = Regex.Replace (text, "[^A-Za-z0-9._%-]", string.Empty);
-		nameTextMesh.text = text;
-		nameTextMesh.Commit ();	
+		codeTextMesh.text = text;
+		codeTextMesh.Commit ();	
 		return text;
 	}
 
