@@ -110,7 +110,7 @@ public class BodyAnimationManager : MonoBehaviour {
 	/// switched off so it does not fight the movement. The left hand moves in -x and the right in
 	/// +x, so the same speed spreads them apart.
 	/// </summary>
-	public static void MoveOneHand(int handSelected, float moveSpeedX,float moveSpeedY, float timeElapsed, StateMachine<ArmsStateMachine>.Event followingEvent){
+	public static void MoveOneHand(int handSelected, float moveSpeedX,float moveSpeedY, float moveTime, StateMachine<ArmsStateMachine>.Event followingEvent){
 
 		if(handSelected == 0){
 		     leftEnabled= true;
@@ -125,7 +125,7 @@ public class BodyAnimationManager : MonoBehaviour {
 		timer = 0f;
 		verticalMoveSpeed = moveSpeedY;
 		horizontalMoveSpeed = moveSpeedX;
-		totalTime = timeElapsed;
+		totalTime = moveTime;
 		if(followingEvent !=null){
 			isChain = true;
 			nextEvent = followingEvent;
@@ -136,7 +136,7 @@ public class BodyAnimationManager : MonoBehaviour {
 		
 	}
 
-	public static void MoveHands(float moveSpeedX,float moveSpeedY, float timeElapsed, StateMachine<ArmsStateMachine>.Event followingEvent){
+	public static void MoveHands(float moveSpeedX,float moveSpeedY, float moveTime, StateMachine<ArmsStateMachine>.Event followingEvent){
 		rightEnabled = true;
 		leftEnabled = true;
 		leftHand.GetComponent<FloatingIslandDisplay>().enabled =false;
@@ -145,7 +145,7 @@ public class BodyAnimationManager : MonoBehaviour {
 		timer = 0f;
 		verticalMoveSpeed = moveSpeedY;
 		horizontalMoveSpeed = moveSpeedX;
-		totalTime = timeElapsed;
+		totalTime = moveTime;
 
 		// A null followingEvent clears any earlier chain, as in MoveOneHand.
 		if(followingEvent !=null){

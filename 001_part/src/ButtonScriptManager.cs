@@ -36,9 +36,9 @@ public class ButtonScriptManager : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        TalvovikManager hm = TalvovikManager.Instance;
-        currentVotes = hm.attributes["Likes"].Value;
-        hm.attributes["Likes"].PropertyChanged["Value"].OnChange += OnVotesChanged;
+        TalvovikManager talvovikMgr = TalvovikManager.Instance;
+        currentVotes = talvovikMgr.attributes["Likes"].Value;
+        talvovikMgr.attributes["Likes"].PropertyChanged["Value"].OnChange += OnVotesChanged;
         // Only a reward whose entity is named "DailyRewardCoins" raises the flag; other rewards
         // and rewards without an entity are ignored.
         Talvovik.Mechanics.RewardSystem.OnReward += (obj) => {

@@ -164,7 +164,6 @@ public class ColorManager : MonoBehaviour
 
             GameSpritesManager.ChangeObjectSprite(cp2.BasePartSprite, baseObject);
             GameSpritesManager.ChangeObjectSprite(cp2.SecondaryPartSprite, secondaryObject);
-            GameSpritesManager.ChangeObjectSprite(cp2.SecondaryPartSprite, secondaryObject);
             GameSpritesManager.ChangeObjectSprite(cp2.TertiaryPartSprite, tertiaryObject);
 
             this.i++;
@@ -183,9 +182,9 @@ public class ColorManager : MonoBehaviour
     /// Bytes are 0..255 and go through Color32, so 255 maps to 1.0. Arrays shorter than three
     /// elements throw.
     /// </summary>
-    public static Color SetColorFromArray(byte[] floatArray)
+    public static Color SetColorFromArray(byte[] byteArray)
     {
-        return (Color)new Color32(floatArray[0], floatArray[1], floatArray[2], 255);
+        return new Color32(byteArray[0], byteArray[1], byteArray[2], 255);
     }
 
     /// <summary>
@@ -194,7 +193,7 @@ public class ColorManager : MonoBehaviour
     /// </summary>
     public static byte[] SetArrayFromColor(Color color)
     {
-        Color32 color32 = (Color32)color;
+        Color32 color32 = color;
         return new byte[]
         {
             color32.r,
@@ -209,11 +208,11 @@ public class ColorManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Index z follows palette insertion order; z = 4 is HamsterBrown on a first load.
+    /// The index follows palette insertion order; index 4 is HamsterBrown on a first load.
     /// </summary>
-    public static Color SetColorFromList(int z)
+    public static Color SetColorFromList(int index)
     {
-        return (Color)ColorManager.colorList[z];
+        return ColorManager.colorList[index];
     }
 
     /// <summary>
@@ -223,7 +222,7 @@ public class ColorManager : MonoBehaviour
     public static Color SetColorFromUIList(int val)
     {
         int index = (val <= 70) ? ((val <= 35) ? 2 : 1) : 0;
-        return (Color)ColorManager.UIColorList[index];
+        return ColorManager.UIColorList[index];
     }
 
     /// <summary>
@@ -358,22 +357,22 @@ public class ColorManager : MonoBehaviour
     /// </summary>
     public static Color SetColorFromSlide()
     {
-        ColorManager.pixelUV.x = (float)ColorManager.colorTexture.width * ColorManager.colorBarSlider.Value;
-        ColorManager.pixelUV.y = (float)ColorManager.colorTexture.height / 2f;
+        ColorManager.pixelUV.x = ColorManager.colorTexture.width * ColorManager.colorBarSlider.Value;
+        ColorManager.pixelUV.y = ColorManager.colorTexture.height / 2f;
         return ColorManager.colorTexture.GetPixel((int)ColorManager.pixelUV.x, (int)ColorManager.pixelUV.y);
     }
 
     public static Color SetColorFromSlide2()
     {
-        ColorManager.pixelUV2.x = (float)ColorManager.colorTexture2.width * ColorManager.colorBarSlider2.Value;
-        ColorManager.pixelUV2.y = (float)ColorManager.colorTexture2.height / 2f;
+        ColorManager.pixelUV2.x = ColorManager.colorTexture2.width * ColorManager.colorBarSlider2.Value;
+        ColorManager.pixelUV2.y = ColorManager.colorTexture2.height / 2f;
         return ColorManager.colorTexture2.GetPixel((int)ColorManager.pixelUV2.x, (int)ColorManager.pixelUV2.y);
     }
 
     public static Color SetColorFromSlide3()
     {
-        ColorManager.pixelUV3.x = (float)ColorManager.colorTexture3.width * ColorManager.colorBarSlider3.Value;
-        ColorManager.pixelUV3.y = (float)ColorManager.colorTexture3.height / 2f;
+        ColorManager.pixelUV3.x = ColorManager.colorTexture3.width * ColorManager.colorBarSlider3.Value;
+        ColorManager.pixelUV3.y = ColorManager.colorTexture3.height / 2f;
         return ColorManager.colorTexture3.GetPixel((int)ColorManager.pixelUV3.x, (int)ColorManager.pixelUV3.y);
     }
 

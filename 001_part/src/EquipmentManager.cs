@@ -290,12 +290,12 @@ public class EquipmentManager : MonoBehaviour {
             
             int index = GetEquipedEntityIndex(inventoryEntity, descriptionEntityName, 0);
             
-            int clothDescription = CountChildrenOfAType(inventoryEntity);
+            int ownedCount = CountChildrenOfAType(inventoryEntity);
             
             
             IEntity nextEquipedEntity;
             // Both branches run the same lookup; the index check does not change the result.
-            if (index == (clothDescription - 1)) {
+            if (index == (ownedCount - 1)) {
                 nextEquipedEntity = GetNextEquipedEntity(inventoryEntity, descriptionEntityName, null);
                 if (nextEquipedEntity ==  null) {
                     nextEquipedEntity = FindFirstEquipedEntity(inventoryEntity);
@@ -330,15 +330,15 @@ public class EquipmentManager : MonoBehaviour {
     /// </summary>
     public static IEntity FindNextEquipableObject(IEntity inventoryEntity, int entityIndex) {
         
-        for (int equipableModel = entityIndex; equipableModel < inventoryEntity.childCount; equipableModel++) {
-            if (inventoryEntity.GetChild(equipableModel).Get<Talvovik.Mechanics.IStat>().Value > 0) {
-                return inventoryEntity.GetChild(equipableModel);
+        for (int i = entityIndex; i < inventoryEntity.childCount; i++) {
+            if (inventoryEntity.GetChild(i).Get<Talvovik.Mechanics.IStat>().Value > 0) {
+                return inventoryEntity.GetChild(i);
             }
         }
         
-        for (int lockedEnt = 0; lockedEnt < entityIndex; lockedEnt++) {
-            if (inventoryEntity.GetChild(lockedEnt).Get<Talvovik.Mechanics.IStat>().Value > 0) {
-                return inventoryEntity.GetChild(lockedEnt);
+        for (int i = 0; i < entityIndex; i++) {
+            if (inventoryEntity.GetChild(i).Get<Talvovik.Mechanics.IStat>().Value > 0) {
+                return inventoryEntity.GetChild(i);
             }
         }
         return null;
@@ -488,17 +488,17 @@ public class EquipmentManager : MonoBehaviour {
     }
     
     public static int CountChildrenOfAType(IEntity entity) {
-        int clothDescription = 0;
+        int ownedCount = 0;
         foreach(IEntity ent in entity.Childs) {
             if (ent.Get<Talvovik.Mechanics.IStat>() != null) {
                 if(ent.Get<Talvovik.Mechanics.IStat>().Value > 0) {
-                    clothDescription = clothDescription + 1;
+                    ownedCount = ownedCount + 1;
                 } 
             } else if (ent.childCount > 0) {
-                clothDescription = clothDescription + CountChildrenOfAType(ent);
+                ownedCount = ownedCount + CountChildrenOfAType(ent);
             }
         }
-        return clothDescription;
+        return ownedCount;
     }
     
     public static int CountInventoryItemsOfTheEquipedType(string entityPath) {
@@ -521,11 +521,11 @@ public class EquipmentManager : MonoBehaviour {
                         
             IEntity inventoryEntity = EntitySystem.FindEntity(inventoryRoot + entityParentPath);
                     
-            string entityDescription = inventoryEntity.FindChild((currentlyEquiped.Get<IDescription>().Text)).Name;
+            string entityDescription = inventoryEntity.FindChild(currentlyEquiped.Get<IDescription>().Text).Name;
             
             int index = GetEquipedEntityIndex(inventoryEntity, entityDescription, 0);
             
-            int clothDescription = CountChildrenOfAType(inventoryEntity);
+            int ownedCount = CountChildrenOfAType(inventoryEntity);
             
             string entityTree;
             

@@ -21,7 +21,7 @@ public class EyesAnimationManager : MonoBehaviour {
     
     static tk2dSprite staticLeftEye;
     static tk2dSprite staticRightEye;
-    static tk2dSprite staticEyeFolds;
+    static tk2dSprite staticEyebrows;
     static tk2dAnimatedSprite animatedEyefold;
     
     EyesStateMachine eyesmachine;
@@ -39,8 +39,8 @@ public class EyesAnimationManager : MonoBehaviour {
         rightEye = transform.FindChild("EyeRightSprite").gameObject;
         staticRightEye = rightEye.GetComponent<tk2dSprite>();
         originalRightEyePosition = rightEye.transform.localPosition;
-        staticEyeFolds = GameObject.Find("EyebrowsSprite").gameObject.GetComponent<tk2dSprite>(); ;
-        animatedEyefold = GameObject.Find("EyeFoldAnimatedSprite").gameObject.GetComponent<tk2dAnimatedSprite>();
+        staticEyebrows = GameObject.Find("EyebrowsSprite").GetComponent<tk2dSprite>();
+        animatedEyefold = GameObject.Find("EyeFoldAnimatedSprite").GetComponent<tk2dAnimatedSprite>();
         eyesmachine = StateMachinesManager.eyesm;
         attrmgr = GameObject.Find("Pet").GetComponent<PetogotchiAttributesManager>();
         
@@ -137,9 +137,9 @@ public class EyesAnimationManager : MonoBehaviour {
     
     public static void SetEyeBrows(bool visible, string spriteID) {
         if (visible) {
-            staticEyeFolds.spriteId = staticEyeFolds.GetSpriteIdByName(spriteID);
+            staticEyebrows.spriteId = staticEyebrows.GetSpriteIdByName(spriteID);
         } else {
-            staticEyeFolds.spriteId = staticEyeFolds.GetSpriteIdByName("Idle");;
+            staticEyebrows.spriteId = staticEyebrows.GetSpriteIdByName("Idle");
         }
     }
     

@@ -62,7 +62,7 @@ EyesAnimationManager.ChangeEyefoldsAnim ("EyesTired",2);
 ;
 // EyesTired answers its own event, so asking for tired again replays the EyesTired animation.
 // Agree and sleepy also return EyesTired, so they play over tired eyes without leaving that state.
-// No transition shown here ever enters EyesSleepy.
+// No transition of this machine ever enters EyesSleepy.
 EyesTired
 		.When (eEyesAnimationAgree, (m, s, e) => {
 EyesAnimationManager.ChangeEyefoldsAnim ("EyesAgree",eEyesTired);

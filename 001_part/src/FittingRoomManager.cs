@@ -119,11 +119,11 @@ public class FittingRoomManager : MonoBehaviour {
 			int actualPosition = 0;
 			// Finds the position of objectEntity by name. If no child matches, currentPosition
 			// keeps its old value.
-			foreach(IEntity b in EntitySystem.FindEntity(selectedEntity).Childs) 
+			foreach(IEntity child in EntitySystem.FindEntity(selectedEntity).Childs) 
 			{
-				if(objectEntity == b.Name) 
+				if(objectEntity == child.Name) 
 				{
-					tryingObjectEntity = EntitySystem.FindEntity(selectedEntityItem).FindChild(b.Name);
+					tryingObjectEntity = EntitySystem.FindEntity(selectedEntityItem).FindChild(child.Name);
 					currentPosition = actualPosition;
 				}
 				actualPosition ++;
@@ -398,7 +398,7 @@ public class FittingRoomManager : MonoBehaviour {
 					romgr.SetSpongeActive();
 
 					//disable dragging for the sponge
-				 	((AutoSpriteControlBase) RoomObjectsManager.currentObject.GetComponent<UIButton>()).isDraggable = false;
+				 	RoomObjectsManager.currentObject.GetComponent<UIButton>().isDraggable = false;
 					
 					coloreableObjects[0]= RoomObjectsManager.currentObject.transform.FindChild( body ).gameObject;
 
@@ -522,7 +522,7 @@ public class FittingRoomManager : MonoBehaviour {
 		{
 			
 			// Mirror of NextObject: moves backwards and wraps to the last child.
-			bool isNextFittable = false;
+			bool isPreviousFittable = false;
 			if(currentPosition == 0)
 			{
 				//pick the last
@@ -542,12 +542,12 @@ public class FittingRoomManager : MonoBehaviour {
 					if(isFittableEntity(EntitySystem.FindEntity(selectedEntity).GetChild(i)))
 					{
 						TryObject(EntitySystem.FindEntity(selectedEntity).GetChild(i).Name);
-						isNextFittable = true;
+						isPreviousFittable = true;
 						break;
 					}
 				}
 				//if there are no more fittable items, go back to the end
-				if(!isNextFittable)
+				if(!isPreviousFittable)
 				{
 					// The range stops at currentPosition, so the current item is the last
 					// candidate.

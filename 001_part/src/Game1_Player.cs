@@ -66,7 +66,7 @@ public class Game1_Player : MonoBehaviour {
         lastPlatformIndex = PlatformList.Count - 1;
         lastPlatformType = PlatformTypes.NORMAL;
 
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         scoreLabel = GameObject.Find("ScoreText").GetComponent<tk2dTextMesh>();
         coinsLabel = GameObject.Find("CoinsText").GetComponent<tk2dTextMesh>();
         petogotchiSprite = GameObject.Find("Sprites");

@@ -359,7 +359,7 @@ public class GameSpritesManager : MonoBehaviour {
                 /* Icons for items must be them only, not the character sprite in full size (patterns and others)*/
                 if (background.GetComponent<tk2dSprite>().GetSpriteIdByName(nameBuff[0])>0 && !parentPath.Contains("Closet"))
                 {
-                    if (nameBuff[0].ToString().Contains("Eyes"))
+                    if (nameBuff[0].Contains("Eyes"))
                     {
                         ChangeObjectSprite("Wall1", background);
                     }
@@ -371,7 +371,7 @@ public class GameSpritesManager : MonoBehaviour {
                     {
                         // Only inventory entries are tinted with the item's base colour, so shop
                         // icons keep their default colour.
-                        ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray(((IPattern)itemEntity.Get<IColoredPattern>() ?? itemEntity.Get<IPattern>()).BaseColor), background);
+                        ColorManager.ChangeObjectColor(ColorManager.SetColorFromArray((itemEntity.Get<IColoredPattern>() ?? itemEntity.Get<IPattern>()).BaseColor), background);
                     }
                     ChangeObjectSprite("Idle", base_);
                     ChangeObjectSprite("Idle", secondary);

@@ -15,7 +15,7 @@ public class MouthAnimationManager : MonoBehaviour {
     void Awake()
     {
         staticMouth = gameObject.GetComponent<tk2dSprite>();
-        animatedMouth = GameObject.Find("MouthAnimatedSprite").gameObject.GetComponent<tk2dAnimatedSprite>();
+        animatedMouth = GameObject.Find("MouthAnimatedSprite").GetComponent<tk2dAnimatedSprite>();
         startedPlaying = false;
         msm = StateMachinesManager.mouthsm;
         msm.GoesIdleHappy();

@@ -205,10 +205,10 @@ public class RoomObjectsManager : MonoBehaviour
 		currentObject.name = "InteractuableSponge";
 
  						
-		IEntity obj = EquipmentManager.GetEquipedObject("Stats/Equipment/Bathroom/Sponge"); 
+		IEntity sponge = EquipmentManager.GetEquipedObject("Stats/Equipment/Bathroom/Sponge"); 
 
-		if(obj != null)
-			GameSpritesManager.SetSelectableObjectSprites(currentObject, obj);
+		if(sponge != null)
+			GameSpritesManager.SetSelectableObjectSprites(currentObject, sponge);
 	}
 
 	public void SetSpongeAsCurrent()
@@ -269,7 +269,7 @@ public class RoomObjectsManager : MonoBehaviour
 			// cancelled drag.
 			parms.dragObj.transform.localPosition -= new Vector3(0f, 0f, -1f);
 
-			((IEZDragDrop)parms.dragObj).DropHandled = true;
+			parms.dragObj.DropHandled = true;
 			
 			speed = 1.25f;
 			// The throw direction is the last sampled drag delta, not the full drag path, so a
@@ -298,7 +298,7 @@ public class RoomObjectsManager : MonoBehaviour
 			
 		if(parms.evt == EZDragDropEvent.Dropped)
 		{
-			((IEZDragDrop)parms.dragObj).DropHandled = true;
+			parms.dragObj.DropHandled = true;
 			
 			dropPosition = parms.dragObj.transform.localPosition;
 			
@@ -327,21 +327,21 @@ public class RoomObjectsManager : MonoBehaviour
 		{
 			// An equipped entity with empty description text means nothing of that kind is
 			// selected, so the placeholder object is discarded. The inventory lookup below expects
-			// a child named by that text, so obj must exist for the display code.
+			// a child named by that text, so food must exist for the display code.
 			if (equipedEntity.Get<IDescription>().Text != string.Empty)
 			{
-				IEntity obj = EntitySystem.FindEntity("/Stats/Inventory/Kitchen/Food").FindChild(equipedEntity.Get<IDescription>().Text);
+				IEntity food = EntitySystem.FindEntity("/Stats/Inventory/Kitchen/Food").FindChild(equipedEntity.Get<IDescription>().Text);
 				
 				GameSpritesManager.SetSelectableObjectSprites(currentObject, equipedEntity);  
 
-				objectNameText.GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(obj.Name);
+				objectNameText.GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(food.Name);
 				objectNameText.GetComponent<tk2dTextMesh>().Commit();
 				objectNameText.transform.FindChild("Background").gameObject.SetActiveRecursively(true);
 				
 				// A quantity label is shown only for counts above one. A single item shows no
 				// label.
-				if(obj.Get<IStat>().Value > 1){
-					quantityText.GetComponent<tk2dTextMesh>().text = "x" + obj.Get<IStat>().Value;
+				if(food.Get<IStat>().Value > 1){
+					quantityText.GetComponent<tk2dTextMesh>().text = "x" + food.Get<IStat>().Value;
 					quantityText.GetComponent<tk2dTextMesh>().Commit();
 				}
 				else
@@ -429,7 +429,7 @@ public class RoomObjectsManager : MonoBehaviour
 		// Syncs the toggle button with the real sleep state. It first flips the button when it
 		// disagrees, then sets the clock sprite and lights from the result, so the final branch
 		// decides what is shown.
-		if(sleepButton.GetComponent<UIStateToggleBtn>().StateName == "GoToSleep" && attMgr.sleep == true)
+		if(sleepButton.GetComponent<UIStateToggleBtn>().StateName == "GoToSleep" && attMgr.sleep)
 		{
 			sleepButton.GetComponent<UIStateToggleBtn>().ToggleState();
 			
@@ -437,7 +437,7 @@ public class RoomObjectsManager : MonoBehaviour
 			SetLightsOff(true);
 		}
 		
-		if(sleepButton.GetComponent<UIStateToggleBtn>().StateName == "WakeUp" && attMgr.sleep == false)
+		if(sleepButton.GetComponent<UIStateToggleBtn>().StateName == "WakeUp" && !attMgr.sleep)
 		{
 			sleepButton.GetComponent<UIStateToggleBtn>().ToggleState();
 			
@@ -445,7 +445,7 @@ public class RoomObjectsManager : MonoBehaviour
 			SetLightsOff(false);
 		}
 		
-		if(sleepButton.GetComponent<UIStateToggleBtn>().StateName == "WakeUp" && attMgr.sleep == true)
+		if(sleepButton.GetComponent<UIStateToggleBtn>().StateName == "WakeUp" && attMgr.sleep)
 		{	
 			sleepButton.transform.FindChild("ClockSprite").gameObject.SetActiveRecursively(true);
 			SetLightsOff(true);
@@ -460,14 +460,14 @@ public class RoomObjectsManager : MonoBehaviour
 	public void SendToSleepOrWakeUp()
 	{		
 		//if asabi is sleeping, wake up
-		if(attMgr.sleep == true){
+		if(attMgr.sleep){
 			attMgr.energyEntity.FindChild("Sleeping").Get<IStat>().Value = 0;
 						
 			sleepButton.transform.FindChild("ClockSprite").gameObject.SetActiveRecursively(false);
 			SetLightsOff(false);	
 		}
 		//if asabi is not tired but wants to sleep, then sadly tells no
-		else if(attMgr.energyEntity.Get<IStat>().Value > 95 && attMgr.sleep == false)
+		else if(attMgr.energyEntity.Get<IStat>().Value > 95 && !attMgr.sleep)
 		{ 
 			if (!StateMachinesManager.IsAnyAnimationPlaying())
 			{
@@ -507,8 +507,8 @@ public class RoomObjectsManager : MonoBehaviour
 			Destroy(GameObject.Find("InteractuablePotion"));
 		}
 	
-		GameObject obj = (GameObject)Instantiate(instantiableObject);
-		obj.name = "InteractuablePotion";
+		GameObject potionObject = (GameObject)Instantiate(instantiableObject);
+		potionObject.name = "InteractuablePotion";
 
 		equipedEntity = EquipmentManager.GetEquipedObject("Stats/Equipment/Bathroom/Potions");
 
@@ -516,7 +516,7 @@ public class RoomObjectsManager : MonoBehaviour
 		{
 			if (equipedEntity.Get<IDescription>().Text != string.Empty)
 			{
-				GameSpritesManager.SetSelectableObjectSprites(obj, equipedEntity);	
+				GameSpritesManager.SetSelectableObjectSprites(potionObject, equipedEntity);	
 				IEntity potion = EntitySystem.FindEntity("Stats/Inventory/Bathroom/Potions").FindChild(equipedEntity.Get<IDescription>().Text);
 
 				objectNameText.GetComponent<tk2dTextMesh>().text = TextManager.GetTranslatedText(equipedEntity.Get<IDescription>().Text);
@@ -536,17 +536,17 @@ public class RoomObjectsManager : MonoBehaviour
 				//si no hay esponja activa
 				if(GameObject.Find("InteractuableSponge") == null)
 				{	
-					currentObject = obj;
+					currentObject = potionObject;
 				}
 			}
 			else
 			{
-				Destroy(obj);
+				Destroy(potionObject);
 			}
 		}
 		else
 		{
-			Destroy(obj);
+			Destroy(potionObject);
 		}
 
 

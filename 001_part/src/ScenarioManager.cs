@@ -109,7 +109,7 @@ public class ScenarioManager : MonoBehaviour {
 		FriendRoom = GameObject.Find ("FriendRoom");
 		FriendRoom.SetActiveRecursively(false);
 		
-		FittingRoom = GameObject.Find ("FittingRoom").gameObject;
+		FittingRoom = GameObject.Find ("FittingRoom");
 		FittingRoom.SetActiveRecursively(false);
 		
 		attMgr = GameObject.Find ("Pet").GetComponent<PetogotchiAttributesManager> ();
@@ -125,8 +125,7 @@ public class ScenarioManager : MonoBehaviour {
 
 	public static void SetTutorialRoom () {
 		if(currentRoom != Rooms.Kitchen) {
-			// Kitchen is room number 1.
-			SelectRoomByNumber(1);
+			SelectRoomByNumber((int)Rooms.Kitchen);
 		}
 	}
 	
@@ -244,7 +243,7 @@ public class ScenarioManager : MonoBehaviour {
 		// Bedroom; other steps are added without a range check.
 		if(increase > 0 && currentRoom == Rooms.Bedroom) {
 			currentRoom = Rooms.PlayRoom;
-		} else if(increase < 0 && (int)currentRoom == 0) {
+		} else if(increase < 0 && currentRoom == Rooms.PlayRoom) {
 			currentRoom = Rooms.Bedroom;
 
 		} else {
@@ -276,8 +275,8 @@ public class ScenarioManager : MonoBehaviour {
 		return currentRoomText;
 	}
 	
-	public static void SetRoom(Rooms currentRoom) {
-		switch(currentRoom) {
+	public static void SetRoom(Rooms room) {
+		switch(room) {
 		
 		case Rooms.PlayRoom:
 			// Resets the ball counter every time the play room is entered.
@@ -331,7 +330,7 @@ public class ScenarioManager : MonoBehaviour {
 			
 		}
 		// Each room change is saved to LastRoom, including changes made while viewing a friend.
-		lastRoom.Value = (int)currentRoom;
+		lastRoom.Value = (int)room;
 		if(FriendViewManager.friendView) {
 			EquipmentManager.SetRoomConfiguration (lastRoom.Value, friendEquipmentEntity);
 			

@@ -95,7 +95,7 @@ public class ScreenshotManager : MonoBehaviour {
 		float incY=(1.0f / (float)source.height)*((float)source.height / (float)targetHeight);
 		for(int px=0; px<pixels.Length; px++) {
 			// The pixel index is split into a column (px % width) and a row (px / width).
-			pixels[ px ] = source.GetPixelBilinear(incX*((float)px%targetWidth),incY*((float)Mathf.Floor(px/targetWidth)));
+			pixels[ px ] = source.GetPixelBilinear(incX*((float)px%targetWidth),incY*Mathf.Floor(px/targetWidth));
 		}
 		result.SetPixels(pixels,0);
 		result.Apply();
