@@ -22,8 +22,6 @@ public class MinigamesScrollerManager : ScrollerManager {
 	private TalvovikManager talvovikMgr;
 	private PetogotchiAttributesManager attrMgr;
 	
-	static Dictionary<string, int> bi;
-	
 	private void OnEnable() {
 	}
 	

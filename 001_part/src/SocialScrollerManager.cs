@@ -42,8 +42,6 @@ public class SocialScrollerManager : ScrollerManager {
 	
 	private FriendViewManager fViewMgr;
 	
-	private static Dictionary<string, int> bj;
-	
 	void OnEnable() {
 		
 	}
