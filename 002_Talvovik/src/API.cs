@@ -25,7 +25,7 @@ public class AchievementAsset : TalvovikAsset
     /// </summary>
     public String rootEntity = String.Empty;
     /// <summary>
-    /// The value is empty by default, and the shown code gives no other default.
+    /// The value is empty by default.
     /// </summary>
     public String baseStatEntity = String.Empty;
 
@@ -273,7 +273,7 @@ public class Attributes<T> where T : IEntityComponent
                         // entity before it is attached.
                         entity.Parent = this.root;
                     }
-                    result = entity.Add(value);
+                    entity.Add(value);
                 }
             }
             else

@@ -6,7 +6,7 @@ using Talvovik.Log;
 /// </summary>
 public class IOSChartboostPlatform : IAdvertising
 {
-	static private Logger log = new ErrorLogger( "AndroidAdvertisementBinding" );
+	static private Logger log = new ErrorLogger( "IOSChartboostPlatform" );
 	public IOSChartboostPlatform (string appId, string appSig, IList<string> locations)
 	{
 	}

@@ -193,7 +193,7 @@ namespace Talvovik.EntitySystem
 		public void Atach(IEntity child)
 		{
 			// Repeated attaches are ignored, so a child is never indexed twice or announced twice.
-			if (this.childs.Contains (child) == false)
+			if (!this.childs.Contains (child))
 			{
 				this.childsIndex.Index( child );
 				this.childs.Add (child);
@@ -213,7 +213,7 @@ namespace Talvovik.EntitySystem
 		/// <param name="child">Child.</param>
 		public void Deatach(IEntity child)
 		{
-			if (this.childs.Contains (child) == true)
+			if (this.childs.Contains (child))
 			{
 				this.childsIndex.UnIndex( child );
 				this.childs.Remove (child);

@@ -40,19 +40,19 @@ namespace Talvovik.EntitySystem
 
         private static void triggerOnNew(IEntity entity)
         {
-			var temp = onNewEntity;
-			if (temp != null) {
+			var handler = onNewEntity;
+			if (handler != null) {
 				// The delegate is copied first so a handler removed concurrently cannot null it
 				// between the check and the call; sender is the entity and args are null.
-				temp (entity, null);
+				handler (entity, null);
 			}
         }
 
         private static void triggerOnRemove(IEntity entity)
         {
-			var temp = onRemoveEntity;
-			if (temp != null) {
-				temp (entity, null);
+			var handler = onRemoveEntity;
+			if (handler != null) {
+				handler (entity, null);
 			}
         }
 

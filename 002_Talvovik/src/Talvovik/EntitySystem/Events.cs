@@ -144,7 +144,7 @@ namespace Talvovik.EntitySystem
         /// Reentrancy guard: while the Any handlers run, a nested FireEvent, for example a handler
         /// calling Set, skips Any instead of recursing.
         /// </summary>
-        private bool flag = true;
+        private bool canFire = true;
 		private Dictionary<string,Event> propertyHandler;
         private EventHandler<EventArgs> anyPropertyHandler;
 		
@@ -193,11 +193,11 @@ namespace Talvovik.EntitySystem
 
         public void FireEvent(EventArgs e)
         {            
-            if (this.anyPropertyHandler != null && this.flag)
+            if (this.anyPropertyHandler != null && this.canFire)
             {
-                this.flag = false;
+                this.canFire = false;
                 try { this.anyPropertyHandler(this.host, e); }
-                finally { this.flag = true; }
+                finally { this.canFire = true; }
             }
         }
 
@@ -221,7 +221,7 @@ namespace Talvovik.EntitySystem
             /// Guard per property: a handler that sets its own property does not retrigger itself,
             /// although the Any handlers still run for that nested Set.
             /// </summary>
-            private Boolean flag = true;
+            private Boolean canFire = true;
             public Event(String property)
             {
                 this.pname = property;
@@ -239,11 +239,11 @@ namespace Talvovik.EntitySystem
             }
             public void triggerOnChange(object sender, EventArgs e)
             {
-                if (this.onChangeHandler != null && this.flag)
+                if (this.onChangeHandler != null && this.canFire)
                 {
-                    this.flag = false;
+                    this.canFire = false;
                     try { this.onChangeHandler(sender, e); }
-                    finally { this.flag = true; }
+                    finally { this.canFire = true; }
                 }
             }
         }       

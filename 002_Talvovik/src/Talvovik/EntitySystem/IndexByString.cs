@@ -127,9 +127,7 @@ namespace Talvovik.EntitySystem
 
         public ICollection<IEntity> All()
         {
-            ICollection<IEntity> result;
-            result = new List<IEntity>(this.indexFull.Values.SelectMany(sameNamed => sameNamed.Values)).AsReadOnly();
-            return result;
+            return new List<IEntity>(this.indexFull.Values.SelectMany(sameNamed => sameNamed.Values)).AsReadOnly();
         }
 
         public void Clear()

@@ -73,9 +73,9 @@ namespace Talvovik.Mechanics
 		#endregion
 
 		/// <summary>
-		/// The cast picks the string overload, so Stat starts as null.
+		/// Stat starts as null.
 		/// </summary>
-		public BaseReward():this((string) null){}
+		public BaseReward():this(null){}
 		public BaseReward(string stat)
 		{
 			this.Stat = stat;

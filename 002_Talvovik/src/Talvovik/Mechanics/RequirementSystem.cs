@@ -22,9 +22,9 @@ namespace Talvovik.Mechanics
 		private static Check[] setUpCheckRule ()
 		{
 			Check[] arr = new Check[3];
-			arr[0] = checkPresent;
-			arr[2] = checkAtLeast;
-			arr[1] = checkRange;
+			arr[(int)RuleType.PRESENT] = checkPresent;
+			arr[(int)RuleType.ATLEAST] = checkAtLeast;
+			arr[(int)RuleType.RANGE] = checkRange;
 			return arr;
 		}
 
@@ -99,20 +99,20 @@ namespace Talvovik.Mechanics
 			
 			foreach(var req in reqs)
 			{
-				IEntity statComponent = null;
+				IEntity statEntity = null;
 				if(stats != null)
 				{
-					statComponent = stats.FindChild(req.Stat);
+					statEntity = stats.FindChild(req.Stat);
 				}
 				else
 				{
 					// With no stats root given, req.Stat is resolved as a global path.
-					statComponent = EntitySystem.EntitySystem.FindEntity(req.Stat);//piden el stat global
+					statEntity = EntitySystem.EntitySystem.FindEntity(req.Stat);//piden el stat global
 				}
-				if(statComponent != null)
+				if(statEntity != null)
 				{
 					float progression;
-					IStat stat = statComponent.Get<IStat>();
+					IStat stat = statEntity.Get<IStat>();
 					if(!check(req, stat, out progression))
 					{
 						result.Add(req);

@@ -123,13 +123,13 @@ namespace Talvovik.Mechanics
 			foreach(string element in path)
 			{
 				//revisamos si los childs existen o no y los creamos en caso de no existir
-				IEntity my = finalStat.FindChild(element);
-				if(my == null)
+				IEntity child = finalStat.FindChild(element);
+				if(child == null)
 				{
-					my = EntitySystem.EntitySystem.CreateEntity(element);
-					my.Parent = finalStat;
+					child = EntitySystem.EntitySystem.CreateEntity(element);
+					child.Parent = finalStat;
 				}
-				finalStat = my;
+				finalStat = child;
 			}
 			
 			/*directamente tratamos el ultimo stat sea el que sea para que 
@@ -161,8 +161,7 @@ namespace Talvovik.Mechanics
 			if(root != null)
 			{
 				// A path without a second part names the root's own stat.
-				IStat res = getStatOrCreate(root, splittedPath.Length > 1 ? splittedPath[1] : string.Empty);
-				return res;
+				return getStatOrCreate(root, splittedPath.Length > 1 ? splittedPath[1] : string.Empty);
 			}
 			return null;
 		}
